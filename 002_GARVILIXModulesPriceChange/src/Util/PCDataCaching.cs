@@ -1,0 +1,48 @@
+using System.Collections.Concurrent;
+using System.Threading;
+using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Model.Company;
+
+namespace GARVILIX.Modules.PriceChange.Util
+{
+    public class PCDataCaching
+    {
+        #region fields
+
+        /// <summary>
+        /// Static, so every PCDataCaching instance, and so every view's service, shares one cache.
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, CompanyDetailsModel> CachedDs =
+                                                     new ConcurrentDictionary<string, CompanyDetailsModel>();
+
+        private readonly Timer _stockPricePrUpdateTimer;
+        #endregion
+
+        public PCDataCaching()
+        {
+            if (_stockPricePrUpdateTimer == null)
+              _stockPricePrUpdateTimer = new Timer(OnCachePRUpdateCallback, null, 8000, 43200000);
+        }
+
+        private void OnCachePRUpdateCallback(object stateInfo)
+        {
+            var readPCData = new ReadPCData();
+
+            //loop thru symbols and make call to data table and update all the data objects
+            foreach(var symbol in ExchangeSymbol.Symbols)
+            {
+              var stockHRecord = readPCData.RetrieveCompanyDetailsTableRecords(symbol);
+              // Every symbol is fetched one by one on the timer thread; an exception from one
+              // fetch ends that pass for the remaining symbols.
+              CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);   
+            }
+        }
+
+        public CompanyDetailsModel GetMyCachedItem(string cacheKeyName)
+        {
+            CompanyDetailsModel cacheItem;
+            CachedDs.TryGetValue(cacheKeyName, out cacheItem);
+            return cacheItem;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using GARVILIX.Infrastructure.Model.StockRecord;
+using System.Collections.Concurrent;
+using System.Threading;
+using GARVILIX.Infrastructure.Helper;
+
+namespace DORDAREN.Modules.QuarterPrice.Util
+{
+    public class QPDataCaching
+    {
+        /// <summary>
+        /// Static, so every QPDataCaching instance shares one cache, while each instance starts its
+        /// own timer.
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, SRQuarterDataModel> CachedDs = new ConcurrentDictionary<string, SRQuarterDataModel>();
+        private readonly Timer _stockPricePrUpdateTimer;
+       
+        public QPDataCaching()
+        {
+            // First refresh after 20 seconds, then every 43,200,000 ms, which is 12 hours; until
+            // the first refresh every lookup misses.
+            if (_stockPricePrUpdateTimer == null) _stockPricePrUpdateTimer = new Timer(OnCacheQPUpdate, null, 20000, 43200000);
+
+        }
+        
+        /// <summary>
+        /// Runs on a thread-pool thread; a null result is stored too, and then reads as a miss.
+        /// </summary>
+        private void OnCacheQPUpdate(object stateInfo)
+        {
+            var qpData = new ReadQPData();
+
+            foreach (string symbol in ExchangeSymbol.Symbols)
+            {
+                var stockHRecord = qpData.RetrieveLastEightQuarterPrice(symbol);
+                CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);
+            }
+        }
+       
+        public SRQuarterDataModel GetMyCachedItem(string cacheKeyName)
+        {
+            SRQuarterDataModel stockQuoteList;
+            CachedDs.TryGetValue(cacheKeyName, out stockQuoteList);
+            return stockQuoteList;
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using DORDAREN.Infrastructure.Model.Summary;
+using DORDAREN.Modules.StockChartView.Util;
+using System;
+using DORDAREN.Infrastructure.Helper;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+
+namespace DORDAREN.Modules.StockChartView.Service
+{
+    /// <summary>
+    /// Loads price history for one symbol into a collection the caller supplies, reading the shared
+    /// cache first.
+    /// </summary>
+    public class SCService
+    {
+        private PriceRangeDataCaching _caching;
+        public SCService()
+        {
+            _caching = new PriceRangeDataCaching();
+        }
+
+        BackgroundWorkerBase backgroundWorker = new BackgroundWorkerBase(); 
+        public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action CompanySelectionChanged)
+        {
+            ReadData rd = new ReadData();
+            backgroundWorker.RunOnBackground(() =>
+            {
+                // The key is the symbol plus "-PR", the same key the cache timer writes. Null
+                // means the symbol is not cached yet, so the table is queried directly.
+                List<StockHistoryRecordModel> stockData = _caching.GetMyCachedItem(symbol, "-PR");
+                if (stockData == null)
+                    rd.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate.ToShortDateString(), upDate.ToShortDateString()).ToList().ForEach(priceRecord.Add);
+                else
+                    stockData.ForEach(priceRecord.Add);
+
+            }
+            , () =>
+            {
+                // This is a public field on the view model and stays null until a chart helper
+                // assigns it.
+                if (CompanySelectionChanged != null)
+                {
+                    CompanySelectionChanged();
+                }
+            }
+            , new Random().Next(100), ThreadPriority.BelowNormal);
+        }
+    }
+}

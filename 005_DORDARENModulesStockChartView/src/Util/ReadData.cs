@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using DORDAREN.Infrastructure.Model.Summary;
+using Microsoft.WindowsAzure.Storage;
+using Microsoft.WindowsAzure.Storage.Table;
+using System;
+using System.Linq;
+using System.Configuration;
+
+namespace DORDAREN.Modules.StockChartView.Util
+{
+    /// <summary>
+    /// Queries the "StockHistoryRecord" table in cloud table storage.
+    /// </summary>
+    class ReadData
+    {
+        /// <summary>
+        /// Fails when the class is created if the "StorageConnectionString" entry is missing from
+        /// the config.
+        /// </summary>
+        readonly CloudStorageAccount _storageAccount = CloudStorageAccount.Parse(ConfigurationManager.ConnectionStrings["StorageConnectionString"].ConnectionString);
+        const string _shtableName = "StockHistoryRecord";
+
+        /// <summary>
+        /// The dates are parsed with DateTime.Parse under the current culture, so pass strings such
+        /// as ToShortDateString output. Only the partition and Year filters run in storage. The
+        /// date range and RowKey sort run in memory. The query is deferred until the result is
+        /// enumerated.
+        /// </summary>
+        public IEnumerable<StockHistoryRecordModel> RetrieveStockHistoryRecordsOnDateRange(string symbol, string lwDate, string hgDate)
+        {
+            // Create a table client.
+            var tableClient = _storageAccount.CreateCloudTableClient();
+            // Get a reference to the table.
+            var shTable = tableClient.GetTableReference(_shtableName);
+
+            // Define query to get items.
+            TableQuery<StockHistoryRecordModel> stockQuery =
+                (new TableQuery<StockHistoryRecordModel>()).Where(
+                            TableQuery.CombineFilters(TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
+                                       TableQuery.GenerateFilterCondition("Year", QueryComparisons.Equal, "2013"))
+                    );
+
+            // Execute query - sort in ascending order based on the Column RowKey.
+            return shTable.ExecuteQuery<StockHistoryRecordModel>(stockQuery)
+                .Where(p => p.Date >= DateTime.Parse(lwDate) && p.Date <= DateTime.Parse(hgDate)).OrderBy(e=>e.RowKey);
+        }
+    }
+}

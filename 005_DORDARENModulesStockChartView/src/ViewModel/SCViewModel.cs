@@ -1,0 +1,120 @@
+using DORDAREN.Infrastructure.CompositeEvents;
+using DORDAREN.Infrastructure.CompositeEvents.EventParameters;
+using DORDAREN.Infrastructure.Helper;
+using DORDAREN.Infrastructure.Interfaces;
+using DORDAREN.Infrastructure.Model.Summary;
+using DORDAREN.Infrastructure.Resources;
+using DORDAREN.Modules.StockChartView.Service;
+using Microsoft.Practices.Prism.Events;
+using System;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Microsoft.Practices.ServiceLocation;
+using DORDAREN.Modules.StockChartView.Util;
+
+namespace DORDAREN.Modules.StockChartView.ViewModel
+{
+    /// <summary>
+    /// Holds the selected symbol and the record collection that the service fills for the chart.
+    /// </summary>
+    public class SCViewModel : ViewModelManager
+    {
+        private ICommand _viewLoadCommand;
+        public ICommand ViewLoadCommand
+        {
+            get
+            {
+                // Created on first access and then reused, so bindings always get the same command
+                // instance.
+                return _viewLoadCommand ?? (_viewLoadCommand = new ActionCommandBase(OnViewLoad));
+            }
+        }
+
+        private ICommand _viewUnloadCommand;
+        public ICommand ViewUnloadCommand
+        {
+            get
+            {
+                return _viewUnloadCommand ?? (_viewUnloadCommand = new ActionCommandBase((a) => DisposeLocal()));
+            }
+        }
+
+        private bool _isDisposed = false;
+
+        private ObservableCollection<StockHistoryRecordModel> _dataObject;
+        public ObservableCollection<StockHistoryRecordModel> DataObject
+        {
+            get { return _dataObject; }
+            set { PropertyValueChange("DataObject", ref _dataObject, value); }
+        }
+
+        /// <summary>
+        /// Symbol shown until a company selection arrives.
+        /// </summary>
+        private string _symbol = "NSP";
+        public string Symbol
+        {
+            get { return _symbol; }
+            set { PropertyValueChange("Symbol", ref _symbol, value); }
+        }
+
+        /// <summary>
+        /// SCViewHelper sets this to its redraw method. Each selection passes it to the service,
+        /// which calls it once loading is done.
+        /// </summary>
+        public Action CompanySelectionChanged;
+
+        private readonly SubscriptionToken _subslToken;
+        private readonly SubscriptionToken _appCloseToken;
+        private SCService _scService;
+        public SCViewModel()
+        {
+            _dataObject = new ObservableCollection<StockHistoryRecordModel>();
+            _isDisposed = false;
+            _scService = new SCService();
+            // The filter drops events whose symbol is null or empty, so Trim in the handler never
+            // gets null. Passing true keeps a strong reference, so the subscription lasts until
+            // disposal.
+            _subslToken = this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, symb => !string.IsNullOrEmpty( symb.SelectedSymbol));
+            _appCloseToken = this.EventAggregator.GetEvent<ApplicationClosingEvent>().Subscribe(OnAppClose, ThreadOption.UIThread);
+        }
+
+        private void OnViewLoad(object parameter)
+        {
+            // Shows the company that is already selected when the view loads, without waiting for
+            // the next selection event.
+            ICompaniesViewModel comVM = ServiceLoacatorExtension.TryResolveReference<ICompaniesViewModel>(ServiceLocator.Current);
+            if (!string.IsNullOrEmpty(comVM.SelectedSymbol))
+                 OnMainCompanySelectionChanged(new ItemAddRemoveEventParam() { SelectedSymbol = comVM.SelectedSymbol });
+
+        }
+
+        public void OnMainCompanySelectionChanged(ItemAddRemoveEventParam para)
+        {
+            // Trimmed so the symbol matches the table partition key and the cache key.
+            Symbol = para.SelectedSymbol.Trim();
+            // Cleared first so records of the previous company are not mixed with the new ones.
+            if (DataObject != null)
+                DataObject.Clear();
+            // A 30-day window ending now. For example, a load on the 31st covers the 1st through
+            // the 31st.
+            _scService.GetSummaryDataFromService(Symbol, DateTime.Now.AddDays(-30), DateTime.Now, DataObject, CompanySelectionChanged);
+        }
+
+        private void OnAppClose(bool close)
+        {
+            DisposeLocal();
+        }
+
+        private void DisposeLocal()
+        {
+            // Both Unloaded and application closing call this, so the flag makes Dispose run only
+            // once.
+            if (!_isDisposed)
+            {
+                _isDisposed = true;
+                Dispose();
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace DORDAREN.Modules.Summary.ModuleDenfitions
+{
+    using Microsoft.Practices.Prism.Modularity;
+    using Microsoft.Practices.Unity;
+    using Microsoft.Practices.Prism.Regions;
+    using Infrastructure.Constants;
+    using Views;
+    using Infrastructure.Helper;
+
+    /// <summary>
+    /// Prism module that places the price index view in the main screen.
+    /// </summary>
+    public class SMModule : BaseModule<SMPriceIndexView>
+    {
+        public SMModule(IUnityContainer container, IRegionManager regionManager)
+        {
+            Container = container;
+            RegionManager = regionManager;
+
+            // Register the SMPriceIndexView into the appropriate UI regions.
+            regionManager.RegisterViewWithRegion("BottomRightMainRegion", () => container.Resolve<SMPriceIndexView>());
+        }
+    }
+}

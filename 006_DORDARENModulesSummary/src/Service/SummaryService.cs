@@ -1,0 +1,89 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using DORDAREN.Modules.Summary.Util;
+using DORDAREN.Infrastructure.Model.Summary;
+using DORDAREN.Infrastructure.Model;
+using System.Threading;
+using DORDAREN.Infrastructure.Helper;
+
+namespace DORDAREN.Modules.Summary.Service
+{
+    public class SummaryService
+    {
+        private readonly SummaryDataCaching _caching;
+        BackgroundWorkerBase backgroundWorker = new BackgroundWorkerBase();
+
+        public SummaryService()
+        {
+            _caching = new SummaryDataCaching();
+        }
+
+        public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
+        {
+            // A value from 0 to 99 passed to the background worker with each job; two calls can
+            // draw the same value.
+            int randomNumber = new Random().Next(100);
+            backgroundWorker.RunOnBackground(() =>
+            {
+                var rd = new ReadData();
+                // This retrieves data in database
+                rd.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate, upDate).ToList().ForEach(priceRecord.Add);
+            }, () =>
+            {
+                // Both callbacks are queued on the UI dispatcher: localAction first, then
+                // updateUI. Records are added from the background thread, so the collection must
+                // not be bound to the UI while loading.
+                Application.Current.Dispatcher.BeginInvoke(localAction);
+                Application.Current.Dispatcher.BeginInvoke(updateUI);
+            }, randomNumber, ThreadPriority.Lowest);
+        }
+
+        // This method is for getting the search type m
+        public void GetSummaryDataFromServiceM(string symbol, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
+        {
+            var rd = new ReadData();
+            int randomNumber = new Random().Next(100);
+            backgroundWorker.RunOnBackground(() =>
+            {
+                // This retrieves data in cache
+                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSM(symbol, "-SM");
+                // A null cache result falls back to the database for the last 30 days up to now;
+                // an empty cached list is used as is and loads nothing.
+                if (temp == null)
+                    // This retrieves data in database
+                    rd.RetrieveStockHistoryRecordsOnDateRange(symbol, DateTime.Now.AddDays(-30), DateTime.Now).ToList().ForEach(priceRecord.Add);
+                else
+                    temp.ForEach(priceRecord.Add);
+            }, () =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(localAction);
+                Application.Current.Dispatcher.BeginInvoke(updateUI);
+            }, randomNumber, ThreadPriority.BelowNormal);
+        }
+        // This method is for getting the search type y
+        public void GetSummaryDataFromService(string symbol, int year, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
+        {
+            int randomNumber = new Random().Next(100);
+            backgroundWorker.RunOnBackground(() =>
+            {
+                var rd = new ReadData();
+                // This retrieves data in cache
+                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSy(symbol, "-SY");
+                // On a cache miss the whole requested year is read from the database. The cache
+                // lookup is by symbol only, so a cached entry is returned for any year.
+                if (temp == null)
+                    // This retrieves data in database
+                    rd.RetrieveStockHistoryRecords(symbol, year).ToList().ForEach(priceRecord.Add);
+                else
+                    temp.ForEach(priceRecord.Add);
+            }, () =>
+            {
+                Application.Current.Dispatcher.BeginInvoke(localAction);
+                Application.Current.Dispatcher.BeginInvoke(updateUI);
+            }, randomNumber, ThreadPriority.Lowest);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace GARVILIX.Infrastructure.Helper
+{
+    /// <summary>
+    /// Binds an enum value to a bool, for example for radio buttons. The converter parameter holds
+    /// the enum member's name, and EnumType must be set.
+    /// </summary>
+    public class EnumToBoolConverter : IValueConverter
+    {
+        #region IValueConverter Members
+        public Type EnumType { get; set; }
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return object.Equals(value, Enum.Parse(EnumType, parameter.ToString()));
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Unchecking returns the enum member with value 0, not the previous selection.
+            return ((bool)value) ? Enum.Parse(EnumType, parameter.ToString()) : Enum.ToObject(EnumType, 0);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace GARVILIX.Infrastructure.Helper
+{
+    /// <summary>
+    /// Shows the element only when the bound value equals the enum member named in the converter
+    /// parameter. Otherwise it collapses it.
+    /// </summary>
+    public class EnumToVisibilityConverter : IValueConverter
+        {
+            #region IValueConverter Members
+
+            public Type EnumType { get; set; }
+
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                return object.Equals(value, Enum.Parse(EnumType, parameter.ToString())) ? Visibility.Visible : Visibility.Collapsed ;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                // Expects a bool even though Convert produces Visibility, so passing a Visibility
+                // back here throws an invalid cast.
+                return ((bool)value) ? Enum.Parse(EnumType, parameter.ToString()) : Enum.ToObject(EnumType, 0); 
+            }
+
+            #endregion
+        
+    }
+}

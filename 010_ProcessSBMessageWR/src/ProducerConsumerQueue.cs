@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace ProcessSBMessageWR
+{
+    /// <summary>
+    /// Single background thread that stores each quote, then hands it to the callback; a null item
+    /// means stop.
+    /// </summary>
+    public class ProducerConsumerQueue : IDisposable
+    {
+        private readonly EventWaitHandle _wh = new AutoResetEvent(false);
+        private readonly Thread _worker;
+        private readonly ConcurrentQueue<Dictionary<string, string>> _tasks =
+            new ConcurrentQueue<Dictionary<string, string>>();
+        private readonly Action<Dictionary<string, string>, Exception> _action;
+        /// <summary>
+        /// One counter per queue, so every quote in a pass shares the same sequence number.
+        /// </summary>
+        private readonly int _counter;
+
+        public ProducerConsumerQueue(Action<Dictionary<string, string>, Exception> action, int counter)
+        {
+            _action = action;
+            _counter = counter;
+            _worker = new Thread(Work);
+            _worker.Start();
+        }
+
+        public void EnqueuTask(Dictionary<string, string> task)
+        {
+            _tasks.Enqueue(task);
+            _wh.Set();
+        }
+
+        public void Dispose()
+        {
+            // Null sentinel lets the worker drain earlier items before exiting; Join waits for
+            // that.
+            EnqueuTask(null);
+            _worker.Join();
+            _wh.Close();
+        }
+
+        private void Work()
+        {
+            while (true)
+            {
+                Dictionary<string, string> task = null;
+
+                // Count is checked first so an empty queue leads to a wait instead of being read
+                // as the stop signal.
+                if (_tasks.Count > 0)
+                {
+                    _tasks.TryDequeue(out task);
+                    if (task == null)
+                        return;
+                }
+
+                if (task != null)
+                {
+                    // Storage write must finish before publishing; an exception here ends the
+                    // worker thread.
+                    Thread.Sleep(1000);
+                    var manageStorage = new ManageStorage();
+                    manageStorage.InsertPriceChangeData(task, _counter);
+                    _action.Invoke(task, null);
+                } else
+                    _wh.WaitOne();
+            }
+        }
+    }
+}

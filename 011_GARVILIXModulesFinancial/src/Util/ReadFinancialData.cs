@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using Microsoft.WindowsAzure.Storage;
+using Microsoft.WindowsAzure.Storage.Table;
+using GARVILIX.Infrastructure.Model.Summary;
+
+namespace GARVILIX.Modules.Financial.Util
+{
+    class ReadFinancialData
+    {
+        private readonly CloudStorageAccount _storageAccount = CloudStorageAccount.Parse(
+                ConfigurationManager.ConnectionStrings["StorageConnectionString"].ConnectionString);
+
+        const String _shtableName = "StockHistoryRecord";
+
+        public IEnumerable<StockHistoryRecordModel> RetrieveStockHistoryRecordsOnDateRange(string symbol, string lwDate, string hgDate)
+        {
+            var tableClient = _storageAccount.CreateCloudTableClient();
+            var table = tableClient.GetTableReference(_shtableName);
+
+            var rangeQuery = new TableQuery<StockHistoryRecordModel>().Where(TableQuery.CombineFilters(
+                           TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
+                            TableQuery.GenerateFilterCondition("Year", QueryComparisons.Equal, "2013")));
+
+            // The date range is applied in memory after the partition query, so every row for the
+            // symbol is downloaded before filtering.
+            var sRecord = table.ExecuteQuery(rangeQuery)
+                .Where(p => p.Date >= DateTime.Parse(lwDate) &&
+                            p.Date <= DateTime.Parse(hgDate)).OrderBy(e => e.RowKey);
+            return sRecord;
+        }
+    }
+}
