@@ -2,7 +2,7 @@ namespace DORDAREN.Modules.Companies.ModuleDefinitions
 {
     using System.Diagnostics.Contracts;
     using System.Diagnostics.CodeAnalysis;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Prism.Modularity;
     using Microsoft.Practices.Prism.Regions;
     using GARVILIX.Infrastructure.Helper;

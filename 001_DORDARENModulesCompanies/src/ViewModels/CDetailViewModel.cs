@@ -6,7 +6,6 @@ namespace DORDAREN.Modules.Companies.ViewModels
     using System;
     using System.Collections.Generic;
     using Microsoft.Practices.Prism.Events;
-    using Microsoft.Practices.Prism.Commands;
     using DORDAREN.Modules.Companies.Service;
     using GARVILIX.Infrastructure.CompositeEvents;
     using GARVILIX.Infrastructure.CompositeEvents.EventParameters;

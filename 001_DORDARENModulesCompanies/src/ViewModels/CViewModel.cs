@@ -8,17 +8,17 @@ namespace DORDAREN.Modules.Companies.ViewModels
     using System.Linq;
     using System.Collections.Generic;
     using Microsoft.Practices.Prism.Events;
-    using Microsoft.Practices.Prism.Commands;
     using DORDAREN.Modules.Companies.Service;
     using GARVILIX.Infrastructure.CompositeEvents;
     using GARVILIX.Infrastructure.CompositeEvents.EventParameters;
     using GARVILIX.Infrastructure.Helper;
+    using GARVILIX.Infrastructure.Interfaces;
     using GARVILIX.Infrastructure.Model.Company;
 
     /// <summary>
     /// The main view model for the company list.
     /// </summary>
-    public class CViewModel : ViewModelManager
+    public class CViewModel : ViewModelManager, ICompaniesViewModel
     {
         private string _selectedSymbol;
         private ObservableCollection<CompanyModel> _companyModels;
@@ -103,13 +103,13 @@ namespace DORDAREN.Modules.Companies.ViewModels
         private void UpdateDataRecord(Dictionary<string, string> srUpdate)
         {
             // Only the first company with a matching symbol is updated; an update for a symbol not
-            // in the list is ignored. double.Parse throws on a missing key or malformed number.
+            // in the list is ignored. A missing key throws.
             foreach (var company in
                 this.CompanyModels.Where(company => company.Symbol.Equals(srUpdate["Symbol"])))
             {
-                company.Change = double.Parse(srUpdate["Change"]);
-                company.ChangePercent = double.Parse(srUpdate["ChangePercent"]);
-                company.CurrentPrice = double.Parse(srUpdate["CurrentValue"]);
+                company.Change = srUpdate["Change"];
+                company.ChangePercent = srUpdate["ChangePercent"];
+                company.CurrentPrice = srUpdate["CurrentValue"];
                 // Throws if no view has attached UpdateGridRow. The index handed over is the list
                 // position, which the view maps to a grid row handle.
                 UpdateGridRow.Invoke(CompanyModels.IndexOf(company));

@@ -1,5 +1,5 @@
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using GARVILIX.Infrastructure.CompositeEvents;
 using GARVILIX.Infrastructure.Helper;
 using GARVILIX.Modules.PriceChange.View;

@@ -1,6 +1,6 @@
 namespace GARVILIX.Modules.NewsFeed.ModuleDefinitions
 {
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Microsoft.Practices.Prism.Regions;
 

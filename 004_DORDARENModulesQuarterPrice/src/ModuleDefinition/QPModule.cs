@@ -1,6 +1,6 @@
 using DORDAREN.Modules.QuarterPrice.View;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using GARVILIX.Infrastructure.Helper;
 
 namespace DORDAREN.Modules.QuarterPrice.ModuleDefinition

@@ -21,7 +21,7 @@ namespace DORDAREN.Modules.QuarterPrice.Util
             CloudTable cloudTable = tableClient.GetTableReference(_qpTable);
 
             // Create a retrieve operation that takes a SRQuarterDataModel entity.
-            TableOperation retrieveOperation = TableOperation.Retrieve<SRQuarterDataModel>(symbol.GetExchange(), symbol);
+            TableOperation retrieveOperation = TableOperation.Retrieve<SRQuarterDataModel>(ExchangeSymbol.GetExchange(symbol), symbol);
 
             // Execute the operation.
             TableResult retrievedResult = cloudTable.Execute(retrieveOperation);

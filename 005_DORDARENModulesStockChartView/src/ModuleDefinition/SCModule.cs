@@ -1,10 +1,10 @@
-using DORDAREN.Infrastructure.Helper;
-using DORDAREN.Infrastructure.Interfaces;
-using DORDAREN.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Interfaces;
+using GARVILIX.Infrastructure.Model.Summary;
 using DORDAREN.Modules.StockChartView.View;
 using DORDAREN.Modules.StockChartView.ViewModel;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace DORDAREN.Modules.StockChartView.ModuleDefinition
 {

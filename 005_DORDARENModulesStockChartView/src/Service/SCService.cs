@@ -1,7 +1,7 @@
-using DORDAREN.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Model.Summary;
 using DORDAREN.Modules.StockChartView.Util;
 using System;
-using DORDAREN.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Helper;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using DORDAREN.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Model.Summary;
 using System.Threading;
 
 namespace DORDAREN.Modules.StockChartView.Util

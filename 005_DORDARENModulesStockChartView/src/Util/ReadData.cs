@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DORDAREN.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Model.Summary;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Table;
 using System;

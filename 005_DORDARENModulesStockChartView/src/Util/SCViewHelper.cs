@@ -1,8 +1,7 @@
 using DevExpress.Xpf.Charts;
-using DORDAREN.Infrastructure.Controls.Chart;
-using DORDAREN.Infrastructure.Helper;
-using DORDAREN.Infrastructure.Model.Summary;
-using DORDAREN.Infrastructure.Resources.Styles;
+using GARVILIX.Infrastructure.Controls.Chart;
+using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Model.Summary;
 using DORDAREN.Modules.StockChartView.ViewModel;
 using System.Collections.ObjectModel;
 
@@ -18,7 +17,7 @@ namespace DORDAREN.Modules.StockChartView.Util
 
         private readonly SCViewModel _scViewModel;
 
-        private GSChart _scChartControl;
+        private SRChart _scChartControl;
 
         private CandleStickSeries2D _scChartSeries;
 
@@ -28,7 +27,7 @@ namespace DORDAREN.Modules.StockChartView.Util
             set { PropertyValueChange("SCChartSeries", ref _scChartSeries, value); }
         }
 
-        public GSChart SCChartControl
+        public SRChart SCChartControl
         {
             get { return _scChartControl; }
             set { PropertyValueChange("SCChartControl", ref _scChartControl, value); }
@@ -36,7 +35,7 @@ namespace DORDAREN.Modules.StockChartView.Util
 
         private ObservableCollection<StockHistoryRecordModel> _data;
 
-        public SCViewHelper(SCViewModel scViewModel, GSChart scChart)
+        public SCViewHelper(SCViewModel scViewModel, SRChart scChart)
         {
             _scChartSeries = new CandleStickSeries2D();
             _scViewModel = scViewModel;
@@ -47,7 +46,7 @@ namespace DORDAREN.Modules.StockChartView.Util
             _scViewModel.CompanySelectionChanged = PopulateSCChart;
             
             ///Setup the chart control 
-            GSChartAxisConfiguration.ConfigureMonthChart(_scChartControl, 2,"dd");
+            SRChartAxisConfiguration.ConfigureMonthChart(_scChartControl, 2,"dd");
             _scChartControl.GSChartTitle.Content = _scChartTitle;
             _scChartControl.GSChartTitle.Visible = false;
             _scChartControl.IsStockChart = true;
@@ -83,7 +82,7 @@ namespace DORDAREN.Modules.StockChartView.Util
             SCChartControl.GSChartTitle.Visible = false;
         }
 
-        private void AdjustAxisRange(int count, GSChart gsChart)
+        private void AdjustAxisRange(int count, SRChart gsChart)
         {
             gsChart.GSChartXAxis.Range.SetInternalMinMaxValues(0, 20);
            

@@ -1,8 +1,7 @@
 using DevExpress.Xpf.Charts;
-using DORDAREN.Infrastructure.Helper;
-using DORDAREN.Infrastructure.Interfaces;
-using DORDAREN.Infrastructure.Model.Summary;
-using DORDAREN.Infrastructure.Resources.Styles;
+using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Interfaces;
+using GARVILIX.Infrastructure.Model.Summary;
 using DORDAREN.Modules.StockChartView.ViewModel;
 using DORDAREN.Modules.StockChartView.Util;
 using System.Windows;

@@ -1,15 +1,14 @@
-using DORDAREN.Infrastructure.CompositeEvents;
-using DORDAREN.Infrastructure.CompositeEvents.EventParameters;
-using DORDAREN.Infrastructure.Helper;
-using DORDAREN.Infrastructure.Interfaces;
-using DORDAREN.Infrastructure.Model.Summary;
-using DORDAREN.Infrastructure.Resources;
+using GARVILIX.Infrastructure.CompositeEvents;
+using GARVILIX.Infrastructure.CompositeEvents.EventParameters;
+using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Interfaces;
+using GARVILIX.Infrastructure.Model.Summary;
 using DORDAREN.Modules.StockChartView.Service;
 using Microsoft.Practices.Prism.Events;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using DORDAREN.Modules.StockChartView.Util;
 
 namespace DORDAREN.Modules.StockChartView.ViewModel

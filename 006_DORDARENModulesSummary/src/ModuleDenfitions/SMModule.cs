@@ -1,11 +1,10 @@
 namespace DORDAREN.Modules.Summary.ModuleDenfitions
 {
     using Microsoft.Practices.Prism.Modularity;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Prism.Regions;
-    using Infrastructure.Constants;
     using Views;
-    using Infrastructure.Helper;
+    using GARVILIX.Infrastructure.Helper;
 
     /// <summary>
     /// Prism module that places the price index view in the main screen.

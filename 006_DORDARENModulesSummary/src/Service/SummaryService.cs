@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using DORDAREN.Modules.Summary.Util;
-using DORDAREN.Infrastructure.Model.Summary;
-using DORDAREN.Infrastructure.Model;
+using GARVILIX.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Model;
 using System.Threading;
-using DORDAREN.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Helper;
 
 namespace DORDAREN.Modules.Summary.Service
 {

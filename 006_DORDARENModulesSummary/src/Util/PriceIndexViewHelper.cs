@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Xpf.Charts;
-using DORDAREN.Infrastructure.Controls.Chart;
+using GARVILIX.Infrastructure.Controls.Chart;
 using DORDAREN.Modules.Summary.ViewModels;
 
 namespace DORDAREN.Modules.Summary.Util
@@ -17,8 +17,8 @@ namespace DORDAREN.Modules.Summary.Util
     {
         public Canvas CnvCrossHair { get; set; }
         public StackPanel SPCursorPointValue { get; set; }
-        public GSChart LineChart { get; set; }
-        public GSChart AreaChart { get; set; }
+        public SRChart LineChart { get; set; }
+        public SRChart AreaChart { get; set; }
         public TextBlock DtValue { get; set; }
     }
 
@@ -136,7 +136,7 @@ namespace DORDAREN.Modules.Summary.Util
             // One-day charts plot against a running index starting at 1 rather than the timestamp,
             // e.g. three records give x = 1, 2, 3 in date order; other charts plot by date.
             var xValue = 1;
-            _piViewModel.ASeries = DORDAREN.Infrastructure.Controls.Chart.CreateChartSeries.GetAreaSeries(isDay == true, isDay == true, symbol);
+            _piViewModel.ASeries = GARVILIX.Infrastructure.Controls.Chart.CreateChartSeries.GetAreaSeries(isDay == true, isDay == true, symbol);
 
             foreach (var stpi in _piViewModel.PIDataRecords.OrderBy(p => p.Date))
             {
@@ -157,7 +157,7 @@ namespace DORDAREN.Modules.Summary.Util
         public void FillLineChartSeries(string symbol, bool? dayChart)
         {
             var xValue = 1;
-            _piViewModel.LSeries = DORDAREN.Infrastructure.Controls.Chart.CreateChartSeries.GetLineSeries(dayChart == true, dayChart == true, 1, symbol);
+            _piViewModel.LSeries = GARVILIX.Infrastructure.Controls.Chart.CreateChartSeries.GetLineSeries(dayChart == true, dayChart == true, 1, symbol);
 
             foreach (var stpi in _piViewModel.PIDataRecords.OrderBy(p => p.Date))
             {
@@ -176,7 +176,7 @@ namespace DORDAREN.Modules.Summary.Util
         /// <summary>
         /// Unpopulate Summaryinformation on Demand
         /// </summary>
-        public void DeletePriceIndexUIItems(GSChart smChart, StackPanel smStackPanel,  string symbol)
+        public void DeletePriceIndexUIItems(SRChart smChart, StackPanel smStackPanel,  string symbol)
         {
             // Removes only the first series whose DisplayName equals the symbol.
             for (var i = 0; i < smChart.GSChartDiagram.Series.Count; i++)
@@ -217,12 +217,12 @@ namespace DORDAREN.Modules.Summary.Util
         /// </summary>
         public void ResetAreaChartSeries()
         {
-            GSChart smChart = _piViewUICollection[_piViewModel.SType].AreaChart;
+            SRChart smChart = _piViewUICollection[_piViewModel.SType].AreaChart;
             ResetChart.ResetSeriesAndUI(smChart);
         }
 
         public void ResetLineChartUICollection(Canvas cnv, StackPanel sp,
-                                               GSChart smChart)
+                                               SRChart smChart)
         {
             ResetChart.ResetSeriesAndUI(smChart);
             if (cnv != null && cnv.Children.Count > 0) cnv.Children.Clear();
@@ -234,12 +234,12 @@ namespace DORDAREN.Modules.Summary.Util
         /// </summary>
         public void PopulatePriceIndexAreaChart() 
         {
-            GSChart smChart = _piViewUICollection[_piViewModel.SType].AreaChart;
+            SRChart smChart = _piViewUICollection[_piViewModel.SType].AreaChart;
             // Date range axes depend on the chosen span in days, so they are set up again on each
             // fill instead of once in InitializeChartSeries.
             if (_piViewModel.SType == SearchType.DateRange)
             {
-                GSChartAxisConfiguration.InitializeDateTimeChartSeries(smChart, SMChartConfigure.SearchTypeToAxisFormatConverter(SearchType.DateRange), true, _chartTitle,_piViewModel.DateRangeDuration.Days);
+                SRChartAxisConfiguration.InitializeDateTimeChartSeries(smChart, SMChartConfigure.SearchTypeToAxisFormatConverter(SearchType.DateRange), true, _chartTitle,_piViewModel.DateRangeDuration.Days);
             }
 
             smChart.GSChartTitle.Visible = false;
@@ -249,7 +249,7 @@ namespace DORDAREN.Modules.Summary.Util
             smChart.GSChartDiagram.Series.Add(smChart.GSAreaChartSeries);
         }
 
-        public void PopulatePriceIndexLineChart(CrossHairUICollection crossHairCollection, GSChart smChart)
+        public void PopulatePriceIndexLineChart(CrossHairUICollection crossHairCollection, SRChart smChart)
         {
             // For one-day charts, the crosshair's DayChart flag is turned off before the
             // collection is registered.
@@ -305,7 +305,7 @@ namespace DORDAREN.Modules.Summary.Util
             }
             if (_piViewModel.SType == SearchType.DateRange)
             {
-                GSChartAxisConfiguration.InitializeDateTimeChartSeries(smChart, SMChartConfigure.SearchTypeToAxisFormatConverter(SearchType.DateRange), false, _chartTitle, _piViewModel.DateRangeDuration.Days);
+                SRChartAxisConfiguration.InitializeDateTimeChartSeries(smChart, SMChartConfigure.SearchTypeToAxisFormatConverter(SearchType.DateRange), false, _chartTitle, _piViewModel.DateRangeDuration.Days);
             }
 
             FillLineChartSeries(symbol, (_piViewModel.SType == SearchType.OneDay));
@@ -324,13 +324,13 @@ namespace DORDAREN.Modules.Summary.Util
                 if (uiType.Key == SearchType.DateRange) continue;
                 if (uiType.Key == SearchType.OneDay)
                 {
-                    GSChartAxisConfiguration.InitializeCustomDayChartSeries(uiType.Value.AreaChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), true, _chartTitle);
-                    GSChartAxisConfiguration.InitializeCustomDayChartSeries(uiType.Value.LineChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), false, _chartTitle);
+                    SRChartAxisConfiguration.InitializeCustomDayChartSeries(uiType.Value.AreaChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), true, _chartTitle);
+                    SRChartAxisConfiguration.InitializeCustomDayChartSeries(uiType.Value.LineChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), false, _chartTitle);
                 }
                 else
                 {
-                    GSChartAxisConfiguration.InitializeDateTimeChartSeries(uiType.Value.AreaChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), true, _chartTitle, 0);
-                    GSChartAxisConfiguration.InitializeDateTimeChartSeries(uiType.Value.LineChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), false, _chartTitle, 0);
+                    SRChartAxisConfiguration.InitializeDateTimeChartSeries(uiType.Value.AreaChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), true, _chartTitle, 0);
+                    SRChartAxisConfiguration.InitializeDateTimeChartSeries(uiType.Value.LineChart, SMChartConfigure.SearchTypeToAxisFormatConverter(uiType.Key), false, _chartTitle, 0);
                 }
             }
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
 using System.Linq;
-using DORDAREN.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Model.Summary;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Table;
 
@@ -12,13 +12,13 @@ namespace DORDAREN.Modules.Summary.Util
     /// Reads stock history rows for one symbol from the StockHistoryRecord table, where the symbol
     /// is the partition key.
     /// </summary>
-    class ReadData
+    public class ReadData
     {
         /// <summary>
         /// The connection string is parsed when the object is constructed, so a missing
         /// "StorageConnectionString" entry fails at construction, not at query time.
         /// </summary>
-        private readonly CloudStorageAccount _storageAccount = CloudStorageAccount.Parse(ConfigurationManager.ConnectionStrings["StorageConnectionString"].ConnectionString);
+        protected readonly CloudStorageAccount _storageAccount = CloudStorageAccount.Parse(ConfigurationManager.ConnectionStrings["StorageConnectionString"].ConnectionString);
         private const string _shtableName = "StockHistoryRecord";
 
         /// <summary>

@@ -1,4 +1,4 @@
-using DORDAREN.Infrastructure.Controls.Chart;
+using GARVILIX.Infrastructure.Controls.Chart;
 using DORDAREN.Modules.Summary.ViewModels;
 using System.Windows;
 using System.Windows.Media;

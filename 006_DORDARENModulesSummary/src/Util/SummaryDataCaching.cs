@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using DORDAREN.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Model.Summary;
 using DORDAREN.Modules.Summary.Service;
 
 namespace DORDAREN.Modules.Summary.Util

@@ -7,12 +7,12 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Charts;
-using DORDAREN.Infrastructure.CompositeEvents;
-using DORDAREN.Infrastructure.CompositeEvents.EventParameters;
-using DORDAREN.Infrastructure.Helper;
-using DORDAREN.Infrastructure.Interfaces;
-using DORDAREN.Infrastructure.Logging;
-using DORDAREN.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.CompositeEvents;
+using GARVILIX.Infrastructure.CompositeEvents.EventParameters;
+using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Interfaces;
+using GARVILIX.Infrastructure.Logging;
+using GARVILIX.Infrastructure.Model.Summary;
 using DORDAREN.Modules.Summary.Service;
 using DORDAREN.Modules.Summary.Util;
 
@@ -26,7 +26,9 @@ namespace DORDAREN.Modules.Summary.ViewModels
         OneDay = 1,
         OneMonth,
         OneYear,
-        DateRange
+        DateRange,
+        Current,
+        Year
     }
 
     /// <summary>
@@ -278,7 +280,7 @@ namespace DORDAREN.Modules.Summary.ViewModels
         public void OnViewLoad(object parameter)
         {
             var comVmInstance =
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.TryResolveReference
+                CommonServiceLocator.ServiceLocator.Current.TryResolveReference
                     <ICompaniesViewModel>();
 
             if (!String.IsNullOrEmpty(comVmInstance.SelectedSymbol))
@@ -467,7 +469,7 @@ namespace DORDAREN.Modules.Summary.ViewModels
             }
             catch (Exception ex)
             {
-                WELLANOLogging.LogServiceCommunication("Price Index data fetch", ex);
+                SRLogging.LogServiceCommunication("Price Index data fetch", ex);
             }
         }
 

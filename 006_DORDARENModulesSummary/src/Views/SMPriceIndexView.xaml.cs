@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
-using DORDAREN.Infrastructure.CompositeEvents.EventParameters;
-using DORDAREN.Infrastructure.Controls.Chart;
+using GARVILIX.Infrastructure.CompositeEvents.EventParameters;
+using GARVILIX.Infrastructure.Controls.Chart;
 using DORDAREN.Modules.Summary.Util;
 using DORDAREN.Modules.Summary.ViewModels;
 
@@ -48,7 +48,7 @@ namespace DORDAREN.Modules.Summary.Views
         {
             // Exports the line chart of whichever period is currently selected; SType must be one
             // of the four keys filled in FillUICollection or the lookup throws.
-            var chartExport = new GSChartExport(_piViewUICollection[_viewModel.SType].LineChart);
+            var chartExport = new SRChartExport(_piViewUICollection[_viewModel.SType].LineChart);
             // Button names carry a three-letter "btn" prefix, so Substring(3) yields "Excel",
             // "PDF" or "Image" as the export format; renaming a button changes the format passed.
             chartExport.ExportChart((System.Windows.DataTemplate)Resources["ChartData"], (sender as Button).Name.Substring(3));

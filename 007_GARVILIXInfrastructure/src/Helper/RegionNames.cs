@@ -14,5 +14,7 @@ namespace GARVILIX.Infrastructure.Helper
         public const string FinancialRegion = "FinancialRegion";
         public const string PriceChangeChartRegion = "PriceChangeChartRegion";
         public const string QuarterPriceRegion = "QuarterPriceRegion";
+        public const string StockChartRegion = "StockChartRegion";
+        public const string BottomRightMainRegion = "BottomRightMainRegion";
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Threading;
 using DevExpress.Xpf.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using GARVILIX.Infrastructure.Interfaces;
 
 namespace GARVILIX.Infrastructure.Helper

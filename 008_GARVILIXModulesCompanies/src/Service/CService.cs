@@ -41,7 +41,7 @@ namespace GARVILIX.Modules.Companies.Service
                                                                      // threading detection is turned off in CView.
                                                                      dataRecords.Add(js);
                                                                  }
-                                                             });
+                                                             }, 0, System.Threading.ThreadPriority.Highest);
         }
 
         public void GetCompanyDynamicDetails(CompanyDetailsModel cdModel,string symbol,Action<CompanyDetailsModel> cdAction)

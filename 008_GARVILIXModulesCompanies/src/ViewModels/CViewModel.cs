@@ -6,12 +6,13 @@ using System.Windows.Input;
 using GARVILIX.Infrastructure.CompositeEvents;
 using GARVILIX.Infrastructure.CompositeEvents.EventParameters;
 using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Interfaces;
 using GARVILIX.Infrastructure.Model.Company;
 using GARVILIX.Modules.Companies.Service;
 
 namespace GARVILIX.Modules.Companies.ViewModels
 {
-	public class CViewModel : ViewModelManager
+	public class CViewModel : ViewModelManager, ICompaniesViewModel
     {
         #region Fields
 

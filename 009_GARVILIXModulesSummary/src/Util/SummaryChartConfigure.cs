@@ -3,6 +3,7 @@ namespace GARVILIX.Modules.Summary.Util
   using System.Windows.Media;
 
   using GARVILIX.Infrastructure.Controls.Chart;
+  using DORDAREN.Modules.Summary.ViewModels;
   using GARVILIX.Modules.Summary.ViewModels;
 
   /// <summary>
@@ -26,17 +27,17 @@ namespace GARVILIX.Modules.Summary.Util
       switch (ct)
       {
       case SearchType.DateRange:
-        return XAxisFormatType.YM;
+        return XAxisFormatType.DateRange;
 
       case SearchType.OneDay:
-        return XAxisFormatType.YMDHM;
+        return XAxisFormatType.OneDay;
       case SearchType.OneMonth:
-        return XAxisFormatType.MDHM;
+        return XAxisFormatType.OneMonth;
       case SearchType.OneYear:
-        return XAxisFormatType.YMD;
+        return XAxisFormatType.OneYear;
 
         default:
-        return XAxisFormatType.YMD;
+        return XAxisFormatType.OneYear;
       }
     }
 

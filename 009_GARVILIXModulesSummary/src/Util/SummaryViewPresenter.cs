@@ -4,6 +4,7 @@ using System.Linq;
 using GARVILIX.Infrastructure.Controls.Chart;
 using GARVILIX.Infrastructure.Helper;
 using GARVILIX.Infrastructure.Model.Summary;
+using DORDAREN.Modules.Summary.ViewModels;
 using GARVILIX.Modules.Summary.ViewModels;
 using DevExpress.Xpf.Charts;
 using System.Windows.Controls;

@@ -1,13 +1,13 @@
 using DevExpress.Xpf.Charts;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using GARVILIX.Infrastructure.CompositeEvents;
 using GARVILIX.Infrastructure.CompositeEvents.EventParameters;
-using GARVILIX.Infrastructure.Constants;
 using GARVILIX.Infrastructure.Helper;
 using GARVILIX.Infrastructure.Logging;
 using GARVILIX.Infrastructure.Model.Summary;
 using GARVILIX.Modules.Summary.Service;
+using DORDAREN.Modules.Summary.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

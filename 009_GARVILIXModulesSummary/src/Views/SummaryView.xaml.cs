@@ -5,6 +5,7 @@ namespace GARVILIX.Modules.Summary.Views
 
   using GARVILIX.Infrastructure.Controls.Chart;
   using GARVILIX.Modules.Summary.Util;
+  using DORDAREN.Modules.Summary.ViewModels;
   using GARVILIX.Modules.Summary.ViewModels;
 
   /// <summary>

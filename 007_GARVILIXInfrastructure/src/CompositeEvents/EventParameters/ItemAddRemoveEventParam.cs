@@ -9,5 +9,6 @@ namespace GARVILIX.Infrastructure.CompositeEvents.EventParameters
         public string CurrentPrice { get; set; }
         public string Change { get; set; }
         public string ChangePercent { get; set; }
+        public System.Collections.Generic.List<string> SymbolList { get; set; }
     }
 }
