@@ -144,7 +144,7 @@ namespace DORDAREN.Modules.Companies.ViewModels
             // Writes the field directly so the SelectedSymbol setter's change notification is not
             // raised.
             this._selectedSymbol = symbol;
-            var param = new ItemAddRemoveEventParam { SelectedSymbol = symbol, Change = change, CurrentPrice = currentValue, ChangePercent = changePercent };
+            var param = new ItemAddRemoveEventParam { SelectedSymbol = symbol, Change = change, CurrentPrice = currentValue, ChangePercent = changePercent, SymbolList = ExchangeSymbol.Symbols };
             this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Publish(param);
         }
 

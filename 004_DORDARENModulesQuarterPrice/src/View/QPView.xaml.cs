@@ -1,5 +1,9 @@
+using System;
+using System.Globalization;
 using System.Windows.Controls;
+using DevExpress.Xpf.Charts;
 using DORDAREN.Modules.QuarterPrice.ViewModel;
+using GARVILIX.Infrastructure.Model.StockRecord;
 
 namespace DORDAREN.Modules.QuarterPrice.View
 {
@@ -15,8 +19,23 @@ namespace DORDAREN.Modules.QuarterPrice.View
             // service fills in place.
             var qunarterPricePriceView = new QPViewModel();
             pieChartControl.DataContext = qunarterPricePriceView.CompanyQuarterRecord;
+            // The service fills the record on a background thread; each filled quarter becomes a slice.
+            qunarterPricePriceView.CompanyQuarterRecord.PropertyChanged +=
+                (sender, e) => Dispatcher.BeginInvoke(new Action(() => ShowQuarters(qunarterPricePriceView.CompanyQuarterRecord)));
             // The Unloaded trigger runs this command, which unsubscribes the view model's events.
             UnloadCommand.Command = qunarterPricePriceView.ViewUnloadCommand;
+        }
+
+        private void ShowQuarters(SRQuarterDataModel record)
+        {
+            Series.Points.Clear();
+            var quarters = new[] { record.LastQ, record.SecondLastQ, record.ThirdLastQ, record.ForthLastQ,
+                                   record.FifthLastQ, record.SixthLastQ, record.SeventhLastQ, record.EighthLastQ };
+            for (var i = 0; i < quarters.Length; i++)
+            {
+                if (!string.IsNullOrEmpty(quarters[i]))
+                    Series.Points.Add(new SeriesPoint("Q-" + (i + 1), double.Parse(quarters[i], CultureInfo.InvariantCulture)));
+            }
         }
     }
 }

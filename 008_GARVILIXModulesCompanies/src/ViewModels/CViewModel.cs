@@ -90,7 +90,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
             _selectedSymbol = symbol;
 
           var itemEventParam = new ItemAddRemoveEventParam()
-                                 {SelectedSymbol = symbol, Change = change, CurrentPrice = currentValue, ChangePercent=changePercent};
+                                 {SelectedSymbol = symbol, Change = change, CurrentPrice = currentValue, ChangePercent=changePercent, SymbolList = ExchangeSymbol.Symbols};
             EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Publish(itemEventParam);
         }
         private void DisposeLocal()

@@ -86,7 +86,7 @@ namespace GARVILIX.Modules.Summary.Service
             {
                 priceRecord.Add(new StockHistoryRecordModel
                 {
-                    Price = allRecords[i].CurrentValue,
+                    Price = allRecords[i].Price,
                     Symbol = allRecords[i].Symbol,
                     Date = DateTime.Parse(allRecords[i].Date),
                     Counter = allRecords[i].Counter

@@ -37,7 +37,7 @@ namespace StockRightMaintain.Entities
 
         public string SecondLastQ { get; set; }
 
-        public string ThridLastQ { get; set; }
+        public string ThirdLastQ { get; set; }
 
         public string ForthLastQ { get; set; }
 
