@@ -19,8 +19,8 @@ namespace GARVILIX.Infrastructure.Helper
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Unchecking returns the enum member with value 0, not the previous selection.
-            return ((bool)value) ? Enum.Parse(EnumType, parameter.ToString()) : Enum.ToObject(EnumType, 0);
+            // Unchecking writes nothing back, so the radio button that is checked sets the value.
+            return ((bool)value) ? Enum.Parse(EnumType, parameter.ToString()) : Binding.DoNothing;
         }
         #endregion
     }

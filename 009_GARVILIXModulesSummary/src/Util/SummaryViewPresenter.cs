@@ -289,8 +289,8 @@ namespace GARVILIX.Modules.Summary.Util
 
             if (_smViewModel.SType == SearchType.Current)
             {
-                // Live area points are numbered from 1, while live line points start at 0.
-                var count = 1;
+                // Live area points are numbered from 0, like the line points and AddChartPoint.
+                var count = 0;
                 // Throws if there are no live records, because the series is named after the first
                 // one.
                 var cSeries = CreateChartSeries.GetAreaSeries(true,false,_smViewModel.PICurrentDataRecords[0].Symbol);
