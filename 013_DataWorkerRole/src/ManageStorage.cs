@@ -251,7 +251,7 @@ namespace DataWorkerRole
                     {
                         LastQ = avgFirst3Months.ToString(CultureInfo.InvariantCulture),
                         SecondLastQ = avgSecond3Months.ToString(CultureInfo.InvariantCulture),
-                        ThridLastQ = avgThird3Months.ToString(CultureInfo.InvariantCulture),
+                        ThirdLastQ = avgThird3Months.ToString(CultureInfo.InvariantCulture),
                         ForthLastQ = avgFourth3Months.ToString(CultureInfo.InvariantCulture),
                         FifthLastQ = avgFifth3Months.ToString(CultureInfo.InvariantCulture),
                         SixthLastQ = avgSixth3Months.ToString(CultureInfo.InvariantCulture),

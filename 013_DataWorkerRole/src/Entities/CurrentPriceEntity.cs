@@ -31,6 +31,7 @@ namespace DataWorkerRole.Entities
         private string _currentValue;
         private string _prevValue;
         private int _counter;
+        private string _volumn;
 
 
         public string Symbol { get { return _symbol; } set { _symbol = value; } }
@@ -45,6 +46,8 @@ namespace DataWorkerRole.Entities
         public string PrevValue { get { return _prevValue; } set { _prevValue = value; } }
 
         public int Counter { get { return _counter; } set { _counter = value; } }
+
+        public string Volumn { get { return _volumn; } set { _volumn = value; } }
 
 
 

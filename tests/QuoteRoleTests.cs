@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.ServiceBus;
+using Microsoft.ServiceBus.Messaging;
+using Microsoft.WindowsAzure;
+using ProcessSBMessageWR;
+using Xunit;
+
+namespace StockRight.Tests
+{
+    [CollectionDefinition("Quote role")]
+    public class QuoteRoleCollection : ICollectionFixture<RoleTables> { }
+
+    // Job 13: one pass of the live-quote role (010) over the quote service (stubs/yql).
+    [Collection("Quote role")]
+    public class QuoteRoleTests
+    {
+        private readonly RoleTables _tables;
+
+        public QuoteRoleTests(RoleTables tables) => _tables = tables;
+
+        [Fact]
+        public void PassStoresAndSendsEachQuote()
+        {
+            Uri address = ServiceBusEnvironment.CreateServiceUri("sb", CloudConfigurationManager.GetSetting("busNamespace"), string.Empty);
+            var manager = new NamespaceManager(address, null);
+            if (!manager.TopicExists("stockpricetopic")) manager.CreateTopic("stockpricetopic");
+            if (!manager.SubscriptionExists("stockpricetopic", "roletests")) manager.CreateSubscription("stockpricetopic", "roletests");
+            SubscriptionClient subscription = MessagingFactory.Create(address, null).CreateSubscriptionClient("stockpricetopic", "roletests");
+            for (BrokeredMessage old; (old = subscription.Receive()) != null;) old.Complete();
+            int counter = new Random().Next(1000, 1000000);
+
+            DataConsumer.GetInstance().OnNewMessageCallback(counter);
+
+            foreach (string symbol in RoleTables.Symbols)
+                Assert.Contains(_tables.Rows("PriceChangeRecord", symbol), e => e["Counter"].Int32Value == counter && e.Properties.ContainsKey("Volumn"));
+            var sent = new List<string>();
+            for (BrokeredMessage message; (message = subscription.Receive()) != null; message.Complete())
+                sent.Add(message.GetBody<Dictionary<string, string>>()["Symbol"]);
+            Assert.Equal(RoleTables.Symbols, sent.Distinct().OrderBy(s => s, StringComparer.Ordinal));
+        }
+
+        // The rules of the quote it reads (data: stubs/yql/data/quotes.csv).
+
+        [Fact]
+        public void ChangePercentIsFromTheOpenToThePrice()
+        {
+            // AAPL opened at 580.00 and trades at 551.00: (580 - 551) / 580 = 5 %, positive although the price fell.
+            Assert.Equal("5", YahooCurrentStockData.Fetch("AAPL")["ChangePercent"]);
+        }
+
+        [Fact]
+        public void EmptyFieldsBecomeZero()
+        {
+            // DELL's last quote (taken private in October 2013) has no change and no volume.
+            Dictionary<string, string> quote = YahooCurrentStockData.Fetch("DELL");
+            Assert.Equal(("0.0", "0.0", "0"), (quote["Change"], quote["Volumn"], quote["ChangePercent"]));
+        }
+    }
+}
