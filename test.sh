@@ -7,7 +7,7 @@ cd "$(dirname "$0")"
 work=$(mktemp -d)
 trap 'kill $(jobs -p) 2>/dev/null || true; rm -rf "$work"' EXIT
 node_modules/.bin/azurite-table --tableHost 127.0.0.1 --tablePort 10002 --location "$work/azurite" --silent --disableTelemetry &
-[ -f stubs/yql/server.py ] && python3 stubs/yql/server.py 10080 &
+python3 stubs/yql/server.py 10080 &
 dotnet build StockRight.slnx
 export SERVICEBUS_ROOT="$work/servicebus" http_proxy=http://127.0.0.1:10080 no_proxy=127.0.0.1,localhost
 dotnet test StockRight.slnx --no-build

@@ -20,10 +20,43 @@ namespace StockRight.Tests
         // One run of the history insert, shared by the tests that read what it stored.
         public readonly Lazy<bool> History = new Lazy<bool>(() => { new ManageStorage().InsertStockRecordTable(); return true; });
 
+        // The other inserts, each run once and read by the role's tests and the client's readers (ClientReaderTests).
+        public readonly Lazy<bool> Companies = new Lazy<bool>(() => { new ManageStorage().InsertCompanyTable(); return true; });
+        public readonly Lazy<bool> Details = new Lazy<bool>(() => { new ManageStorage().InsertCompanyDetailsTable(); return true; });
+
+        // Month m back from now closes at m, so quarter q (0 = last) averages months 3q..3q+2 to 3q+1.
+        public readonly Lazy<bool> Quarters;
+
+        // Two ORCL quotes of the quote role (010), copied into the day records.
+        public readonly Lazy<bool> DayRecords = new Lazy<bool>(() =>
+        {
+            var quoteRole = new ProcessSBMessageWR.ManageStorage();
+            quoteRole.InsertPriceChangeData(new Dictionary<string, string> { ["Symbol"] = "ORCL", ["Time"] = "9:05am", ["CurrentValue"] = "37.52", ["Change"] = "-0.38", ["Date"] = "1/6/2014", ["PrevValue"] = "37.90", ["Volumn"] = "4100" }, 1);
+            quoteRole.InsertPriceChangeData(new Dictionary<string, string> { ["Symbol"] = "ORCL", ["Time"] = "9:06am", ["CurrentValue"] = "37.60", ["Change"] = "-0.30", ["Date"] = "1/6/2014", ["PrevValue"] = "37.90", ["Volumn"] = "5200" }, 2);
+            new ManageStorage().InsertDayRecordTable();
+            return true;
+        });
+
         public RoleTables()
         {
             foreach (string name in new[] { "DetailsStockRecord", "CompanyStockRecord", "StockHistoryRecord", "QuarterPrice", "PriceChangeRecord", "DayPriceChangeRecord" })
                 Client.GetTableReference(name).CreateIfNotExists();
+            Quarters = new Lazy<bool>(() =>
+            {
+                CloudTable history = Client.GetTableReference("StockHistoryRecord");
+                foreach (string symbol in Symbols)
+                {
+                    var batch = new TableBatchOperation();
+                    for (int m = 0; m < 24; m++)
+                    {
+                        DateTime date = DateTime.Now.AddMonths(-m).AddDays(-1);
+                        batch.InsertOrReplace(new StockHistoryRecordEntity(symbol, "q" + m, date.Year.ToString()) { Date = date, Close = m });
+                    }
+                    history.ExecuteBatch(batch);
+                }
+                new ManageStorage().InsertQuarterData();
+                return true;
+            });
         }
 
         public List<DynamicTableEntity> Rows(string table, string partition) =>
@@ -48,7 +81,7 @@ namespace StockRight.Tests
         [Fact]
         public void CompanyDetailsAreStoredPerExchange()
         {
-            new ManageStorage().InsertCompanyDetailsTable();
+            _ = _tables.Details.Value;
 
             Assert.Equal(8, _tables.Rows("DetailsStockRecord", "NasdaqNM").Count);
             DynamicTableEntity ibm = _tables.Row("DetailsStockRecord", "NYSE", "IBM");
@@ -59,7 +92,7 @@ namespace StockRight.Tests
         [Fact]
         public void CompaniesAreStoredPerExchange()
         {
-            new ManageStorage().InsertCompanyTable();
+            _ = _tables.Companies.Value;
 
             Assert.Equal(5, _tables.Rows("CompanyStockRecord", "NYSE").Count);
             Assert.Equal("-5.01%", _tables.Row("CompanyStockRecord", "NasdaqNM", "AAPL")["PercentChangeFromYearHigh"].StringValue);
@@ -77,20 +110,7 @@ namespace StockRight.Tests
         [Fact]
         public void QuarterPricesAverageTheLast24Months()
         {
-            // Month m back from now closes at m, so quarter q (0 = last) averages months 3q..3q+2 to 3q+1.
-            CloudTable history = _tables.Client.GetTableReference("StockHistoryRecord");
-            foreach (string symbol in RoleTables.Symbols)
-            {
-                var batch = new TableBatchOperation();
-                for (int m = 0; m < 24; m++)
-                {
-                    DateTime date = DateTime.Now.AddMonths(-m).AddDays(-1);
-                    batch.InsertOrReplace(new StockHistoryRecordEntity(symbol, "q" + m, date.Year.ToString()) { Date = date, Close = m });
-                }
-                history.ExecuteBatch(batch);
-            }
-
-            new ManageStorage().InsertQuarterData();
+            _ = _tables.Quarters.Value;
 
             DynamicTableEntity msft = _tables.Row("QuarterPrice", "NasdaqNM", "MSFT");
             Assert.Equal(new[] { "1", "4", "7", "10", "13", "16", "19", "22" },
@@ -100,11 +120,7 @@ namespace StockRight.Tests
         [Fact]
         public void DayRecordsCopyTheQuotesOfTheDay()
         {
-            var quoteRole = new ProcessSBMessageWR.ManageStorage();
-            quoteRole.InsertPriceChangeData(new Dictionary<string, string> { ["Symbol"] = "ORCL", ["Time"] = "9:05am", ["CurrentValue"] = "37.52", ["Change"] = "-0.38", ["Date"] = "1/6/2014", ["PrevValue"] = "37.90", ["Volumn"] = "4100" }, 1);
-            quoteRole.InsertPriceChangeData(new Dictionary<string, string> { ["Symbol"] = "ORCL", ["Time"] = "9:06am", ["CurrentValue"] = "37.60", ["Change"] = "-0.30", ["Date"] = "1/6/2014", ["PrevValue"] = "37.90", ["Volumn"] = "5200" }, 2);
-
-            new ManageStorage().InsertDayRecordTable();
+            _ = _tables.DayRecords.Value;
 
             DynamicTableEntity second = _tables.Row("DayPriceChangeRecord", "ORCL", "9:06am");
             Assert.Equal(("37.60", 2, "1/6/2014"), (second["Price"].StringValue, second["Counter"].Int32Value.Value, second["Date"].StringValue));
