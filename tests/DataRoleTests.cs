@@ -13,7 +13,8 @@ namespace StockRight.Tests
     // The tables the roles write (the maintenance tool creates them in a deployment), read back as plain rows.
     public class RoleTables
     {
-        public static readonly string[] Symbols = { "AAPL", "ADBE", "DELL", "GOOG", "HPQ", "IBM", "INTC", "MSFT", "ORCL", "RHT", "SAP", "SNE", "YHOO" };
+        // The 13 symbols the roles fetch, as the client lists them (sorted).
+        public static readonly List<string> Symbols = GARVILIX.Infrastructure.Helper.ExchangeSymbol.Symbols;
 
         public readonly CloudTableClient Client = CloudStorageAccount.Parse(CloudConfigurationManager.GetSetting("StorageConnectionString")).CreateCloudTableClient();
 
