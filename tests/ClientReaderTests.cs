@@ -61,9 +61,11 @@ namespace StockRight.Tests
         {
             _ = _tables.History.Value;
 
-            StockHistoryRecordModel day = new ChartReadData().RetrieveStockHistoryRecordsOnDateRange("IBM",
-                new DateTime(2013, 11, 1).ToShortDateString(), new DateTime(2013, 11, 30).ToShortDateString()).Single();
-            Assert.Equal((176.34, 177.79, 176.19, 176.90), (day.Open, day.High, day.Low, day.Close));
+            // In date order, although the role keyed IBM's 2013 rows newest first.
+            List<StockHistoryRecordModel> days = new ChartReadData().RetrieveStockHistoryRecordsOnDateRange("IBM",
+                new DateTime(2013, 8, 1).ToShortDateString(), new DateTime(2013, 11, 30).ToShortDateString()).ToList();
+            Assert.Equal(new[] { new DateTime(2013, 8, 15), new DateTime(2013, 11, 15) }, days.Select(d => d.Date));
+            Assert.Equal((176.34, 177.79, 176.19, 176.90), (days[1].Open, days[1].High, days[1].Low, days[1].Close));
         }
 
         [Fact]
@@ -93,7 +95,7 @@ namespace StockRight.Tests
             IEnumerable<StockHistoryRecordModel> rows = new ReadFinancialData().RetrieveStockHistoryRecordsOnDateRange("IBM",
                 new DateTime(2013, 1, 1).ToShortDateString(), new DateTime(2013, 12, 31).ToShortDateString());
             Assert.Equal(new[] { new DateTime(2013, 2, 15), new DateTime(2013, 5, 15), new DateTime(2013, 8, 15), new DateTime(2013, 11, 15) },
-                rows.Select(r => r.Date).OrderBy(d => d));
+                rows.Select(r => r.Date));
         }
     }
 }

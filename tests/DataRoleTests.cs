@@ -96,7 +96,8 @@ namespace StockRight.Tests
             _ = _tables.Companies.Value;
 
             Assert.Equal(5, _tables.Rows("CompanyStockRecord", "NYSE").Count);
-            Assert.Equal("-5.01%", _tables.Row("CompanyStockRecord", "NasdaqNM", "AAPL")["PercentChangeFromYearHigh"].StringValue);
+            DynamicTableEntity aapl = _tables.Row("CompanyStockRecord", "NasdaqNM", "AAPL");
+            Assert.Equal(("-5.01%", "2.38%"), (aapl["PercentChangeFromYearHigh"].StringValue, aapl["DivYieldPercent"].StringValue));
         }
 
         [Fact]

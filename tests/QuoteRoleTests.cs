@@ -46,8 +46,8 @@ namespace StockRight.Tests
         [Fact]
         public void ChangePercentIsFromTheOpenToThePrice()
         {
-            // AAPL opened at 580.00 and trades at 551.00: (580 - 551) / 580 = 5 %, positive although the price fell.
-            Assert.Equal("5", YahooCurrentStockData.Fetch("AAPL")["ChangePercent"]);
+            // AAPL opened at 580.00 and trades at 551.00: (551 - 580) / 580 = -5 %, negative as the price fell.
+            Assert.Equal("-5", YahooCurrentStockData.Fetch("AAPL")["ChangePercent"]);
         }
 
         [Fact]

@@ -88,9 +88,8 @@ namespace ProcessSBMessageWR
             double curr, prev;
             if (double.TryParse(currentVal, out curr) && double.TryParse(prevVal, out prev))
             {
-                // Sign is prev minus curr: prev 100, curr 110 gives -10. prev of 0 yields infinity
-                // or NaN, not an error.
-                var changeP = ((prev - curr)/prev) * 100;
+                // prev 100, curr 110 gives 10. prev of 0 yields infinity or NaN, not an error.
+                var changeP = ((curr - prev)/prev) * 100;
                 return changeP.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             return "0.0";

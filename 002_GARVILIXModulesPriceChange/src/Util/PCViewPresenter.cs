@@ -53,8 +53,8 @@ namespace GARVILIX.Modules.PriceChange.Util
             
             // double.Parse uses the current culture and throws on null or non-numeric strings, so
             // every one of the four fields must hold a number.
-            _yViewModel.BSeries.Points.Add(new SeriesPoint(_firstStack, double.Parse(_yViewModel.DataObject.EpsEstimateCurrentYear)));
-            _yViewModel.BSeries.Points.Add(new SeriesPoint(_secondStack, double.Parse(_yViewModel.DataObject.EpsEstimateNextYear)));
+            _yViewModel.BSeries.Points.Add(new SeriesPoint(_firstStack, double.Parse(_yViewModel.DataObject.YearlyHigh)));
+            _yViewModel.BSeries.Points.Add(new SeriesPoint(_secondStack, double.Parse(_yViewModel.DataObject.YearlyLow)));
             _yViewModel.BSeries.Points.Add(new SeriesPoint(_thirdStack, double.Parse(_yViewModel.DataObject.TwoHunderedDayMovingAverage)));
             _yViewModel.BSeries.Points.Add(new SeriesPoint(_forthStack, double.Parse(_yViewModel.DataObject.FiftydayMovingAverage)));
 

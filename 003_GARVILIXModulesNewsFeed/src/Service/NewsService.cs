@@ -40,15 +40,12 @@ namespace GARVILIX.Modules.NewsFeed.Service
                             x =>
                                 {
 
-                                        // Hour, minute and second are not zero-padded, so 9:05:07
-                                        // shows as "9:5:7". The date part follows the current
-                                        // culture's short date format.
+                                        // The date part follows the current culture's short date
+                                        // format.
                                         x.ClientTimeStamp = string.Format(
-                                            "{0} {1}:{2}:{3}", 
+                                            "{0} {1}", 
                                             x.Date.ToShortDateString(), 
-                                            x.Date.Hour.ToString(CultureInfo.InvariantCulture), 
-                                            x.Date.Minute.ToString(CultureInfo.InvariantCulture), 
-                                            x.Date.Second.ToString(CultureInfo.InvariantCulture));
+                                            x.Date.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
                                         temp.Add(x);
                                 });
                     },

@@ -5,6 +5,7 @@ namespace GARVILIX.Modules.NewsFeed.Util
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Text.RegularExpressions;
     using System.Xml;
     using System.Xml.Linq;
 
@@ -113,9 +114,8 @@ namespace GARVILIX.Modules.NewsFeed.Util
             int end = descriptionString.LastIndexOf(']');
             if (end < start) return string.Empty;
             string result = descriptionString.Substring(start, end - start);
-            // Every "at" substring is removed, including ones inside words: "Reuters at Yahoo"
-            // becomes "Reuters  Yahoo", and "Atlantic Data" becomes "Atlantic D".
-            return result.Contains("at") ? result.Replace("at", string.Empty) : result;
+            // "at" is removed only as a whole word: "at MarketWatch" becomes "MarketWatch".
+            return Regex.Replace(result, @"\bat\b\s*", string.Empty);
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace DORDAREN.Modules.StockChartView.Util
         /// <summary>
         /// The dates are parsed with DateTime.Parse under the current culture, so pass strings such
         /// as ToShortDateString output. Only the partition and Year filters run in storage. The
-        /// date range and RowKey sort run in memory. The query is deferred until the result is
+        /// date range and Date sort run in memory. The query is deferred until the result is
         /// enumerated.
         /// </summary>
         public IEnumerable<StockHistoryRecordModel> RetrieveStockHistoryRecordsOnDateRange(string symbol, string lwDate, string hgDate)
@@ -40,9 +40,9 @@ namespace DORDAREN.Modules.StockChartView.Util
                                        TableQuery.GenerateFilterCondition("Year", QueryComparisons.Equal, "2013"))
                     );
 
-            // Execute query - sort in ascending order based on the Column RowKey.
+            // Execute query - sort in ascending order based on the Column Date.
             return shTable.ExecuteQuery<StockHistoryRecordModel>(stockQuery)
-                .Where(p => p.Date >= DateTime.Parse(lwDate) && p.Date <= DateTime.Parse(hgDate)).OrderBy(e=>e.RowKey);
+                .Where(p => p.Date >= DateTime.Parse(lwDate) && p.Date <= DateTime.Parse(hgDate)).OrderBy(e=>e.Date);
         }
     }
 }

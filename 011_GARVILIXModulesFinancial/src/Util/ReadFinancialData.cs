@@ -28,7 +28,7 @@ namespace GARVILIX.Modules.Financial.Util
             // symbol is downloaded before filtering.
             var sRecord = table.ExecuteQuery(rangeQuery)
                 .Where(p => p.Date >= DateTime.Parse(lwDate) &&
-                            p.Date <= DateTime.Parse(hgDate)).OrderBy(e => e.RowKey);
+                            p.Date <= DateTime.Parse(hgDate)).OrderBy(e => e.Date);
             return sRecord;
         }
     }

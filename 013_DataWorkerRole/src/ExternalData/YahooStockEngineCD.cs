@@ -193,8 +193,7 @@ namespace DataWorkerRole.ExternalData
                 quote.MarketCap = quote1.Element("MarketCapitalization").Value;
                 quote.PERatio = quote1.Element("PERatio").Value;
 
-                // The dividend-yield field is taken from the DividendShare element.
-                quote.DivYieldPercent = quote1.Element("DividendShare").Value;
+                quote.DivYieldPercent = quote1.Element("DividendYield").Value;
                 // The 52-week change field is taken from the same element as
                 // PercentChangeFromYearLow.
                 quote.FiftyTwowPriceChangePercent = quote1.Element("PercentChangeFromYearLow").Value;
