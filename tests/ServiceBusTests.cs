@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
+using System.IO;
 using System.Threading;
 using Microsoft.ServiceBus;
 using StockRightMaintain;
@@ -12,6 +13,8 @@ using RoleBus = ProcessSBMessageWR.ConnectServiceBus;
 namespace StockRight.Tests
 {
     // Live quotes: 010 sends to topic stockpricetopic, 007's receive loop hands them to RcvMsgAction.
+    // In the quote role's collection, so no quote is sent while the test removes its subscription.
+    [Collection("Quote role")]
     public class ServiceBusTests
     {
         [Fact]
@@ -20,8 +23,10 @@ namespace StockRight.Tests
             MaintainServiceBus.CreateTopic("stockpricetopic"); // false when an earlier run created it
             var received = new BlockingCollection<Dictionary<string, string>>();
             ClientBus.RcvMsgAction = received.Add;
-            // ReceiveMsg never returns while the topic is there; a background thread dies with the test host.
-            new Thread(() => ClientBus.ReceiveMsg(new SynchronizationContext())) { IsBackground = true }.Start();
+            // ReceiveMsg loops until a receive fails, and throws that error for the caller to connect again.
+            Exception error = null;
+            var loop = new Thread(() => { try { ClientBus.ReceiveMsg(new SynchronizationContext()); } catch (Exception e) { error = e; } }) { IsBackground = true };
+            loop.Start();
             var manager = new NamespaceManager(ServiceBusEnvironment.CreateServiceUri("sb", ConfigurationManager.AppSettings["busNamespace"], string.Empty), null);
             Assert.True(SpinWait.SpinUntil(() => manager.SubscriptionExists("stockpricetopic", Environment.MachineName), 10000));
 
@@ -32,6 +37,12 @@ namespace StockRight.Tests
             Dictionary<string, string> got;
             do Assert.True(received.TryTake(out got, 10000)); while (got["Time"] != quote["Time"]);
             Assert.Equal(quote, got);
+
+            // The subscription is lost (deleted on the server): the error ends the loop and reaches the caller.
+            string root = Environment.GetEnvironmentVariable("SERVICEBUS_ROOT") ?? Path.Combine(Path.GetTempPath(), "servicebus");
+            Directory.Delete(Path.Combine(root, ConfigurationManager.AppSettings["busNamespace"], "stockpricetopic", Environment.MachineName), true);
+            Assert.True(loop.Join(10000));
+            Assert.IsType<DirectoryNotFoundException>(error);
         }
     }
 }

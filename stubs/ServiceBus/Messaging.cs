@@ -30,6 +30,11 @@ namespace Microsoft.ServiceBus.Messaging
         {
             return new SubscriptionClient(Path.Combine(_folder, topicPath, name));
         }
+
+        // The folder broker holds no connection, so there is nothing to close.
+        public void Close()
+        {
+        }
     }
 
     public class TopicClient
@@ -85,6 +90,10 @@ namespace Microsoft.ServiceBus.Messaging
                 if (DateTime.UtcNow >= end) return null;
                 Thread.Sleep(50);
             }
+        }
+
+        public void Close()
+        {
         }
     }
 

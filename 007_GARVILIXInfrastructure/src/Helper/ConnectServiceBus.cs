@@ -50,7 +50,7 @@ namespace GARVILIX.Infrastructure.Helper
                 Thread.Sleep(2000);
             }
 
-            var busMessage = new BrokeredMessage();
+            BrokeredMessage busMessage = null;
 
             while (true)
             {
@@ -65,6 +65,7 @@ namespace GARVILIX.Infrastructure.Helper
                         // The message is completed before the UI sees it, so a failure in the
                         // handler does not redeliver it.
                         busMessage.Complete();
+                        busMessage = null;
                         // RcvMsgAction is read when the posted callback runs on the UI thread, not
                         // when the message arrives.
                         _uiSyncContext.Post(state => RcvMsgAction.Invoke(data), data);
@@ -72,10 +73,19 @@ namespace GARVILIX.Infrastructure.Helper
                 }
                 catch (Exception)
                 {
-                    // Any receive or body error ends the loop for good; the caller must call
-                    // ReceiveMsg again to resume.
-                    busMessage.Abandon();
-                    return;
+                    // Any receive or body error ends the loop: a message still held (not yet
+                    // completed) is handed back, the connections are closed, and the error goes to
+                    // the caller, which must call ReceiveMsg again to resume.
+                    try
+                    {
+                        if (busMessage != null) busMessage.Abandon();
+                    }
+                    finally
+                    {
+                        Client.Close();
+                        factory.Close();
+                    }
+                    throw;
                 }
             }
             
