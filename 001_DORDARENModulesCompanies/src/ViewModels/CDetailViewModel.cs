@@ -180,13 +180,12 @@ namespace DORDAREN.Modules.Companies.ViewModels
         private void OnInitializeSpUpdateFeed(object objectState)
         {
             var timerTimeout = 5000;
+            // The handler is attached once, before the first attempt, so it runs once per message.
+            ConnectServiceBus.RcvMsgAction += this.ReceiveSRUpdate;
             while (true)
             {
                 try
                 {
-                    // The handler is attached again on every retry, so after failures it may run
-                    // several times per message.
-                    ConnectServiceBus.RcvMsgAction += this.ReceiveSRUpdate;
                     ConnectServiceBus.ReceiveMsg(this._uiSyncContext);
                     break;
                 }
@@ -225,6 +224,8 @@ namespace DORDAREN.Modules.Companies.ViewModels
             {
                 _spUpdateStartTimer.Dispose();
             }
+
+            ConnectServiceBus.RcvMsgAction -= this.ReceiveSRUpdate;
 
             this.Dispose();
         }

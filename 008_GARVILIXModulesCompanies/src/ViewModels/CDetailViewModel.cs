@@ -24,6 +24,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
         public Action<CompanyDynamicDataModel> CDAction;
         private ICommand _viewUnloadCommand;
         private readonly bool _isDisposed;
+        private readonly object _selectionLock = new object();
 
         #endregion
 
@@ -85,24 +86,29 @@ namespace GARVILIX.Modules.Companies.ViewModels
         {
             if (!string.IsNullOrEmpty(para.SelectedSymbol))
             {
-                // Static, so every instance of this view model shares the last selected symbol and
-                // filters feed updates by it.
-                _symbol = para.SelectedSymbol;
-                CDAction =
-                    new Action<GARVILIX.Infrastructure.Model.Company.CompanyDynamicDataModel>(UpdateDynamicUIValues);
-                // Runs synchronously on the event's background thread, so the storage read blocks
-                // this handler until it returns.
-                _companyService.GetCompanyDetails(para.SelectedSymbol,CompanyModel);
-                ObjectToObjectConverter.ConvertToBusinessObject(CompanyModel, CompanyDynamicDataModel);
-                // Price, change and percent come from the grid row that was selected, overriding
-                // whatever the details record held.
-                CompanyDynamicDataModel.Price = para.CurrentPrice;
-                CompanyDynamicDataModel.Change = para.Change;
-                CompanyDynamicDataModel.ChangePercent = para.ChangePercent;
-                CompanyDynamicDataModel.Volume = CompanyModel.Volume;
-                CompanyDynamicDataModel.LastUpdated = CompanyModel.LastTradedTime;
+                // Quick selections run on several pool threads; one at a time fills the shared
+                // models, so no company's data mixes with another's.
+                lock (_selectionLock)
+                {
+                    // Static, so every instance of this view model shares the last selected symbol
+                    // and filters feed updates by it.
+                    _symbol = para.SelectedSymbol;
+                    CDAction =
+                        new Action<GARVILIX.Infrastructure.Model.Company.CompanyDynamicDataModel>(UpdateDynamicUIValues);
+                    // Runs synchronously on the event's background thread, so the storage read
+                    // blocks this handler until it returns.
+                    _companyService.GetCompanyDetails(para.SelectedSymbol,CompanyModel);
+                    ObjectToObjectConverter.ConvertToBusinessObject(CompanyModel, CompanyDynamicDataModel);
+                    // Price, change and percent come from the grid row that was selected,
+                    // overriding whatever the details record held.
+                    CompanyDynamicDataModel.Price = para.CurrentPrice;
+                    CompanyDynamicDataModel.Change = para.Change;
+                    CompanyDynamicDataModel.ChangePercent = para.ChangePercent;
+                    CompanyDynamicDataModel.Volume = CompanyModel.Volume;
+                    CompanyDynamicDataModel.LastUpdated = CompanyModel.LastTradedTime;
 
-                UpdateDynamicUIValues(CompanyDynamicDataModel);
+                    UpdateDynamicUIValues(CompanyDynamicDataModel);
+                }
             }
         }
 
@@ -134,16 +140,16 @@ namespace GARVILIX.Modules.Companies.ViewModels
 
         /// <summary>
         /// Retries until ReceiveMsg succeeds. Each failure doubles the wait: 10s, 20s, 40s, 80s,
-        /// 160s, then it stays at 160s. The handler is added again on each attempt.
+        /// 160s, then it stays at 160s. The handler is added once, before the first attempt.
         /// </summary>
         private void OnInitializeSpUpdateFeed(object objectState)
         {
             var trialPeriod = 5 * 1000; //5s
+            ConnectServiceBus.RcvMsgAction += ReceiveSRUpdate;
             while (true)
             {
                 try
                 {
-                    ConnectServiceBus.RcvMsgAction += ReceiveSRUpdate;                    
                     ConnectServiceBus.ReceiveMsg(_uiSyncContext);
                 }
                 catch (Exception)
@@ -158,8 +164,8 @@ namespace GARVILIX.Modules.Companies.ViewModels
         }
 
         /// <summary>
-        /// Removes both subscriptions and the pending timer first, so no selection or feed start
-        /// can arrive after Dispose.
+        /// Removes both subscriptions, the pending timer and the feed handler first, so no
+        /// selection, feed start or feed update can arrive after Dispose.
         /// </summary>
         private void OnAppClose(bool close)
         {
@@ -169,6 +175,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
                 EventAggregator.GetEvent<ApplicationClosingEvent>().Unsubscribe(_appCloseToken);
                 if (_spUpdateStartTimer != null)
                     _spUpdateStartTimer.Dispose();
+                ConnectServiceBus.RcvMsgAction -= ReceiveSRUpdate;
                 Dispose();
             }
         }
