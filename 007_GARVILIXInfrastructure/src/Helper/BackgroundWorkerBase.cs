@@ -55,14 +55,19 @@ namespace GARVILIX.Infrastructure.Helper
             }
             else
             {
-                // BeginInvoke plus a wait acts as a synchronous Invoke. If action throws, Set is
-                // never reached and the caller waits for ever.
+                // BeginInvoke plus a wait acts as a synchronous Invoke. The event is set even when
+                // action throws, so the caller goes on; the exception stays on the UI thread.
                 var completed = new AutoResetEvent(false);
                 Dispatcher.BeginInvoke(new System.Action(() =>
                 {
-                    action();
-
-                    completed.Set();
+                    try
+                    {
+                        action();
+                    }
+                    finally
+                    {
+                        completed.Set();
+                    }
                 }));
 
                 completed.WaitOne();
@@ -80,17 +85,24 @@ namespace GARVILIX.Infrastructure.Helper
 
         public void RunOnAParallelTask(System.Action action)
         {
-            // Blocks the caller until action ends; if action throws, the event is never set and
-            // the wait never returns.
+            // Blocks the caller until action ends; as above, an exception comes back wrapped in
+            // AggregateException.
             var completed = new AutoResetEvent(false);
 
-            Task.Factory.StartNew(() =>
+            var task = Task.Factory.StartNew(() =>
             {
-                action();
-                completed.Set();
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    completed.Set();
+                }
             });
 
             completed.WaitOne();
+            task.Wait();
         }
 
         public void DoWhenIdle(System.Action action)
