@@ -121,8 +121,8 @@ namespace DevExpress.Xpf.Grid
             grid.ShowRows(e.NewValue == null ? new List<object>() : ((IEnumerable)e.NewValue).Cast<object>().ToList());
         }
 
-        // Runs on the thread that changed the collection (CService adds from a worker thread), so
-        // the rows are copied here and shown on the grid's thread in the order of the changes.
+        // Runs on the thread that changed the collection, so the rows are copied here and shown
+        // on the grid's thread in the order of the changes.
         private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             var rows = ((IEnumerable)sender).Cast<object>().ToList();

@@ -31,16 +31,16 @@ namespace DORDAREN.Modules.Companies.Service
                 return;
             }
 
-            // Rows are added to the collection from a background thread, one Add per company in
-            // symbol order; the grid relies on threading-problem detection being turned off to
-            // accept this.
+            // Rows are read on a background thread and added on the UI thread, which reads the
+            // bound collection, one Add per company in symbol order.
             _backgroundWorker.BackgroundWithHighPriority(
                 () =>
                     {
                         var readData = new ReadData();
                         // OrderBy buffers the whole table query before any row is added, so the
                         // list fills only after every entity has been read.
-                        readData.RetrieveCompanyTableRecords().OrderBy(c => c.Symbol).ToList().ForEach(dataRecords.Add);
+                        readData.RetrieveCompanyTableRecords().OrderBy(c => c.Symbol).ToList().ForEach(
+                            company => _backgroundWorker.ContinueInMainThread(() => dataRecords.Add(company)));
                     },
                 0,
                 ThreadPriority.Highest);

@@ -34,8 +34,7 @@ namespace DORDAREN.Modules.Companies.Views
         {
             this.InitializeComponent();
 
-            // Needed because CService adds rows to the bound collection from a worker thread;
-            // without it the grid reports a cross-thread access.
+            // CService adds its rows on the UI thread; the grid's threading checks are off.
             DXGridDataController.DisableThreadingProblemsDetection = true;
 
             this.CViewModel = new CViewModel();

@@ -18,8 +18,8 @@ namespace GARVILIX.Modules.Companies.Service
         #region Methods
 
         /// <summary>
-        /// Returns at once. Rows are added later on a background worker, in symbol order, and a
-        /// null collection is ignored.
+        /// Returns at once. Rows are read later on a background worker and added in symbol order,
+        /// and a null collection is ignored.
         /// </summary>
         public void GetCompanies(ObservableCollection<CompanyModel> dataRecords)
         {
@@ -33,13 +33,17 @@ namespace GARVILIX.Modules.Companies.Service
                                                                  foreach (CompanyModel js in _readData.RetrieveCompanyTableRecords().ToList().OrderBy(c=>c.Symbol))
                                                                  {
                                                                      var model=_readData.RetrieveCompanyDetailsTableRecords(js.Symbol);
-                                                                     js.CurrentPrice = model.Price;
-                                                                     js.Change = model.Change;
-                                                                     js.ChangePercent = model.ChangePercent;
-                                                                     // Adds to the bound collection from the worker
-                                                                     // thread. The grid tolerates this only because
-                                                                     // threading detection is turned off in CView.
-                                                                     dataRecords.Add(js);
+                                                                     // A company without a details row keeps its zero
+                                                                     // price and change.
+                                                                     if (model != null)
+                                                                     {
+                                                                         js.CurrentPrice = model.Price;
+                                                                         js.Change = model.Change;
+                                                                         js.ChangePercent = model.ChangePercent;
+                                                                     }
+                                                                     // Added on the UI thread, which reads the bound
+                                                                     // collection.
+                                                                     _backgroundWorker.ContinueInMainThread(() => dataRecords.Add(js));
                                                                  }
                                                              }, 0, System.Threading.ThreadPriority.Highest);
         }

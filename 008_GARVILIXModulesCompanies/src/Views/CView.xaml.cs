@@ -31,7 +31,7 @@ namespace GARVILIX.Modules.Companies.Views
 		public CView()
 		{
 			this.InitializeComponent();
-		    // Needed because CService adds rows from a background thread.
+		    // CService adds its rows on the UI thread; the grid's threading checks are off.
 		    DXGridDataController.DisableThreadingProblemsDetection = true;
             CViewModel = new CViewModel();
             DataContext = CViewModel;
