@@ -149,8 +149,10 @@ namespace GARVILIX.Infrastructure.Controls.Chart
                             continue;
 
                         // Truncates the invariant-culture text to five characters without
-                        // rounding. For example, 123.456789 shows as "123.4".
-                        if (yAxisValue.ToString(CultureInfo.InvariantCulture).Length > 5)
+                        // rounding. For example, 123.456789 shows as "123.4". A value whose whole
+                        // part takes more than five characters (100000 or more, -10000 or less) is
+                        // shown in full.
+                        if (yAxisValue.ToString(CultureInfo.InvariantCulture).Length > 5 && yAxisValue > -10000 && yAxisValue < 100000)
                         {
                             ui.TxtValueShow.Text = ui.Symbol + " " + yAxisValue.ToString(CultureInfo.InvariantCulture).Substring(0, 5);
                         }
@@ -238,7 +240,7 @@ namespace GARVILIX.Infrastructure.Controls.Chart
 
                     // Same five-character truncation as the per-series readout.
                     valueYPIBar.Text =
-                        (yAxisValue.ToString(CultureInfo.InvariantCulture).Length > 5)
+                        (yAxisValue.ToString(CultureInfo.InvariantCulture).Length > 5 && yAxisValue > -10000 && yAxisValue < 100000)
                             ? yAxisValue.ToString(CultureInfo.InvariantCulture).Substring(0, 5)
                             : yAxisValue.ToString(CultureInfo.InvariantCulture);
 
@@ -246,6 +248,9 @@ namespace GARVILIX.Infrastructure.Controls.Chart
                     var controlCoord = IsDateTimeChart
                                            ? GDiagram.DiagramToPoint(diagramCoord.DateTimeArgument, yAxisValue)
                                            : GDiagram.DiagramToPoint(diagramCoord.NumericalArgument, yAxisValue);
+                    // Without control coordinates the lines and labels stay where they were.
+                    if (controlCoord == null)
+                        return;
 
                     PlaceBarValuesOnAxis(currentPosition.X, controlCoord.Point.Y);
                     Canvas.SetLeft(verticalLinePIBar, currentPosition.X);
@@ -345,7 +350,8 @@ namespace GARVILIX.Infrastructure.Controls.Chart
 
         /// <summary>
         /// Shows OHLC values for the series point under the cursor and closes the popup when there
-        /// is none. The argument must be at least 10 characters, or Substring throws.
+        /// is none. The argument is the point's date as text in the current culture; it is shown
+        /// as the short date, or as it is when it is not a date.
         /// </summary>
         private void PopupShow(object sender, MouseEventArgs e)
         {
@@ -355,8 +361,9 @@ namespace GARVILIX.Infrastructure.Controls.Chart
             {
                 // Values are rounded to 2 places, then formatted with ".00", which drops a leading
                 // zero. For example, 0.5 shows as ".50" and 12.3 as "12.30".
+                string argument = hitInfo.SeriesPoint.Argument;
                 ttContent.Text = string.Format("Date = {0}\nLow = {1:.00}\nHigh = {2:.00}\nOpen = {3:.00}\nClose = {4:.00}",
-                                              hitInfo.SeriesPoint.Argument.Substring(0, 10),
+                                              DateTime.TryParse(argument, out DateTime date) ? date.ToShortDateString() : argument,
                                               Math.Round(DevExpress.Xpf.Charts.FinancialSeries2D.GetLowValue(hitInfo.SeriesPoint), 2),
                                               Math.Round(DevExpress.Xpf.Charts.FinancialSeries2D.GetHighValue(hitInfo.SeriesPoint), 2),
                                               Math.Round(DevExpress.Xpf.Charts.FinancialSeries2D.GetOpenValue(hitInfo.SeriesPoint), 2),

@@ -68,13 +68,13 @@ namespace GARVILIX.Infrastructure.Controls.Chart
         /// <returns></returns>
         public static string GetStockTimeLabel(double timeArg)
         {
-            // Same as GetTimeLabel, but with seconds shown. The int count is compared against a
-            // ushort counter, so a count above 65535 never lets the loop end.
+            // Same as GetTimeLabel, but with seconds shown, and the count is an int, so it does not
+            // wrap above 65535.
             var itimeSpan = (int)timeArg;
             var strTimeVal = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 08, 30, 00);
             if (itimeSpan == 0)
                 return strTimeVal.ToLongTimeString();
-            ushort iLoop = 0;
+            int iLoop = 0;
             while (iLoop < itimeSpan)
             {
                 strTimeVal = strTimeVal.AddMinutes(1);
