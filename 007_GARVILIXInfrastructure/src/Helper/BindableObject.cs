@@ -52,16 +52,15 @@ namespace GARVILIX.Infrastructure.Helper
         }
 
         /// <summary>
-        /// The symbol tested is "Debug", not the usual "DEBUG", so these calls are dropped unless
-        /// "Debug" is defined.
+        /// These calls are dropped unless DEBUG is defined.
         /// </summary>
-        [Conditional("Debug")]
+        [Conditional("DEBUG")]
         protected void ConfirmOnUIThread()
         {
             Debug.Assert(Dispatcher.CurrentDispatcher == Dispatcher, "Call must be made on UI thread.");
         }
 
-        [Conditional("Debug")]
+        [Conditional("DEBUG")]
         private void ConfirmPropertyName(string propertyName)
         {
             if (propertyName == null) throw new ArgumentNullException("propertyName");

@@ -22,9 +22,8 @@ namespace GARVILIX.Infrastructure.Helper
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
             {
-                // Expects a bool even though Convert produces Visibility, so passing a Visibility
-                // back here throws an invalid cast.
-                return ((bool)value) ? Enum.Parse(EnumType, parameter.ToString()) : Enum.ToObject(EnumType, 0); 
+                // Takes back the Visibility that Convert produces.
+                return ((Visibility)value == Visibility.Visible) ? Enum.Parse(EnumType, parameter.ToString()) : Enum.ToObject(EnumType, 0); 
             }
 
             #endregion

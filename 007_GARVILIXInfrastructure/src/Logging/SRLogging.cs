@@ -25,8 +25,8 @@ namespace GARVILIX.Infrastructure.Logging
         /// </summary>
         private static void InitializeLog4Net()
         {
-            // Create environment Properties
-            ThreadContext.Properties["ENV"] = "DEV";
+            // Create environment Properties, for the log entries of every thread
+            GlobalContext.Properties["ENV"] = "DEV";
 
             // Create logger Intialization
             _log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);

@@ -182,9 +182,7 @@ namespace GARVILIX.Infrastructure.Model.News
                 if (_guid != value)
                 {
                     _guid = value;
-                    // The notice is raised as "GUID", which differs in case from the property name
-                    // Guid.
-                    this.Notify("GUID");
+                    this.Notify("Guid");
                 }
             }
         }
