@@ -27,6 +27,8 @@ namespace GARVILIX.Modules.PriceChange.Service
                 // direct table read.
                 var cachedModel = _caching.GetMyCachedItem(symbol);
                 var stockPRDataModel = cachedModel ?? readPCData.RetrieveCompanyDetailsTableRecords(symbol);
+                // A symbol without a details row leaves the model and the chart as they were.
+                if (stockPRDataModel == null) return;
 
                 // Copies into the caller's model instead of replacing it, so DataObject keeps the
                 // same reference the view binds to.

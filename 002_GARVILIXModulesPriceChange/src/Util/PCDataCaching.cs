@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Threading;
 using GARVILIX.Infrastructure.Helper;
@@ -26,15 +27,21 @@ namespace GARVILIX.Modules.PriceChange.Util
 
         private void OnCachePRUpdateCallback(object stateInfo)
         {
-            var readPCData = new ReadPCData();
-
-            //loop thru symbols and make call to data table and update all the data objects
-            foreach(var symbol in ExchangeSymbol.Symbols)
+            try
             {
-              var stockHRecord = readPCData.RetrieveCompanyDetailsTableRecords(symbol);
-              // Every symbol is fetched one by one on the timer thread; an exception from one
-              // fetch ends that pass for the remaining symbols.
-              CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);   
+                var readPCData = new ReadPCData();
+
+                //loop thru symbols and make call to data table and update all the data objects
+                foreach(var symbol in ExchangeSymbol.Symbols)
+                {
+                  var stockHRecord = readPCData.RetrieveCompanyDetailsTableRecords(symbol);
+                  // Every symbol is fetched one by one on the timer thread; an exception from one
+                  // fetch ends that pass for the remaining symbols, and the next pass reads again.
+                  CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);   
+                }
+            }
+            catch (Exception)
+            {
             }
         }
 

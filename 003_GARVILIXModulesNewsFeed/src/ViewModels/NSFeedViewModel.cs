@@ -25,10 +25,9 @@ namespace GARVILIX.Modules.NewsFeed.ViewModels
         #region Fields
 
         /// <summary>
-        /// This flag is only set in the constructor, so it stays false and the guard in
-        /// DisposeLocal never skips a second call.
+        /// Set by the first DisposeLocal, so the guard there skips a second call.
         /// </summary>
-        private readonly bool _isDisposed;
+        private bool _isDisposed;
 
         private readonly NewsService _nsService;
 
@@ -154,6 +153,7 @@ namespace GARVILIX.Modules.NewsFeed.ViewModels
             // it may run more than once.
             if (!this._isDisposed)
             {
+                this._isDisposed = true;
                 if (this._nsUpdateStartTimer != null)
                     this._nsUpdateStartTimer.Dispose();
 
