@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Threading;
 using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Logging;
 using GARVILIX.Infrastructure.Model.Company;
 
 namespace GARVILIX.Modules.PriceChange.Util
@@ -16,7 +17,7 @@ namespace GARVILIX.Modules.PriceChange.Util
         private static readonly ConcurrentDictionary<string, CompanyDetailsModel> CachedDs =
                                                      new ConcurrentDictionary<string, CompanyDetailsModel>();
 
-        private readonly Timer _stockPricePrUpdateTimer;
+        private static Timer _stockPricePrUpdateTimer;
         #endregion
 
         public PCDataCaching()
@@ -40,8 +41,9 @@ namespace GARVILIX.Modules.PriceChange.Util
                   CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);   
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                SRLogging.LogServiceCommunication("Price change cache refresh", ex);
             }
         }
 
