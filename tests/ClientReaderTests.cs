@@ -69,6 +69,17 @@ namespace StockRight.Tests
         }
 
         [Fact]
+        public void CandlestickAndFinancialChartRangesSpanYears()
+        {
+            _ = _tables.History.Value;
+
+            string from = new DateTime(2012, 11, 1).ToShortDateString(), to = new DateTime(2013, 3, 1).ToShortDateString();
+            var expected = new[] { new DateTime(2012, 11, 15), new DateTime(2013, 2, 15) };
+            Assert.Equal(expected, new ChartReadData().RetrieveStockHistoryRecordsOnDateRange("IBM", from, to).Select(r => r.Date));
+            Assert.Equal(expected, new ReadFinancialData().RetrieveStockHistoryRecordsOnDateRange("IBM", from, to).Select(r => r.Date));
+        }
+
+        [Fact]
         public void PriceIndexRangeSpansYears()
         {
             _ = _tables.History.Value;

@@ -5,6 +5,7 @@ using Microsoft.WindowsAzure.Storage.Table;
 using System;
 using System.Linq;
 using System.Configuration;
+using System.Globalization;
 
 namespace DORDAREN.Modules.StockChartView.Util
 {
@@ -22,9 +23,9 @@ namespace DORDAREN.Modules.StockChartView.Util
 
         /// <summary>
         /// The dates are parsed with DateTime.Parse under the current culture, so pass strings such
-        /// as ToShortDateString output. Only the partition and Year filters run in storage. The
-        /// date range and Date sort run in memory. The query is deferred until the result is
-        /// enumerated.
+        /// as ToShortDateString output. Only the partition filter and the filter on the two dates'
+        /// years run in storage. The date range and Date sort run in memory. The query is deferred
+        /// until the result is enumerated.
         /// </summary>
         public IEnumerable<StockHistoryRecordModel> RetrieveStockHistoryRecordsOnDateRange(string symbol, string lwDate, string hgDate)
         {
@@ -37,7 +38,9 @@ namespace DORDAREN.Modules.StockChartView.Util
             TableQuery<StockHistoryRecordModel> stockQuery =
                 (new TableQuery<StockHistoryRecordModel>()).Where(
                             TableQuery.CombineFilters(TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
-                                       TableQuery.GenerateFilterCondition("Year", QueryComparisons.Equal, "2013"))
+                                       TableQuery.CombineFilters(
+                                           TableQuery.GenerateFilterCondition("Year", QueryComparisons.GreaterThanOrEqual, DateTime.Parse(lwDate).Year.ToString(CultureInfo.InvariantCulture)), TableOperators.And,
+                                           TableQuery.GenerateFilterCondition("Year", QueryComparisons.LessThanOrEqual, DateTime.Parse(hgDate).Year.ToString(CultureInfo.InvariantCulture))))
                     );
 
             // Execute query - sort in ascending order based on the Column Date.

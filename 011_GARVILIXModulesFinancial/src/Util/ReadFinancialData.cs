@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.Linq;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Table;
@@ -22,10 +23,12 @@ namespace GARVILIX.Modules.Financial.Util
 
             var rangeQuery = new TableQuery<StockHistoryRecordModel>().Where(TableQuery.CombineFilters(
                            TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
-                            TableQuery.GenerateFilterCondition("Year", QueryComparisons.Equal, "2013")));
+                            TableQuery.CombineFilters(
+                                TableQuery.GenerateFilterCondition("Year", QueryComparisons.GreaterThanOrEqual, DateTime.Parse(lwDate).Year.ToString(CultureInfo.InvariantCulture)), TableOperators.And,
+                                TableQuery.GenerateFilterCondition("Year", QueryComparisons.LessThanOrEqual, DateTime.Parse(hgDate).Year.ToString(CultureInfo.InvariantCulture)))));
 
             // The date range is applied in memory after the partition query, so every row for the
-            // symbol is downloaded before filtering.
+            // symbol in the years of the two dates is downloaded before filtering.
             var sRecord = table.ExecuteQuery(rangeQuery)
                 .Where(p => p.Date >= DateTime.Parse(lwDate) &&
                             p.Date <= DateTime.Parse(hgDate)).OrderBy(e => e.Date);
