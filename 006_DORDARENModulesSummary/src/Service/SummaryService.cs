@@ -71,9 +71,9 @@ namespace DORDAREN.Modules.Summary.Service
             {
                 var rd = new ReadData();
                 // This retrieves data in cache
-                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSy(symbol, "-SY");
+                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSy(symbol, "-SY" + year);
                 // On a cache miss the whole requested year is read from the database. The cache
-                // lookup is by symbol only, so a cached entry is returned for any year.
+                // lookup is by symbol and year, so a cached entry is returned only for its year.
                 if (temp == null)
                     // This retrieves data in database
                     rd.RetrieveStockHistoryRecords(symbol, year).ToList().ForEach(priceRecord.Add);

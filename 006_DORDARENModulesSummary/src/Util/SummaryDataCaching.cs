@@ -66,9 +66,10 @@ namespace DORDAREN.Modules.Summary.Util
             var summaryReadData = new ReadData();
             foreach (var symbol in _symbols)
             {
-                var stockHRecord = summaryReadData.RetrieveStockHistoryRecords(symbol, DateTime.Now.Year - 1).ToList();
+                var year = DateTime.Now.Year - 1;
+                var stockHRecord = summaryReadData.RetrieveStockHistoryRecords(symbol, year).ToList();
 
-                var keyName = string.Format("{0}{1}", symbol, "-SY");
+                var keyName = string.Format("{0}{1}{2}", symbol, "-SY", year);
 
                 // An exception thrown by a fetch stops the rest of that pass, and the remaining
                 // symbols keep their earlier data until the next tick.
@@ -93,8 +94,8 @@ namespace DORDAREN.Modules.Summary.Util
         }
 
         /// <summary>
-        /// The key is the symbol followed by the separator, which must be "-SY" to match the stored
-        /// keys. The result is null before the first refresh or for an unknown key.
+        /// The key is the symbol followed by the separator, which must be "-SY" and the year to match
+        /// the stored keys. The result is null before the first refresh or for an unknown key.
         /// </summary>
         public List<StockHistoryRecordModel> GetMyCachedItemSy(string cacheKeyName, string keySeparator)
         {

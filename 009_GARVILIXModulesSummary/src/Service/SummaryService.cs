@@ -54,8 +54,8 @@ namespace GARVILIX.Modules.Summary.Service
 
         public void GetRecordOnYear(string symbol, int year, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUIAction, Action addRecordAction)
         {
-            // Year data is cached under its own key, separate from the month data.
-            var foundRecords = _caching.GetCachedItemSY(symbol, "-SY");
+            // Year data is cached under its own key for each year, separate from the month data.
+            var foundRecords = _caching.GetCachedItemSY(symbol, "-SY" + year);
 
             if (foundRecords == null)
             {

@@ -70,9 +70,10 @@ using GARVILIX.Infrastructure.Helper;
       {
         // Fetches the full previous calendar year, so a call in 2014 caches 2013, not the last
         // twelve months.
-        var stockHRecord = summaryRetriever.RetrieveStockHistoryRecords(item, DateTime.Now.Year - 1).ToList();
+        var year = DateTime.Now.Year - 1;
+        var stockHRecord = summaryRetriever.RetrieveStockHistoryRecords(item, year).ToList();
 
-        var cacheKeyName = string.Format("{0}{1}", item, "-SY");
+        var cacheKeyName = string.Format("{0}{1}{2}", item, "-SY", year);
         // Replaces the whole list for the key, so readers see either the old list or the new one,
         // never a partly filled one.
         CachedDssy.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
@@ -113,7 +114,7 @@ using GARVILIX.Infrastructure.Helper;
     /// </returns>
     public List<StockHistoryRecordModel> GetCachedItemSY(string cacheKeyName, string keySeparator)
     {
-      // Callers must pass the same suffix the loader used ("-SY") or the lookup misses.
+      // Callers must pass the same suffix the loader used ("-SY" and the year) or the lookup misses.
       var mapKey = string.Format("{0}{1}", cacheKeyName, keySeparator);
 
       List<StockHistoryRecordModel> cacheValues;
