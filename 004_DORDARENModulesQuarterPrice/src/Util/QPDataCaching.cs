@@ -1,7 +1,9 @@
+using System;
 using GARVILIX.Infrastructure.Model.StockRecord;
 using System.Collections.Concurrent;
 using System.Threading;
 using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Logging;
 
 namespace DORDAREN.Modules.QuarterPrice.Util
 {
@@ -27,12 +29,19 @@ namespace DORDAREN.Modules.QuarterPrice.Util
         /// </summary>
         private void OnCacheQPUpdate(object stateInfo)
         {
-            var qpData = new ReadQPData();
-
-            foreach (string symbol in ExchangeSymbol.Symbols)
+            try
             {
-                var stockHRecord = qpData.RetrieveLastEightQuarterPrice(symbol);
-                CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);
+                var qpData = new ReadQPData();
+
+                foreach (string symbol in ExchangeSymbol.Symbols)
+                {
+                    var stockHRecord = qpData.RetrieveLastEightQuarterPrice(symbol);
+                    CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Quarter price cache refresh", ex);
             }
         }
        

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using GARVILIX.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Logging;
 using System.Threading;
 
 namespace DORDAREN.Modules.StockChartView.Util
@@ -30,14 +31,21 @@ namespace DORDAREN.Modules.StockChartView.Util
 
         private void OnCachePRUpdateCallback(object stateInfo)
         {
-            ReadData rd = new ReadData();
-            foreach (var symbal in _symbols)
+            try
             {
-                var stockHRecord = rd.RetrieveStockHistoryRecordsOnDateRange(symbal, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
-                var key = string.Format("{0}{1}", symbal, "-PR");
-                // Swaps in a new list instead of changing the old one, so a reader holding the old
-                // list never sees it change.
-                cachedDS.AddOrUpdate(key, stockHRecord, (k, oldValue) => stockHRecord); 
+                ReadData rd = new ReadData();
+                foreach (var symbal in _symbols)
+                {
+                    var stockHRecord = rd.RetrieveStockHistoryRecordsOnDateRange(symbal, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
+                    var key = string.Format("{0}{1}", symbal, "-PR");
+                    // Swaps in a new list instead of changing the old one, so a reader holding the old
+                    // list never sees it change.
+                    cachedDS.AddOrUpdate(key, stockHRecord, (k, oldValue) => stockHRecord); 
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Stock chart cache refresh", ex);
             }
         }
 

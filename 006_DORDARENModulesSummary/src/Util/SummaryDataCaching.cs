@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using GARVILIX.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Logging;
 using DORDAREN.Modules.Summary.Service;
 
 namespace DORDAREN.Modules.Summary.Util
@@ -63,33 +64,47 @@ namespace DORDAREN.Modules.Summary.Util
         /// </summary>
         private void OnCacheSyUpdateCallback(object stateInfo)
         {
-            var summaryReadData = new ReadData();
-            foreach (var symbol in _symbols)
+            try
             {
-                var year = DateTime.Now.Year - 1;
-                var stockHRecord = summaryReadData.RetrieveStockHistoryRecords(symbol, year).ToList();
+                var summaryReadData = new ReadData();
+                foreach (var symbol in _symbols)
+                {
+                    var year = DateTime.Now.Year - 1;
+                    var stockHRecord = summaryReadData.RetrieveStockHistoryRecords(symbol, year).ToList();
 
-                var keyName = string.Format("{0}{1}{2}", symbol, "-SY", year);
+                    var keyName = string.Format("{0}{1}{2}", symbol, "-SY", year);
 
-                // An exception thrown by a fetch stops the rest of that pass, and the remaining
-                // symbols keep their earlier data until the next tick.
-                CachedDssy.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    // An exception thrown by a fetch stops the rest of that pass, and the remaining
+                    // symbols keep their earlier data until the next tick.
+                    CachedDssy.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Price Index year cache refresh", ex);
             }
         }
 
         private void OnCacheSMUpdateCallback(object stateInfo)
         {
-            var summaryReadData = new ReadData();
-            foreach (var symbol in _symbols)
+            try
             {
-                // The window is the 30 days ending at the moment of the tick, so it drifts by up
-                // to 12 hours between refreshes.
-                var stockHRecord = summaryReadData.RetrieveStockHistoryRecordsOnDateRange(
-                    symbol, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
+                var summaryReadData = new ReadData();
+                foreach (var symbol in _symbols)
+                {
+                    // The window is the 30 days ending at the moment of the tick, so it drifts by up
+                    // to 12 hours between refreshes.
+                    var stockHRecord = summaryReadData.RetrieveStockHistoryRecordsOnDateRange(
+                        symbol, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
 
-                var keyName = string.Format("{0}{1}", symbol, "-SM");
+                    var keyName = string.Format("{0}{1}", symbol, "-SM");
 
-                CachedDssm.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    CachedDssm.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Price Index month cache refresh", ex);
             }
         }
 

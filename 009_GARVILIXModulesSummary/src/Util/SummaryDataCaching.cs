@@ -8,6 +8,7 @@ namespace GARVILIX.Modules.Summary.Util
 
 using GARVILIX.Infrastructure.Helper;
   using GARVILIX.Infrastructure.Model.Summary;
+  using GARVILIX.Infrastructure.Logging;
 
   /// <summary>
   ///   The summary data caching.
@@ -64,19 +65,26 @@ using GARVILIX.Infrastructure.Helper;
     /// </param>
     private void OnCacheSyUpdate(object stateInfo)
     {
-      var summaryRetriever = new ReadSummaryData();
-
-      foreach (var item in ExchangeSymbol.Symbols)
+      try
       {
-        // Fetches the full previous calendar year, so a call in 2014 caches 2013, not the last
-        // twelve months.
-        var year = DateTime.Now.Year - 1;
-        var stockHRecord = summaryRetriever.RetrieveStockHistoryRecords(item, year).ToList();
+        var summaryRetriever = new ReadSummaryData();
 
-        var cacheKeyName = string.Format("{0}{1}{2}", item, "-SY", year);
-        // Replaces the whole list for the key, so readers see either the old list or the new one,
-        // never a partly filled one.
-        CachedDssy.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        foreach (var item in ExchangeSymbol.Symbols)
+        {
+          // Fetches the full previous calendar year, so a call in 2014 caches 2013, not the last
+          // twelve months.
+          var year = DateTime.Now.Year - 1;
+          var stockHRecord = summaryRetriever.RetrieveStockHistoryRecords(item, year).ToList();
+
+          var cacheKeyName = string.Format("{0}{1}{2}", item, "-SY", year);
+          // Replaces the whole list for the key, so readers see either the old list or the new one,
+          // never a partly filled one.
+          CachedDssy.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        }
+      }
+      catch (Exception ex)
+      {
+        SRLogging.LogServiceCommunication("Summary year cache refresh", ex);
       }
     }
 
@@ -88,15 +96,22 @@ using GARVILIX.Infrastructure.Helper;
     /// </param>
     private void OnCacheSMUpdate(object stateInfo)
     {
-      var summaryRetriever = new ReadSummaryData();
-
-      foreach (var item in ExchangeSymbol.Symbols)
+      try
       {
-        // Covers a rolling thirty days ending now, measured from when the timer fires.
-        var stockHRecord = summaryRetriever.RetrieveStockHistoryRecordsOnDateRange(item, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
+        var summaryRetriever = new ReadSummaryData();
 
-        var cacheKeyName = string.Format("{0}{1}", item, "-SM");
-         CachedDssm.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        foreach (var item in ExchangeSymbol.Symbols)
+        {
+          // Covers a rolling thirty days ending now, measured from when the timer fires.
+          var stockHRecord = summaryRetriever.RetrieveStockHistoryRecordsOnDateRange(item, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
+
+          var cacheKeyName = string.Format("{0}{1}", item, "-SM");
+           CachedDssm.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        }
+      }
+      catch (Exception ex)
+      {
+        SRLogging.LogServiceCommunication("Summary month cache refresh", ex);
       }
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Logging;
 using GARVILIX.Infrastructure.Model.Summary;
 using GARVILIX.Modules.Financial.Util;
 
@@ -26,19 +27,26 @@ namespace GARVILIX.Modules.Financial.Util
 
         private void OnCacheFUpdate(Object stateInfo)
         {
-            var readData = new ReadFinancialData();
-            var allSymbol = ExchangeSymbol.Symbols;
-
-            foreach (var symbol in allSymbol)
+            try
             {
-               var stockHRecord =  readData.RetrieveStockHistoryRecordsOnDateRange(symbol, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
+                var readData = new ReadFinancialData();
+                var allSymbol = ExchangeSymbol.Symbols;
 
-               // Each refresh replaces the whole list for a symbol, so readers always see one
-               // complete snapshot.
-               CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);    
-            }
+                foreach (var symbol in allSymbol)
+                {
+                   var stockHRecord =  readData.RetrieveStockHistoryRecordsOnDateRange(symbol, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
+
+                   // Each refresh replaces the whole list for a symbol, so readers always see one
+                   // complete snapshot.
+                   CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);    
+                }
 
            
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Financial cache refresh", ex);
+            }
         }
 
 
