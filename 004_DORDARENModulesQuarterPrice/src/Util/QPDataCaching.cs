@@ -10,11 +10,11 @@ namespace DORDAREN.Modules.QuarterPrice.Util
     public class QPDataCaching
     {
         /// <summary>
-        /// Static, so every QPDataCaching instance shares one cache, while each instance starts its
-        /// own timer.
+        /// Static, so every QPDataCaching instance shares one cache, and the first instance starts
+        /// the one timer that refreshes it.
         /// </summary>
         private static readonly ConcurrentDictionary<string, SRQuarterDataModel> CachedDs = new ConcurrentDictionary<string, SRQuarterDataModel>();
-        private readonly Timer _stockPricePrUpdateTimer;
+        private static Timer _stockPricePrUpdateTimer;
        
         public QPDataCaching()
         {

@@ -18,13 +18,13 @@ namespace DORDAREN.Modules.StockChartView.Util
         /// background loads read.
         /// </summary>
         private static ConcurrentDictionary<string, List<StockHistoryRecordModel>> cachedDS = new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
-        private readonly Timer _stockPricePrUpdateTimer;
+        private static Timer _stockPricePrUpdateTimer;
         private readonly List<string> _symbols = new List<string> { "HPQ", "IBM", "RHT", "SAP", "SNE", "AAPL", "ADBE", "DELL", "GOOG", "INTC", "MSFT", "ORCL", "YHOO" };
 
         public PriceRangeDataCaching()
         {
-            // The first refresh runs after 4000 ms, then every 43200000 ms (12 hours). Each
-            // instance starts its own timer.
+            // The first refresh runs after 4000 ms, then every 43200000 ms (12 hours). The first
+            // instance starts the one timer all instances share.
             if (_stockPricePrUpdateTimer == null)
                 _stockPricePrUpdateTimer = new Timer(OnCachePRUpdateCallback, null, 4000, 43200000);
         }

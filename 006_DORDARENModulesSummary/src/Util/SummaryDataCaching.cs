@@ -21,8 +21,8 @@ namespace DORDAREN.Modules.Summary.Util
         private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssm =
             new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
-        private readonly Timer _stockPriceSyUpdateTimer;
-        private readonly Timer _stockPriceSMUpdateTimer;
+        private static Timer _stockPriceSyUpdateTimer;
+        private static Timer _stockPriceSMUpdateTimer;
 
         /// <summary>
         /// Only these symbols are cached. Lookups for any other symbol return null.
@@ -46,8 +46,8 @@ namespace DORDAREN.Modules.Summary.Util
 
         /// <summary>
         /// The timers start 2 s and 3 s after construction and repeat every 43,200,000 ms, which is
-        /// 12 hours. They run on thread-pool threads. Each new instance adds its own pair of timers
-        /// feeding the same shared dictionaries.
+        /// 12 hours. They run on thread-pool threads. The first instance starts the one pair of
+        /// timers feeding the shared dictionaries.
         /// </summary>
         public SummaryDataCaching()
         {

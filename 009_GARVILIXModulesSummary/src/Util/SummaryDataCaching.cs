@@ -30,30 +30,30 @@ using GARVILIX.Infrastructure.Helper;
     /// <summary>
     ///   The _stockPriceSMUpdateTimer.
     /// </summary>
-    private readonly Timer _stockPriceSMUpdateTimer;
+    private static Timer _stockPriceSMUpdateTimer;
 
     /// <summary>
     ///   The _stockPriceSYUpdateTimer.
     /// </summary>
-    private readonly Timer _stockPriceSYUpdateTimer;
+    private static Timer _stockPriceSYUpdateTimer;
 
     /// <summary>
     ///   Initializes a new instance of the <see cref="SummaryDataCaching" /> class.
     /// </summary>
     public SummaryDataCaching()
     {
-      if (this._stockPriceSYUpdateTimer == null)
+      if (_stockPriceSYUpdateTimer == null)
       {
         // Loads last year's history two seconds after construction, then every twelve hours (12 *
-        // 60 * 60 * 1000 = 43,200,000 ms); each instance starts its own timers.
-        this._stockPriceSYUpdateTimer = new Timer(this.OnCacheSyUpdate, null, 2000, 12 * 60 * 60 * 1000);
+        // 60 * 60 * 1000 = 43,200,000 ms); the first instance starts the timers all instances share.
+        _stockPriceSYUpdateTimer = new Timer(this.OnCacheSyUpdate, null, 2000, 12 * 60 * 60 * 1000);
       }
 
-      if (this._stockPriceSMUpdateTimer == null)
+      if (_stockPriceSMUpdateTimer == null)
       {
         // Starts one second after the yearly load so the two refreshes do not begin together; also
         // repeats every twelve hours.
-        this._stockPriceSMUpdateTimer = new Timer(this.OnCacheSMUpdate, null, 3000, 12 * 60 * 60 * 1000);
+        _stockPriceSMUpdateTimer = new Timer(this.OnCacheSMUpdate, null, 3000, 12 * 60 * 60 * 1000);
       }
     }
 

@@ -16,7 +16,7 @@ namespace GARVILIX.Modules.Financial.Util
         /// from a thread-pool thread while readers look it up.
         /// </summary>
         private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDs = new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
-        private readonly System.Threading.Timer _stockPricePrUpdateTimer = null;
+        private static System.Threading.Timer _stockPricePrUpdateTimer;
 
         public FinancialDataCaching()
         {
