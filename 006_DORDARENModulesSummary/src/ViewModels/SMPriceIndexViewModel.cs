@@ -397,8 +397,8 @@ namespace DORDAREN.Modules.Summary.ViewModels
         }
 
         /// <summary>
-        /// The shared record collection is cleared before each symbol's fetch, so it only holds the
-        /// latest symbol's rows when ChartSearchTypeChanged fires.
+        /// The record collection is cleared before each symbol's fetch, and holds that symbol's
+        /// rows when ChartSearchTypeChanged fires for it.
         /// </summary>
         private void InitializeGetData(string symbol)
         {
@@ -417,10 +417,14 @@ namespace DORDAREN.Modules.Summary.ViewModels
         /// <summary>
         /// The branch is chosen from SType at call time. The last callback marks the symbol as
         /// loaded for that period. OneDay fetches nothing, so its record list never fills.
-        /// Exceptions thrown while starting the request are logged and swallowed.
+        /// Exceptions thrown while starting the request are logged and swallowed. Each fetch fills
+        /// a collection of its own, which becomes PIDataRecords just before its updateUI runs, so
+        /// fetches that overlap do not fill one collection.
         /// </summary>
         public void GetData(string symbol, Action updateUI)
         {
+            var records = new ObservableCollection<StockHistoryRecordModel>();
+            Action showRecords = () => { PIDataRecords = records; updateUI(); };
             try
             {
                 switch (SType)
@@ -431,8 +435,8 @@ namespace DORDAREN.Modules.Summary.ViewModels
                         _summaryService.GetSummaryDataFromService(
                             string.Format(CultureInfo.CurrentCulture, symbol),
                             DateTime.Now.Year - 1,
-                            PIDataRecords,
-                            updateUI,
+                            records,
+                            showRecords,
                             () => _currentYearRecordSymbols.Add(symbol)
                             );
                         break;
@@ -440,8 +444,8 @@ namespace DORDAREN.Modules.Summary.ViewModels
                     case SearchType.OneMonth:
                         _summaryService.GetSummaryDataFromServiceM(
                             string.Format(CultureInfo.CurrentCulture, symbol),
-                            PIDataRecords,
-                            updateUI,
+                            records,
+                            showRecords,
                             () => _currentMonthRecordSymbols.Add(symbol)
                             );
                         break;
@@ -454,8 +458,8 @@ namespace DORDAREN.Modules.Summary.ViewModels
                             string.Format(CultureInfo.CurrentCulture, symbol),
                             LwDate,
                             UpDate,
-                            PIDataRecords,
-                            updateUI,
+                            records,
+                            showRecords,
                             () =>
                             {
                                 // The duration is recomputed on completion from the current
