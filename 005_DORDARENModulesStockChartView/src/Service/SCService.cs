@@ -39,8 +39,7 @@ namespace DORDAREN.Modules.StockChartView.Service
             }
             , () =>
             {
-                // This is a public field on the view model and stays null until a chart helper
-                // assigns it.
+                // Null when the caller passes no completion action.
                 if (CompanySelectionChanged != null)
                 {
                     CompanySelectionChanged();

@@ -92,12 +92,20 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
         {
             // Trimmed so the symbol matches the table partition key and the cache key.
             Symbol = para.SelectedSymbol.Trim();
-            // Cleared first so records of the previous company are not mixed with the new ones.
+            // The previous company's records are dropped first.
             if (DataObject != null)
                 DataObject.Clear();
             // A 30-day window ending now. For example, a load on the 31st covers the 1st through
-            // the 31st.
-            _scService.GetSummaryDataFromService(Symbol, DateTime.Now.AddDays(-30), DateTime.Now, DataObject, CompanySelectionChanged);
+            // the 31st. The load fills a collection of its own, which becomes DataObject when it
+            // ends if no later selection came.
+            var symbol = Symbol;
+            var records = new ObservableCollection<StockHistoryRecordModel>();
+            _scService.GetSummaryDataFromService(Symbol, DateTime.Now.AddDays(-30), DateTime.Now, records, () =>
+            {
+                if (symbol != Symbol) return;
+                DataObject = records;
+                if (CompanySelectionChanged != null) CompanySelectionChanged();
+            });
         }
 
         private void OnAppClose(bool close)

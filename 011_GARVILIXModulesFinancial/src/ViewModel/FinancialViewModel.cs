@@ -76,14 +76,21 @@ namespace GARVILIX.Modules.Financial.ViewModel
         public void OnMainCompanySelectionChanged(ItemAddRemoveEventParam para)
         {
             Symbol = para.SelectedSymbol.Trim();
-            // Cleared before the load starts, because the service appends to this same collection
-            // instead of replacing it.
+            // The previous company's records are dropped before the load starts.
             if(DataObject != null)
                 DataObject.Clear();
 
-            // Asks for the last 30 days; the presenter's callback runs when loading ends and
-            // copies DataObject into the chart.
-            _scService.GetSummaryDataFromService(Symbol, DateTime.Now.AddDays(-30), DateTime.Now, DataObject, CompanySelectionChanged);
+            // Asks for the last 30 days into a collection of this load's own, which becomes
+            // DataObject when loading ends if no later selection came; the presenter's callback
+            // then copies DataObject into the chart.
+            var symbol = Symbol;
+            var records = new ObservableCollection<StockHistoryRecordModel>();
+            _scService.GetSummaryDataFromService(Symbol, DateTime.Now.AddDays(-30), DateTime.Now, records, () =>
+            {
+                if (symbol != Symbol) return;
+                DataObject = records;
+                if (CompanySelectionChanged != null) CompanySelectionChanged();
+            });
 
         }
 
