@@ -197,17 +197,16 @@ namespace DORDAREN.Modules.Summary.Util
                 }
             }
             
-            // Readouts are matched by text containing the symbol, so a symbol that is a substring
-            // of another's readout text also matches. The index is not stepped back after
-            // RemoveAt, so the entry that shifts into slot i is skipped.
+            // Readouts read "SYMBOL value", so they are matched by the symbol and a space. The index
+            // is stepped back after RemoveAt, so the entry that shifts into slot i is checked too.
             for (var i = 0;i < smStackPanel.Children.Count; i++ )
             {
                 // Assumes every child of the readout panel is a TextBlock; any other child throws
                 // an InvalidCastException.
                 var tb = (TextBlock)(smStackPanel.Children[i]);
-                if (tb.Text.Contains(symbol))
+                if (tb.Text.StartsWith(symbol + " ", StringComparison.Ordinal))
                 {
-                    smStackPanel.Children.RemoveAt(i);
+                    smStackPanel.Children.RemoveAt(i--);
                 }
             }
         }

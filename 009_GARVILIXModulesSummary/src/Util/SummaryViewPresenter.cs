@@ -257,16 +257,15 @@ namespace GARVILIX.Modules.Summary.Util
                 }
 
 
-            // Legend text is matched by Contains, so one symbol that is part of another also
-            // matches; after RemoveAt the index is not stepped back, so the item that follows is
-            // not checked.
+            // Legend text reads "SYMBOL value", so it is matched by the symbol and a space; after
+            // RemoveAt the index is stepped back, so the item that follows is checked too.
             for (var i = 0; i < smStackPanel.Children.Count; i++)
             {
                 // The cast assumes the panel holds only TextBlocks, as ConfigureLineChartUI adds
                 // them.
                 var tb = (TextBlock) smStackPanel.Children[i];
-                if (!tb.Text.Contains(symbol))continue;
-                smStackPanel.Children.RemoveAt(i);
+                if (!tb.Text.StartsWith(symbol + " ", StringComparison.Ordinal))continue;
+                smStackPanel.Children.RemoveAt(i--);
             }
         }
         public void ResetAreaChartSeries()
