@@ -115,13 +115,12 @@ namespace DORDAREN.Modules.Summary.Views
         /// </summary>
         private void btnAddDel_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            //if an additional symbol exists in event of 'Del' removing
+            //if an additional symbol or the main symbol exists in event of 'Del' removing
             //else the symbol will be added
 
-            if (_viewModel.AllAddedSymbols.Exists(s=>s.Equals(SymbolListCombo.SelectedItem.ToString().Trim())))
+            if (SymbolListCombo.SelectedItem == null) return;
+            if (_viewModel.AllAddedSymbols.Exists(s=>s.Equals(SymbolListCombo.SelectedItem.ToString().Trim())) || _viewModel.MainSelectedSymbol.Equals(SymbolListCombo.SelectedItem.ToString().Trim()))
             {
-                // SelectedItem is read without a null check, so this handler assumes a symbol is
-                // selected in the combo.
                 _viewModel.OnRemveSeries(new ItemAddRemoveEventParam { SelectedSymbol = SymbolListCombo.SelectedItem.ToString().Trim() });
                 btnAddDel.Content = "Add";
             }
@@ -134,8 +133,7 @@ namespace DORDAREN.Modules.Summary.Views
 
         private void SymbolListCombo_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            // The main symbol also shows "Del", although the click handler only checks
-            // AllAddedSymbols and would therefore try to add it.
+            // The main symbol also shows "Del", and the click handler removes it as well.
             if (_viewModel.AllAddedSymbols.Exists(s => s.Equals(SymbolListCombo.SelectedItem.ToString().Trim())) || _viewModel.MainSelectedSymbol.Equals(SymbolListCombo.SelectedItem.ToString().Trim()))
             {
                 btnAddDel.Content = "Del";

@@ -93,9 +93,10 @@ namespace GARVILIX.Modules.Summary.Views
     /// </param>
     private void BtnAddDel_Click(object sender, System.Windows.RoutedEventArgs e)
     {
-      // Toggles: removes the selected symbol if already added, otherwise adds it. Throws if
-      // nothing is selected in the combo.
-      if (this._viewModel.AllAddedSymbols.Exists(s => s.Equals(this.SymbolListCombo.SelectedItem.ToString().Trim())))
+      // Toggles: removes the selected symbol if already added or the main symbol, otherwise adds
+      // it. Does nothing if nothing is selected in the combo.
+      if (this.SymbolListCombo.SelectedItem == null) return;
+      if (this._viewModel.AllAddedSymbols.Exists(s => s.Equals(this.SymbolListCombo.SelectedItem.ToString().Trim())) || this._viewModel.MainSelectedSymbol.Equals(this.SymbolListCombo.SelectedItem.ToString().Trim()))
       {
         this._viewModel.OnRemveSeries(
           new GARVILIX.Infrastructure.CompositeEvents.EventParameters.ItemAddRemoveEventParam
@@ -129,8 +130,7 @@ namespace GARVILIX.Modules.Summary.Views
     /// </param>
     private void SymbolListCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-      // Also shows "Del" for the main symbol, but the click handler checks only added symbols, so
-      // clicking then adds the main symbol rather than removing it.
+      // Also shows "Del" for the main symbol, which the click handler then removes.
       if (this._viewModel.AllAddedSymbols.Exists(s => s.Equals(this.SymbolListCombo.SelectedItem.ToString().Trim())) || this._viewModel.MainSelectedSymbol.Equals(this.SymbolListCombo.SelectedItem.ToString().Trim()))
       {
         this.btnAddDel.Content = "Del";
