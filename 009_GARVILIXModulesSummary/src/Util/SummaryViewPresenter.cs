@@ -429,10 +429,10 @@ namespace GARVILIX.Modules.Summary.Util
                         kv.Value.LineChart.GSChartTitle.Foreground = new SolidColorBrush(Colors.Silver);
                         kv.Value.LineChart.GSChartTitle.FontWeight = FontWeights.Thin;
                         SRChartAxisConfiguration.ConfigureStockChart(180, kv.Value.AreaChart,true);
-                        kv.Value.LineChart.GSChartTitle.Dock = Dock.Top;
-                        kv.Value.LineChart.GSChartTitle.FontSize = 20;
-                        kv.Value.LineChart.GSChartTitle.Foreground = new SolidColorBrush(Colors.Silver);
-                        kv.Value.LineChart.GSChartTitle.FontWeight = FontWeights.Thin;
+                        kv.Value.AreaChart.GSChartTitle.Dock = Dock.Top;
+                        kv.Value.AreaChart.GSChartTitle.FontSize = 20;
+                        kv.Value.AreaChart.GSChartTitle.Foreground = new SolidColorBrush(Colors.Silver);
+                        kv.Value.AreaChart.GSChartTitle.FontWeight = FontWeights.Thin;
                         break;
                     default:
                         SRChartAxisConfiguration.InitializeDateTimeChartSeries(kv.Value.AreaChart,
