@@ -91,9 +91,11 @@ namespace DORDAREN.Modules.Summary.Util
         private void SMOnSearchTypeChanged(string currentSymbol)
         {
             // Line chart is configured before the area chart is reset and refilled; both use the
-            // records already loaded for the current symbol.
+            // records already loaded for the current symbol, and the area chart, which shows the
+            // main symbol, is refilled only from the main symbol's records.
             if (_piViewModel.PIDataRecords == null || _piViewModel.PIDataRecords.Count == 0) return;
             ConfigureLineChartUI(currentSymbol);
+            if (!currentSymbol.Equals(_piViewModel.MainSelectedSymbol)) return;
             ResetAreaChartSeries();
             PopulatePriceIndexAreaChart();
         }

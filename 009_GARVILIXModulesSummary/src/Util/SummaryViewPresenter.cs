@@ -88,7 +88,8 @@ namespace GARVILIX.Modules.Summary.Util
 
             ConfigureLineChartUI(currentSymbol);
             // The area chart shows one series for the main symbol, so it is rebuilt for the new
-            // type rather than added to.
+            // type rather than added to, and only from the main symbol's records.
+            if (!currentSymbol.Equals(_smViewModel.MainSelectedSymbol)) return;
             ResetAreaChartSeries();
             PopulatePriceIndexAreaChart();
         }
