@@ -223,15 +223,16 @@ namespace GARVILIX.Modules.Summary.Util
             if (_smViewModel.MainSelectedSymbol.Equals(symbol))
                 _smViewModel.CASeries.Points.Add(new SeriesPoint(indexNewItem.ToString(CultureInfo.InvariantCulture),
                                                                 double.Parse(_smViewModel.PICurrentDataRecords[indexNewItem].CurrentValue.Trim())));
-            // Up to 180 points fit in the window; after that the visible X range slides to the
-            // newest 180, e.g. 200 records show 20 to 200.
+            // Up to 180 points fit in the window; after that the visible X range of the Current
+            // charts, whichever type is shown, slides to the newest 180, e.g. 200 records show 20
+            // to 200.
             if (_smViewModel.PICurrentDataRecords.Count <= 180)return;
 
-            ((AxisX2D)_smViewUICollection[_smViewModel.SType].LineChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+            ((AxisX2D)_smViewUICollection[SearchType.Current].LineChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
             // The area chart holds only the main symbol, so it scrolls only for that symbol's
             // updates.
             if (_smViewModel.MainSelectedSymbol.Equals(symbol))
-                ((AxisX2D)_smViewUICollection[_smViewModel.SType].AreaChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+                ((AxisX2D)_smViewUICollection[SearchType.Current].AreaChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
         }
         private void AdjustAxisRange(int count, SRChart gsChart)
         {
