@@ -685,12 +685,13 @@ namespace GARVILIX.Modules.Summary.ViewModels
         private void OnAppClose(bool close)
         {
             // Both subscriptions are released, then the timer is disposed so a feed hookup still
-            // pending does not fire after close.
+            // pending does not fire after close, and a feed handler already attached is detached.
             EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Unsubscribe(_primaryItemSelectionChangedToken);
             EventAggregator.GetEvent<ApplicationClosingEvent>().Unsubscribe(_appCloseToken);
 
             if (_spUpdateStartTimer != null)
                 _spUpdateStartTimer.Dispose();
+            ConnectServiceBus.RcvMsgAction -= UpdateDataRecord;
 
             DisposeLocal();
         }
