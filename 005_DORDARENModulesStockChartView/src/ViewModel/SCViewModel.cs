@@ -63,7 +63,7 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
         /// </summary>
         public Action CompanySelectionChanged;
 
-        private readonly SubscriptionToken _subslToken;
+        private SubscriptionToken _subslToken;
         private readonly SubscriptionToken _appCloseToken;
         private SCService _scService;
         public SCViewModel()
@@ -73,13 +73,19 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
             _scService = new SCService();
             // The filter drops events whose symbol is null or empty, so Trim in the handler never
             // gets null. Passing true keeps a strong reference, so the subscription lasts until
-            // disposal.
+            // disposal, which the view's unload does; its next load subscribes again.
             _subslToken = this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, symb => !string.IsNullOrEmpty( symb.SelectedSymbol));
             _appCloseToken = this.EventAggregator.GetEvent<ApplicationClosingEvent>().Subscribe(OnAppClose, ThreadOption.UIThread);
         }
 
         private void OnViewLoad(object parameter)
         {
+            // A view loaded again after its unload takes the selection events again.
+            if (_isDisposed)
+            {
+                _isDisposed = false;
+                _subslToken = this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, symb => !string.IsNullOrEmpty( symb.SelectedSymbol));
+            }
             // Shows the company that is already selected when the view loads, without waiting for
             // the next selection event.
             ICompaniesViewModel comVM = ServiceLoacatorExtension.TryResolveReference<ICompaniesViewModel>(ServiceLocator.Current);
@@ -115,11 +121,12 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
 
         private void DisposeLocal()
         {
-            // Both Unloaded and application closing call this, so the flag makes Dispose run only
-            // once.
+            // Both Unloaded and application closing call this, so the flag makes it run only once
+            // until the view loads again; the selection subscription ends until then.
             if (!_isDisposed)
             {
                 _isDisposed = true;
+                this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Unsubscribe(_subslToken);
                 Dispose();
             }
         }
