@@ -58,8 +58,8 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
         }
 
         /// <summary>
-        /// SCViewHelper sets this to its redraw method. Each selection passes it to the service,
-        /// which calls it once loading is done.
+        /// SCViewHelper sets this to its redraw method. Each selection's load calls it once loading
+        /// is done, unless a later selection came.
         /// </summary>
         public Action CompanySelectionChanged;
 
