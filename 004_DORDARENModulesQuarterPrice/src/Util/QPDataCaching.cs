@@ -1,18 +1,20 @@
+using System;
 using GARVILIX.Infrastructure.Model.StockRecord;
 using System.Collections.Concurrent;
 using System.Threading;
 using GARVILIX.Infrastructure.Helper;
+using GARVILIX.Infrastructure.Logging;
 
 namespace DORDAREN.Modules.QuarterPrice.Util
 {
     public class QPDataCaching
     {
         /// <summary>
-        /// Static, so every QPDataCaching instance shares one cache, while each instance starts its
-        /// own timer.
+        /// Static, so every QPDataCaching instance shares one cache, and the first instance starts
+        /// the one timer that refreshes it.
         /// </summary>
         private static readonly ConcurrentDictionary<string, SRQuarterDataModel> CachedDs = new ConcurrentDictionary<string, SRQuarterDataModel>();
-        private readonly Timer _stockPricePrUpdateTimer;
+        private static Timer _stockPricePrUpdateTimer;
        
         public QPDataCaching()
         {
@@ -27,12 +29,19 @@ namespace DORDAREN.Modules.QuarterPrice.Util
         /// </summary>
         private void OnCacheQPUpdate(object stateInfo)
         {
-            var qpData = new ReadQPData();
-
-            foreach (string symbol in ExchangeSymbol.Symbols)
+            try
             {
-                var stockHRecord = qpData.RetrieveLastEightQuarterPrice(symbol);
-                CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);
+                var qpData = new ReadQPData();
+
+                foreach (string symbol in ExchangeSymbol.Symbols)
+                {
+                    var stockHRecord = qpData.RetrieveLastEightQuarterPrice(symbol);
+                    CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Quarter price cache refresh", ex);
             }
         }
        

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using GARVILIX.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Logging;
 using System.Threading;
 
 namespace DORDAREN.Modules.StockChartView.Util
@@ -17,27 +18,34 @@ namespace DORDAREN.Modules.StockChartView.Util
         /// background loads read.
         /// </summary>
         private static ConcurrentDictionary<string, List<StockHistoryRecordModel>> cachedDS = new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
-        private readonly Timer _stockPricePrUpdateTimer;
+        private static Timer _stockPricePrUpdateTimer;
         private readonly List<string> _symbols = new List<string> { "HPQ", "IBM", "RHT", "SAP", "SNE", "AAPL", "ADBE", "DELL", "GOOG", "INTC", "MSFT", "ORCL", "YHOO" };
 
         public PriceRangeDataCaching()
         {
-            // The first refresh runs after 4000 ms, then every 43200000 ms (12 hours). Each
-            // instance starts its own timer.
+            // The first refresh runs after 4000 ms, then every 43200000 ms (12 hours). The first
+            // instance starts the one timer all instances share.
             if (_stockPricePrUpdateTimer == null)
                 _stockPricePrUpdateTimer = new Timer(OnCachePRUpdateCallback, null, 4000, 43200000);
         }
 
         private void OnCachePRUpdateCallback(object stateInfo)
         {
-            ReadData rd = new ReadData();
-            foreach (var symbal in _symbols)
+            try
             {
-                var stockHRecord = rd.RetrieveStockHistoryRecordsOnDateRange(symbal, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
-                var key = string.Format("{0}{1}", symbal, "-PR");
-                // Swaps in a new list instead of changing the old one, so a reader holding the old
-                // list never sees it change.
-                cachedDS.AddOrUpdate(key, stockHRecord, (k, oldValue) => stockHRecord); 
+                ReadData rd = new ReadData();
+                foreach (var symbal in _symbols)
+                {
+                    var stockHRecord = rd.RetrieveStockHistoryRecordsOnDateRange(symbal, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
+                    var key = string.Format("{0}{1}", symbal, "-PR");
+                    // Swaps in a new list instead of changing the old one, so a reader holding the old
+                    // list never sees it change.
+                    cachedDS.AddOrUpdate(key, stockHRecord, (k, oldValue) => stockHRecord); 
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Stock chart cache refresh", ex);
             }
         }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using GARVILIX.Infrastructure.Model.Summary;
+using GARVILIX.Infrastructure.Logging;
 using DORDAREN.Modules.Summary.Service;
 
 namespace DORDAREN.Modules.Summary.Util
@@ -20,8 +21,8 @@ namespace DORDAREN.Modules.Summary.Util
         private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssm =
             new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
-        private readonly Timer _stockPriceSyUpdateTimer;
-        private readonly Timer _stockPriceSMUpdateTimer;
+        private static Timer _stockPriceSyUpdateTimer;
+        private static Timer _stockPriceSMUpdateTimer;
 
         /// <summary>
         /// Only these symbols are cached. Lookups for any other symbol return null.
@@ -45,8 +46,8 @@ namespace DORDAREN.Modules.Summary.Util
 
         /// <summary>
         /// The timers start 2 s and 3 s after construction and repeat every 43,200,000 ms, which is
-        /// 12 hours. They run on thread-pool threads. Each new instance adds its own pair of timers
-        /// feeding the same shared dictionaries.
+        /// 12 hours. They run on thread-pool threads. The first instance starts the one pair of
+        /// timers feeding the shared dictionaries.
         /// </summary>
         public SummaryDataCaching()
         {
@@ -63,38 +64,53 @@ namespace DORDAREN.Modules.Summary.Util
         /// </summary>
         private void OnCacheSyUpdateCallback(object stateInfo)
         {
-            var summaryReadData = new ReadData();
-            foreach (var symbol in _symbols)
+            try
             {
-                var stockHRecord = summaryReadData.RetrieveStockHistoryRecords(symbol, DateTime.Now.Year - 1).ToList();
+                var summaryReadData = new ReadData();
+                foreach (var symbol in _symbols)
+                {
+                    var year = DateTime.Now.Year - 1;
+                    var stockHRecord = summaryReadData.RetrieveStockHistoryRecords(symbol, year).ToList();
 
-                var keyName = string.Format("{0}{1}", symbol, "-SY");
+                    var keyName = string.Format("{0}{1}{2}", symbol, "-SY", year);
 
-                // An exception thrown by a fetch stops the rest of that pass, and the remaining
-                // symbols keep their earlier data until the next tick.
-                CachedDssy.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    // An exception thrown by a fetch stops the rest of that pass, and the remaining
+                    // symbols keep their earlier data until the next tick.
+                    CachedDssy.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Price Index year cache refresh", ex);
             }
         }
 
         private void OnCacheSMUpdateCallback(object stateInfo)
         {
-            var summaryReadData = new ReadData();
-            foreach (var symbol in _symbols)
+            try
             {
-                // The window is the 30 days ending at the moment of the tick, so it drifts by up
-                // to 12 hours between refreshes.
-                var stockHRecord = summaryReadData.RetrieveStockHistoryRecordsOnDateRange(
-                    symbol, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
+                var summaryReadData = new ReadData();
+                foreach (var symbol in _symbols)
+                {
+                    // The window is the 30 days ending at the moment of the tick, so it drifts by up
+                    // to 12 hours between refreshes.
+                    var stockHRecord = summaryReadData.RetrieveStockHistoryRecordsOnDateRange(
+                        symbol, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
 
-                var keyName = string.Format("{0}{1}", symbol, "-SM");
+                    var keyName = string.Format("{0}{1}", symbol, "-SM");
 
-                CachedDssm.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    CachedDssm.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                }
+            }
+            catch (Exception ex)
+            {
+                SRLogging.LogServiceCommunication("Price Index month cache refresh", ex);
             }
         }
 
         /// <summary>
-        /// The key is the symbol followed by the separator, which must be "-SY" to match the stored
-        /// keys. The result is null before the first refresh or for an unknown key.
+        /// The key is the symbol followed by the separator, which must be "-SY" and the year to match
+        /// the stored keys. The result is null before the first refresh or for an unknown key.
         /// </summary>
         public List<StockHistoryRecordModel> GetMyCachedItemSy(string cacheKeyName, string keySeparator)
         {

@@ -8,6 +8,7 @@ namespace GARVILIX.Modules.Summary.Util
 
 using GARVILIX.Infrastructure.Helper;
   using GARVILIX.Infrastructure.Model.Summary;
+  using GARVILIX.Infrastructure.Logging;
 
   /// <summary>
   ///   The summary data caching.
@@ -29,30 +30,30 @@ using GARVILIX.Infrastructure.Helper;
     /// <summary>
     ///   The _stockPriceSMUpdateTimer.
     /// </summary>
-    private readonly Timer _stockPriceSMUpdateTimer;
+    private static Timer _stockPriceSMUpdateTimer;
 
     /// <summary>
     ///   The _stockPriceSYUpdateTimer.
     /// </summary>
-    private readonly Timer _stockPriceSYUpdateTimer;
+    private static Timer _stockPriceSYUpdateTimer;
 
     /// <summary>
     ///   Initializes a new instance of the <see cref="SummaryDataCaching" /> class.
     /// </summary>
     public SummaryDataCaching()
     {
-      if (this._stockPriceSYUpdateTimer == null)
+      if (_stockPriceSYUpdateTimer == null)
       {
         // Loads last year's history two seconds after construction, then every twelve hours (12 *
-        // 60 * 60 * 1000 = 43,200,000 ms); each instance starts its own timers.
-        this._stockPriceSYUpdateTimer = new Timer(this.OnCacheSyUpdate, null, 2000, 12 * 60 * 60 * 1000);
+        // 60 * 60 * 1000 = 43,200,000 ms); the first instance starts the timers all instances share.
+        _stockPriceSYUpdateTimer = new Timer(this.OnCacheSyUpdate, null, 2000, 12 * 60 * 60 * 1000);
       }
 
-      if (this._stockPriceSMUpdateTimer == null)
+      if (_stockPriceSMUpdateTimer == null)
       {
         // Starts one second after the yearly load so the two refreshes do not begin together; also
         // repeats every twelve hours.
-        this._stockPriceSMUpdateTimer = new Timer(this.OnCacheSMUpdate, null, 3000, 12 * 60 * 60 * 1000);
+        _stockPriceSMUpdateTimer = new Timer(this.OnCacheSMUpdate, null, 3000, 12 * 60 * 60 * 1000);
       }
     }
 
@@ -64,18 +65,26 @@ using GARVILIX.Infrastructure.Helper;
     /// </param>
     private void OnCacheSyUpdate(object stateInfo)
     {
-      var summaryRetriever = new ReadSummaryData();
-
-      foreach (var item in ExchangeSymbol.Symbols)
+      try
       {
-        // Fetches the full previous calendar year, so a call in 2014 caches 2013, not the last
-        // twelve months.
-        var stockHRecord = summaryRetriever.RetrieveStockHistoryRecords(item, DateTime.Now.Year - 1).ToList();
+        var summaryRetriever = new ReadSummaryData();
 
-        var cacheKeyName = string.Format("{0}{1}", item, "-SY");
-        // Replaces the whole list for the key, so readers see either the old list or the new one,
-        // never a partly filled one.
-        CachedDssy.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        foreach (var item in ExchangeSymbol.Symbols)
+        {
+          // Fetches the full previous calendar year, so a call in 2014 caches 2013, not the last
+          // twelve months.
+          var year = DateTime.Now.Year - 1;
+          var stockHRecord = summaryRetriever.RetrieveStockHistoryRecords(item, year).ToList();
+
+          var cacheKeyName = string.Format("{0}{1}{2}", item, "-SY", year);
+          // Replaces the whole list for the key, so readers see either the old list or the new one,
+          // never a partly filled one.
+          CachedDssy.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        }
+      }
+      catch (Exception ex)
+      {
+        SRLogging.LogServiceCommunication("Summary year cache refresh", ex);
       }
     }
 
@@ -87,15 +96,22 @@ using GARVILIX.Infrastructure.Helper;
     /// </param>
     private void OnCacheSMUpdate(object stateInfo)
     {
-      var summaryRetriever = new ReadSummaryData();
-
-      foreach (var item in ExchangeSymbol.Symbols)
+      try
       {
-        // Covers a rolling thirty days ending now, measured from when the timer fires.
-        var stockHRecord = summaryRetriever.RetrieveStockHistoryRecordsOnDateRange(item, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
+        var summaryRetriever = new ReadSummaryData();
 
-        var cacheKeyName = string.Format("{0}{1}", item, "-SM");
-         CachedDssm.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        foreach (var item in ExchangeSymbol.Symbols)
+        {
+          // Covers a rolling thirty days ending now, measured from when the timer fires.
+          var stockHRecord = summaryRetriever.RetrieveStockHistoryRecordsOnDateRange(item, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
+
+          var cacheKeyName = string.Format("{0}{1}", item, "-SM");
+           CachedDssm.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+        }
+      }
+      catch (Exception ex)
+      {
+        SRLogging.LogServiceCommunication("Summary month cache refresh", ex);
       }
     }
 
@@ -113,7 +129,7 @@ using GARVILIX.Infrastructure.Helper;
     /// </returns>
     public List<StockHistoryRecordModel> GetCachedItemSY(string cacheKeyName, string keySeparator)
     {
-      // Callers must pass the same suffix the loader used ("-SY") or the lookup misses.
+      // Callers must pass the same suffix the loader used ("-SY" and the year) or the lookup misses.
       var mapKey = string.Format("{0}{1}", cacheKeyName, keySeparator);
 
       List<StockHistoryRecordModel> cacheValues;

@@ -88,7 +88,8 @@ namespace GARVILIX.Modules.Summary.Util
 
             ConfigureLineChartUI(currentSymbol);
             // The area chart shows one series for the main symbol, so it is rebuilt for the new
-            // type rather than added to.
+            // type rather than added to, and only from the main symbol's records.
+            if (!currentSymbol.Equals(_smViewModel.MainSelectedSymbol)) return;
             ResetAreaChartSeries();
             PopulatePriceIndexAreaChart();
         }
@@ -222,15 +223,16 @@ namespace GARVILIX.Modules.Summary.Util
             if (_smViewModel.MainSelectedSymbol.Equals(symbol))
                 _smViewModel.CASeries.Points.Add(new SeriesPoint(indexNewItem.ToString(CultureInfo.InvariantCulture),
                                                                 double.Parse(_smViewModel.PICurrentDataRecords[indexNewItem].CurrentValue.Trim())));
-            // Up to 180 points fit in the window; after that the visible X range slides to the
-            // newest 180, e.g. 200 records show 20 to 200.
+            // Up to 180 points fit in the window; after that the visible X range of the Current
+            // charts, whichever type is shown, slides to the newest 180, e.g. 200 records show 20
+            // to 200.
             if (_smViewModel.PICurrentDataRecords.Count <= 180)return;
 
-            ((AxisX2D)_smViewUICollection[_smViewModel.SType].LineChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+            ((AxisX2D)_smViewUICollection[SearchType.Current].LineChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
             // The area chart holds only the main symbol, so it scrolls only for that symbol's
             // updates.
             if (_smViewModel.MainSelectedSymbol.Equals(symbol))
-                ((AxisX2D)_smViewUICollection[_smViewModel.SType].AreaChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+                ((AxisX2D)_smViewUICollection[SearchType.Current].AreaChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
         }
         private void AdjustAxisRange(int count, SRChart gsChart)
         {
@@ -257,16 +259,15 @@ namespace GARVILIX.Modules.Summary.Util
                 }
 
 
-            // Legend text is matched by Contains, so one symbol that is part of another also
-            // matches; after RemoveAt the index is not stepped back, so the item that follows is
-            // not checked.
+            // Legend text reads "SYMBOL value", so it is matched by the symbol and a space; after
+            // RemoveAt the index is stepped back, so the item that follows is checked too.
             for (var i = 0; i < smStackPanel.Children.Count; i++)
             {
                 // The cast assumes the panel holds only TextBlocks, as ConfigureLineChartUI adds
                 // them.
                 var tb = (TextBlock) smStackPanel.Children[i];
-                if (!tb.Text.Contains(symbol))continue;
-                smStackPanel.Children.RemoveAt(i);
+                if (!tb.Text.StartsWith(symbol + " ", StringComparison.Ordinal))continue;
+                smStackPanel.Children.RemoveAt(i--);
             }
         }
         public void ResetAreaChartSeries()
@@ -430,10 +431,10 @@ namespace GARVILIX.Modules.Summary.Util
                         kv.Value.LineChart.GSChartTitle.Foreground = new SolidColorBrush(Colors.Silver);
                         kv.Value.LineChart.GSChartTitle.FontWeight = FontWeights.Thin;
                         SRChartAxisConfiguration.ConfigureStockChart(180, kv.Value.AreaChart,true);
-                        kv.Value.LineChart.GSChartTitle.Dock = Dock.Top;
-                        kv.Value.LineChart.GSChartTitle.FontSize = 20;
-                        kv.Value.LineChart.GSChartTitle.Foreground = new SolidColorBrush(Colors.Silver);
-                        kv.Value.LineChart.GSChartTitle.FontWeight = FontWeights.Thin;
+                        kv.Value.AreaChart.GSChartTitle.Dock = Dock.Top;
+                        kv.Value.AreaChart.GSChartTitle.FontSize = 20;
+                        kv.Value.AreaChart.GSChartTitle.Foreground = new SolidColorBrush(Colors.Silver);
+                        kv.Value.AreaChart.GSChartTitle.FontWeight = FontWeights.Thin;
                         break;
                     default:
                         SRChartAxisConfiguration.InitializeDateTimeChartSeries(kv.Value.AreaChart,
