@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
 using DataWorkerRole;
+using DataWorkerRole.ExternalData;
 using Microsoft.WindowsAzure;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Table;
@@ -87,7 +90,7 @@ namespace StockRight.Tests
             Assert.Equal(8, _tables.Rows("DetailsStockRecord", "NasdaqNM").Count);
             DynamicTableEntity ibm = _tables.Row("DetailsStockRecord", "NYSE", "IBM");
             Assert.Equal("International Business Machines", ibm["Name"].StringValue);
-            Assert.Equal("184.00", ibm["Price"].StringValue);
+            Assert.Equal(("184.00", "16.67", "18.76"), (ibm["Price"].StringValue, ibm["EpsEstimateCurrentYear"].StringValue, ibm["EpsEstimateNextYear"].StringValue));
         }
 
         [Fact]
@@ -130,6 +133,38 @@ namespace StockRight.Tests
         }
 
         // The rules those inserts rest on.
+
+        [Fact]
+        public void QuarterWithoutHistoryIsLeftOut()
+        {
+            _ = _tables.Quarters.Value;
+            // DELL without its last three months of history: its last quarter has no rows.
+            foreach (string row in new[] { "q0", "q1", "q2" })
+                _tables.Client.GetTableReference("StockHistoryRecord").Execute(TableOperation.Delete(new DynamicTableEntity("DELL", row) { ETag = "*" }));
+
+            new ManageStorage().InsertQuarterData();
+
+            DynamicTableEntity dell = _tables.Row("QuarterPrice", "NasdaqNM", "DELL");
+            Assert.Equal((false, "4"), (dell.Properties.ContainsKey("LastQ"), dell["SecondLastQ"].StringValue));
+        }
+
+        [Fact]
+        public void SymbolMissingFromTheAnswerLeavesTheOthersFilled()
+        {
+            var companies = new List<CompanyEntity> { new CompanyEntity("NasdaqNM", "ZZZZ"), new CompanyEntity("NasdaqNM", "MSFT") };
+            new YahooStockEngineCD().FetchCompany(companies);
+            Assert.Equal(new[] { null, "Microsoft Corporation" }, companies.Select(c => c.Name));
+        }
+
+        [Fact]
+        public async Task RejectedSymbolIsThrownNotRetried()
+        {
+            // The '&' cuts the query short, so the service answers 400 Bad Request, and will every time.
+            var engine = new YahooStockEngineCD();
+            foreach (Action fetch in new Action[] { () => engine.FetchCompanyDetails(new CompanyDetailsEntity("NYSE", "AT&T")),
+                () => engine.FetchCompany(new List<CompanyEntity> { new CompanyEntity("NYSE", "AT&T") }), () => new YahooStockEngineSR().FetchYear("AT&T", "2013", 0) })
+                await Assert.ThrowsAsync<HttpRequestException>(() => Task.Run(fetch).WaitAsync(TimeSpan.FromSeconds(30)));
+        }
 
         [Fact]
         public void YearLongerThanABatchIsStoredWholeWithKeysCountingOnAcrossYears()

@@ -106,9 +106,9 @@ namespace DataWorkerRole
                 // service for them in one request.
                 quote.AddRange(_symbols.GetValues(key).Select(sym => new CompanyEntity(key, sym)));     // adding those companies whose stock exchange matchs
                 // The entities in the list are filled in place, so the same objects are then added
-                // to the batch.
+                // to the batch; one the answer left unfilled is not, so its stored row stays.
                 _yahooCompanyData.FetchCompany(quote);
-                foreach (CompanyEntity entity in quote)
+                foreach (CompanyEntity entity in quote.Where(e => e.Name != null))
                 {
                     batchOperation.InsertOrReplace(entity);
                 }
@@ -208,55 +208,55 @@ namespace DataWorkerRole
                     // lets make 8 sets or 24 months
 
                     // get the prices from first 3 months
-                    double avgFirst3Months =
+                    double? avgFirst3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-3) && p.Date <= DateTime.Now)
-                            .Average(p => p.Close);        // based on rows and close value, we are getting the average value
+                            .Average(p => (double?)p.Close);        // based on rows and close value, we are getting the average value
 
                     // Neighbouring windows share their edge instant, because both ends are
                     // inclusive. DateTime.Now is read again in every filter, so the edges drift
                     // slightly while the query runs.
-                    double avgSecond3Months =
+                    double? avgSecond3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-6) && p.Date <= DateTime.Now.AddMonths(-3))
-                            .Average(p => p.Close);   
+                            .Average(p => (double?)p.Close);   
 
-                    double avgThird3Months =
+                    double? avgThird3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-9) && p.Date <= DateTime.Now.AddMonths(-6))
-                            .Average(p => p.Close);
+                            .Average(p => (double?)p.Close);
 
-                    double avgFourth3Months =
+                    double? avgFourth3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-12) && p.Date <= DateTime.Now.AddMonths(-9))
-                            .Average(p => p.Close);
+                            .Average(p => (double?)p.Close);
 
-                    double avgFifth3Months =
+                    double? avgFifth3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-15) && p.Date <= DateTime.Now.AddMonths(-12))
-                            .Average(p => p.Close);
+                            .Average(p => (double?)p.Close);
 
-                    double avgSixth3Months =
+                    double? avgSixth3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-18) && p.Date <= DateTime.Now.AddMonths(-15))
-                            .Average(p => p.Close);
+                            .Average(p => (double?)p.Close);
 
-                    double avgSeventh3Months =
+                    double? avgSeventh3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-21) && p.Date <= DateTime.Now.AddMonths(-18))
-                            .Average(p => p.Close);
+                            .Average(p => (double?)p.Close);
 
                     // The windows cover 24 months back from now, so a symbol needs history at
-                    // least that deep. Average throws on an empty window, for example when the
-                    // history table is empty or a quarter holds no trading days.
-                    double avgEighth3Months =
+                    // least that deep. An empty window, for example when the history table is
+                    // empty or a quarter holds no trading days, averages to null: no value stored.
+                    double? avgEighth3Months =
                         entities.Where(p => p.Date >= DateTime.Now.AddMonths(-24) && p.Date <= DateTime.Now.AddMonths(-21))
-                            .Average(p => p.Close);
+                            .Average(p => (double?)p.Close);
 
                    // write all eight values to table
                     batchOperation.InsertOrReplace(new QuarterPriceEntity(key, sym)
                     {
-                        LastQ = avgFirst3Months.ToString(CultureInfo.InvariantCulture),
-                        SecondLastQ = avgSecond3Months.ToString(CultureInfo.InvariantCulture),
-                        ThirdLastQ = avgThird3Months.ToString(CultureInfo.InvariantCulture),
-                        ForthLastQ = avgFourth3Months.ToString(CultureInfo.InvariantCulture),
-                        FifthLastQ = avgFifth3Months.ToString(CultureInfo.InvariantCulture),
-                        SixthLastQ = avgSixth3Months.ToString(CultureInfo.InvariantCulture),
-                        SeventhLastQ = avgSeventh3Months.ToString(CultureInfo.InvariantCulture),
-                        EighthLastQ = avgEighth3Months.ToString(CultureInfo.InvariantCulture)
+                        LastQ = avgFirst3Months?.ToString(CultureInfo.InvariantCulture),
+                        SecondLastQ = avgSecond3Months?.ToString(CultureInfo.InvariantCulture),
+                        ThirdLastQ = avgThird3Months?.ToString(CultureInfo.InvariantCulture),
+                        ForthLastQ = avgFourth3Months?.ToString(CultureInfo.InvariantCulture),
+                        FifthLastQ = avgFifth3Months?.ToString(CultureInfo.InvariantCulture),
+                        SixthLastQ = avgSixth3Months?.ToString(CultureInfo.InvariantCulture),
+                        SeventhLastQ = avgSeventh3Months?.ToString(CultureInfo.InvariantCulture),
+                        EighthLastQ = avgEighth3Months?.ToString(CultureInfo.InvariantCulture)
                     });
                 }
 

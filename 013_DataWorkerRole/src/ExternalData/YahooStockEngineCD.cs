@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Xml;
 using System.Xml.Linq;
 using System.Threading;
@@ -11,7 +12,7 @@ namespace DataWorkerRole.ExternalData
     /// <summary>
     /// Reads quote data from the public YQL service. Every request is repeated until the answer has
     /// a non-empty results element, so a symbol the service never answers for keeps the call
-    /// waiting forever.
+    /// waiting forever. A request the service rejects, or an answer that cannot be read, is thrown.
     /// </summary>
     public class YahooStockEngineCD
     {
@@ -39,8 +40,8 @@ namespace DataWorkerRole.ExternalData
             // Trying because we do not know at what point company details are available
             while (true)
             {
-                // The pause paces the repeated requests, and any failure, whether network or
-                // parse, just leads to another try.
+                // The pause paces the repeated requests. Only a network failure (no answer) leads
+                // to another try; a rejected request or a parse failure is thrown.
                 Thread.Sleep(100);
                 try
                 {
@@ -48,7 +49,7 @@ namespace DataWorkerRole.ExternalData
                     if (doc.Root.Element("results").Nodes().Count() > 0)
                         break;
                 }
-                catch (Exception)
+                catch (HttpRequestException e) when (e.StatusCode == null)
                 {
                     // ignored
                 }
@@ -66,7 +67,7 @@ namespace DataWorkerRole.ExternalData
                     if (doc1.Root.Element("results").Nodes().Count() > 0)
                         break;
                 }
-                catch (Exception)
+                catch (HttpRequestException e) when (e.StatusCode == null)
                 {
                     // ignored
                 }
@@ -126,8 +127,8 @@ namespace DataWorkerRole.ExternalData
             cde.PriceBook = quote.Element("PriceBook").Value;
             cde.ExDividendDate = quote.Element("ExDividendDate").Value;
             cde.DividendPayDate = quote.Element("DividendPayDate").Value;
-            cde.EpsEstimateCurrentYear = quote.Element("PriceEPSEstimateCurrentYear").Value;
-            cde.EpsEstimateNextYear = quote.Element("PriceEPSEstimateNextYear").Value;
+            cde.EpsEstimateCurrentYear = quote.Element("EPSEstimateCurrentYear").Value;
+            cde.EpsEstimateNextYear = quote.Element("EPSEstimateNextYear").Value;
             cde.ShortRatio = quote.Element("ShortRatio").Value;
             cde.OneYearPriceTarget = quote.Element("OneyrTargetPrice").Value;
             cde.Volume = quote.Element("Volume").Value;
@@ -165,7 +166,7 @@ namespace DataWorkerRole.ExternalData
                         break;
                 }
 
-                catch (Exception)
+                catch (HttpRequestException e) when (e.StatusCode == null)
                 {
                     // ignored
                 }
@@ -183,10 +184,11 @@ namespace DataWorkerRole.ExternalData
 
             foreach (CompanyEntity quote in quotes)
             {
-                // First throws if a requested symbol is missing from the answer, so one missing
-                // quote stops the whole exchange.
-                XElement quote1 = results.Elements("quote").First(w => w.Attribute("symbol").Value == quote.Symbol); // pick up objects only for matching symbol which specially
+                // A requested symbol missing from the answer is left unfilled (Name stays null),
+                // and the next companies are still filled.
+                XElement quote1 = results.Elements("quote").FirstOrDefault(w => w.Attribute("symbol").Value == quote.Symbol); // pick up objects only for matching symbol which specially
                                                                                                                     // should be 1
+                if (quote1 == null) continue;
                 
                 // collect information from xml file and populate the  entities -> quote
                 quote.Name = quote1.Element("Name").Value;

@@ -4,6 +4,7 @@ using DataWorkerRole.Entities;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 
 namespace DataWorkerRole.ExternalData
@@ -19,7 +20,8 @@ namespace DataWorkerRole.ExternalData
             string url = string.Format(_yearRecordUrl, symbol, year);
             XDocument document;
             // The loop exits only once a load succeeds and the results element has child nodes.
-            // Any exception or empty result triggers another attempt, with no limit on retries.
+            // An empty result or a network failure (no answer) triggers another attempt, with no
+            // limit on retries; a rejected request or an unreadable answer is thrown.
             while (true)
             {
                 // Waits 100 ms before every attempt, including the first.
@@ -30,7 +32,7 @@ namespace DataWorkerRole.ExternalData
                     if (document.Root.Element("results").Nodes().Count() == 0)
                         continue;
                 }
-                catch (Exception)
+                catch (HttpRequestException e) when (e.StatusCode == null)
                 {
                     continue;
                 }
