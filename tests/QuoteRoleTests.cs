@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
 using Microsoft.ServiceBus;
 using Microsoft.ServiceBus.Messaging;
 using Microsoft.WindowsAzure;
@@ -41,7 +43,26 @@ namespace StockRight.Tests
             Assert.Equal(RoleTables.Symbols, sent.Distinct().OrderBy(s => s, StringComparer.Ordinal));
         }
 
+        [Fact]
+        public void QuoteThatCannotBeStoredIsDroppedAndTheNextGoesOn()
+        {
+            var sent = new List<string>();
+            using (var queue = new ProducerConsumerQueue((quote, error) => sent.Add(quote["Symbol"]), 1))
+            {
+                queue.EnqueuTask(new Dictionary<string, string> { ["Symbol"] = "HPQ" }); // no Time, so no row key
+                queue.EnqueuTask(new Dictionary<string, string> { ["Symbol"] = "IBM", ["Time"] = "9:07am", ["CurrentValue"] = "184.10", ["Change"] = "-0.61", ["Date"] = "1/6/2014", ["PrevValue"] = "184.71", ["Volumn"] = "3100" });
+            }
+            Assert.Equal(new[] { "IBM" }, sent);
+        }
+
         // The rules of the quote it reads (data: stubs/yql/data/quotes.csv).
+
+        [Fact]
+        public async Task RejectedSymbolIsThrownNotRetried()
+        {
+            // The '&' cuts the query short, so the service answers 400 Bad Request, and will every time.
+            await Assert.ThrowsAsync<HttpRequestException>(() => Task.Run(() => YahooCurrentStockData.Fetch("AT&T")).WaitAsync(TimeSpan.FromSeconds(30)));
+        }
 
         [Fact]
         public void ChangePercentIsFromTheOpenToThePrice()

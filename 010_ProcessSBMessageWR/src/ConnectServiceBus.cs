@@ -20,19 +20,17 @@ namespace ProcessSBMessageWR
         /// </summary>
         private static readonly TokenProvider TokenProvider = TokenProvider.CreateSharedSecretTokenProvider (CloudConfigurationManager.GetSetting ("busName"), CloudConfigurationManager.GetSetting ("busKey"));//busNamespace
         private static readonly Uri Uri = ServiceBusEnvironment.CreateServiceUri("sb", CloudConfigurationManager.GetSetting ("busNamespace"), string.Empty);//busNamespace;
+        private static readonly TopicClient Client = MessagingFactory.Create(Uri, TokenProvider).CreateTopicClient(_topicName);
 
         public static void SendMessage(Dictionary<string, string> stockPriceDto)
         {
-            // Sends are serialised; each one creates a new factory and client that are not closed
-            // afterwards.
+            // Sends are serialised, all through the one factory and client made with the class.
             lock (ALock)
             {
-                var factory = MessagingFactory.Create(Uri, TokenProvider);
-                var client = factory.CreateTopicClient(_topicName);
                 // The dictionary body is serialised into the message, so receivers must
                 // deserialise the same type.
                 var message = new BrokeredMessage(stockPriceDto);
-                client.Send(message);
+                Client.Send(message);
             }
         }
     }

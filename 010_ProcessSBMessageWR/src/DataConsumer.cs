@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 
 namespace ProcessSBMessageWR
@@ -47,18 +48,20 @@ namespace ProcessSBMessageWR
             catch (OutOfMemoryException)
             {
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                // A fetch the service rejects ends the pass; the next pass starts over.
+                Trace.TraceError(e.ToString());
             }
         }
 
         private void SendMessage(Dictionary<string, string> srd, Exception excep = null)
         {
-            // Send failures are discarded so the queue worker keeps running.
+            // Send failures are logged, not thrown, so the queue worker keeps running.
             try {
             ConnectServiceBus.SendMessage(srd);
             }
-            catch(Exception) { }
+            catch(Exception e) { Trace.TraceError(e.ToString()); }
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 
 namespace ProcessSBMessageWR
@@ -61,12 +62,19 @@ namespace ProcessSBMessageWR
 
                 if (task != null)
                 {
-                    // Storage write must finish before publishing; an exception here ends the
-                    // worker thread.
+                    // Storage write must finish before publishing; a quote that cannot be stored
+                    // is dropped, unsent, and the worker goes on with the next.
                     Thread.Sleep(1000);
-                    var manageStorage = new ManageStorage();
-                    manageStorage.InsertPriceChangeData(task, _counter);
-                    _action.Invoke(task, null);
+                    try
+                    {
+                        var manageStorage = new ManageStorage();
+                        manageStorage.InsertPriceChangeData(task, _counter);
+                        _action.Invoke(task, null);
+                    }
+                    catch (Exception e)
+                    {
+                        Trace.TraceError(e.ToString());
+                    }
                 } else
                     _wh.WaitOne();
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Xml;
 using System.Xml.Linq;
 using System.Threading;
@@ -30,9 +31,9 @@ namespace ProcessSBMessageWR
                     // All those Thread.Sleep() apparently keep Yahoo from blocking us
                     Thread.Sleep(1000);
 
-                    // Any failure (network, bad XML, missing element) is swallowed and retried;
-                    // the loop ends only on a non-empty result, so a symbol that never returns
-                    // data blocks forever.
+                    // An empty result or a network failure (no answer) is retried, so a symbol
+                    // that never returns data blocks forever; a rejected request, bad XML or a
+                    // missing element is thrown.
                     try
                     {
                         XDocument xdoc;
@@ -44,7 +45,7 @@ namespace ProcessSBMessageWR
                         if (xdoc.Root.Element("results").Nodes().Count() > 0)
                             return Parse(xdoc, symbol);
                     }
-                    catch (Exception)
+                    catch (HttpRequestException e) when (e.StatusCode == null)
                     {
                         // Ignore
                     }
@@ -54,7 +55,7 @@ namespace ProcessSBMessageWR
 
         /// <summary>
         /// Only the first row is read. Empty fields become "0.0"; a missing element throws, which
-        /// Fetch turns into a retry.
+        /// Fetch passes on.
         /// </summary>
         private static Dictionary<string, string> Parse(XDocument doc, string symbol)
         {
