@@ -30,7 +30,7 @@ namespace StockRightMaintain.Entities
             // symbol or rows collide.
             PartitionKey = symbol;
             RowKey = counter;
-            ETag = year;
+            ETag = "*";
         }
 
         /// <summary>
