@@ -34,7 +34,7 @@ namespace GARVILIX.Infrastructure.Model.Summary
             //row key
             RowKey = counter;
 
-            ETag = year;
+            ETag = "*";
         }
 
         #region INotifyPropertyChanged Members
