@@ -87,22 +87,7 @@ namespace GARVILIX.Infrastructure.Helper
         {
             // Blocks the caller until action ends; as above, an exception comes back wrapped in
             // AggregateException.
-            var completed = new AutoResetEvent(false);
-
-            var task = Task.Factory.StartNew(() =>
-            {
-                try
-                {
-                    action();
-                }
-                finally
-                {
-                    completed.Set();
-                }
-            });
-
-            completed.WaitOne();
-            task.Wait();
+            Task.Factory.StartNew(action).Wait();
         }
 
         public void DoWhenIdle(System.Action action)
