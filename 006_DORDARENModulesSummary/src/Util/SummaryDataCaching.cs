@@ -67,9 +67,9 @@ namespace DORDAREN.Modules.Summary.Util
             try
             {
                 var summaryReadData = new ReadData();
+                var year = DateTime.Now.Year - 1;
                 foreach (var symbol in _symbols)
                 {
-                    var year = DateTime.Now.Year - 1;
                     var stockHRecord = summaryReadData.RetrieveStockHistoryRecords(symbol, year).ToList();
 
                     var keyName = string.Format("{0}{1}{2}", symbol, "-SY", year);

@@ -68,12 +68,12 @@ using GARVILIX.Infrastructure.Helper;
       try
       {
         var summaryRetriever = new ReadSummaryData();
+        // Fetches the full previous calendar year, so a call in 2014 caches 2013, not the last
+        // twelve months.
+        var year = DateTime.Now.Year - 1;
 
         foreach (var item in ExchangeSymbol.Symbols)
         {
-          // Fetches the full previous calendar year, so a call in 2014 caches 2013, not the last
-          // twelve months.
-          var year = DateTime.Now.Year - 1;
           var stockHRecord = summaryRetriever.RetrieveStockHistoryRecords(item, year).ToList();
 
           var cacheKeyName = string.Format("{0}{1}{2}", item, "-SY", year);
