@@ -14,7 +14,7 @@ namespace GARVILIX.Modules.PriceChange.View
             InitializeComponent();
 
             // Each view gets its own view model, service and caching instance; the unload command
-            // releases the view model's subscriptions.
+            // disposes the view model. Its subscriptions end at app close, which comes first.
             var viewModel = new PCViewModel();
             YViewUnloadCommand.Command = viewModel.ViewUnloadCommand;
 

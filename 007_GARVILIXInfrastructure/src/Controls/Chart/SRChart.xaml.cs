@@ -58,14 +58,14 @@ namespace GARVILIX.Infrastructure.Controls.Chart
 
         /// <summary>
         /// Centres the Y value label on the horizontal line. For example, an 18 px tall label gets
-        /// Y = -9. X is a fixed pixel shift that does not change with the chart's width.
+        /// Y = -9. X stays 0, so the label starts at the plot's left edge, inside the clip.
         /// </summary>
         private void ValueY_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             var renderTransform = valueYPIBar.RenderTransform as TranslateTransform;
             if (renderTransform != null)
             {
-                renderTransform.X = 805;
+                renderTransform.X = 0;
                 renderTransform.Y = -Math.Round(e.NewSize.Height / 2);
             }
         }
