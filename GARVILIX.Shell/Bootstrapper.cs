@@ -9,7 +9,7 @@ using GARVILIX.Infrastructure.WaitScreenHelper;
 namespace GARVILIX.Shell
 {
     /// <summary>
-    /// One Companies module (008) feeds the list and details regions; every other module owns its
+    /// One Companies module (GARVILIX.Modules.Companies) feeds the list and details regions; every other module owns its
     /// own region of the shell.
     /// </summary>
     public class Bootstrapper : UnityBootstrapper
