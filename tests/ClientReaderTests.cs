@@ -14,9 +14,9 @@ using SummaryReadData = DORDAREN.Modules.Summary.Util.ReadData;
 
 namespace StockRight.Tests
 {
-    // Client jobs 2-10: the client's table readers (and 007's models) on what the roles (010, 013) wrote.
-    // Not here: job 4 (003's YahooNewsData builds NewsFeedModel, a 007 BindableObject holding a WPF Dispatcher)
-    // and job 5 (002's ReadPCData imports System.Windows and System.Windows.Threading).
+    // Client jobs 2-10: the client's table readers (and GARVILIX.Infrastructure's models) on what the roles wrote.
+    // Not here: job 4 (NewsFeed's YahooNewsData builds NewsFeedModel, a BindableObject holding a WPF Dispatcher)
+    // and job 5 (PriceChange's ReadPCData imports System.Windows and System.Windows.Threading).
     [Collection("Data role")]
     public class ClientReaderTests
     {
@@ -30,7 +30,7 @@ namespace StockRight.Tests
             _ = (_tables.Companies.Value, _tables.Details.Value);
             var read = new ReadCompanyData();
 
-            // As 008's CService: the company rows, each with the price of its details row.
+            // As GARVILIX.Modules.Companies' CService: the company rows, each with the price of its details row.
             List<CompanyModel> companies = read.RetrieveCompanyTableRecords().ToList();
             Assert.Equal(RoleTables.Symbols, companies.Select(c => c.Symbol).OrderBy(s => s, StringComparer.Ordinal));
             CompanyModel aapl = companies.Single(c => c.Symbol == "AAPL");

@@ -31,7 +31,7 @@ namespace StockRight.Tests
         // Month m back from now closes at m, so quarter q (0 = last) averages months 3q..3q+2 to 3q+1.
         public readonly Lazy<bool> Quarters;
 
-        // Two ORCL quotes of the quote role (010), copied into the day records.
+        // Two ORCL quotes of the quote role (ProcessSBMessageWR), copied into the day records.
         public readonly Lazy<bool> DayRecords = new Lazy<bool>(() =>
         {
             var quoteRole = new ProcessSBMessageWR.ManageStorage();
@@ -73,7 +73,7 @@ namespace StockRight.Tests
     [CollectionDefinition("Data role")]
     public class DataRoleCollection : ICollectionFixture<RoleTables> { }
 
-    // Job 12: one cycle of the data role (013) fills its tables from the quote service (stubs/yql).
+    // Job 12: one cycle of the data role (DataWorkerRole) fills its tables from the quote service (stubs/yql).
     [Collection("Data role")]
     public class DataRoleTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace StockRight.Tests
 {
-    // The maintenance window's actions (012), against Azurite and the Service Bus stand-in.
+    // The maintenance window's actions (StockRightMaintain), against Azurite and the Service Bus stand-in.
     public class MaintainTests
     {
         private static string NewName() => "t" + Guid.NewGuid().ToString("N");

@@ -12,7 +12,7 @@ using RoleBus = ProcessSBMessageWR.ConnectServiceBus;
 
 namespace StockRight.Tests
 {
-    // Live quotes: 010 sends to topic stockpricetopic, 007's receive loop hands them to RcvMsgAction.
+    // Live quotes: ProcessSBMessageWR sends to topic stockpricetopic, GARVILIX.Infrastructure's receive loop hands them to RcvMsgAction.
     // In the quote role's collection, so no quote is sent while the test removes its subscription.
     [Collection("Quote role")]
     public class ServiceBusTests
