@@ -88,7 +88,7 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
             }
             // Shows the company that is already selected when the view loads, without waiting for
             // the next selection event.
-            ICompaniesViewModel comVM = ServiceLoacatorExtension.TryResolveReference<ICompaniesViewModel>(ServiceLocator.Current);
+            ICompaniesViewModel comVM = ServiceLocatorExtension.TryResolveReference<ICompaniesViewModel>(ServiceLocator.Current);
             if (!string.IsNullOrEmpty(comVM.SelectedSymbol))
                  OnMainCompanySelectionChanged(new ItemAddRemoveEventParam() { SelectedSymbol = comVM.SelectedSymbol });
 

@@ -7,7 +7,7 @@ using GARVILIX.Infrastructure.Interfaces;
 
 namespace GARVILIX.Infrastructure.Helper
 {
-    public static class ServiceLoacatorExtension
+    public static class ServiceLocatorExtension
     {
         /// <summary>
         /// Returns null instead of throwing when the container cannot build the type. Other
