@@ -11,14 +11,13 @@ namespace GARVILIX.Infrastructure.Controls.Chart
         {
             // Numerical keeps spacing in proportion to argument values; Qualitative places each
             // argument as an evenly spaced category.
-            var areaSeries2D = new AreaSeries2D
+            return new AreaSeries2D
             {
                 ArgumentScaleType = (isNumeric ? ScaleType.Numerical : ScaleType.Qualitative),
                 MarkerVisible = isMarkerVisible,
                 Label = new SeriesLabel { Visible = false },
                 DisplayName = displayName
             };
-            return areaSeries2D;
         }
 
 
@@ -48,7 +47,7 @@ namespace GARVILIX.Infrastructure.Controls.Chart
         {
             // Qualitative scale gives one candle slot per argument, so gaps such as weekends get
             // no empty space.
-            var candleStickSeries2D = new CandleStickSeries2D
+            return new CandleStickSeries2D
             {
                 Label = new SeriesLabel { Visible = false },
                 ArgumentScaleType = ScaleType.Qualitative,
@@ -61,7 +60,6 @@ namespace GARVILIX.Infrastructure.Controls.Chart
                 CloseValueDataMember = closeVal,
                 Model = new SimpleCandleStick2DModel()
             };
-            return candleStickSeries2D;
         }
 
         public static BarSideBySideStackedSeries2D GetBarStackedSeries(string displayName)
@@ -74,14 +72,13 @@ namespace GARVILIX.Infrastructure.Controls.Chart
                 ConnectorThickness = 1,
                 ResolveOverlappingMode = ResolveOverlappingMode.Default
             };
-            var barSeries2D = new BarSideBySideStackedSeries2D
+            return new BarSideBySideStackedSeries2D
             {
                 Label = barLabel,
                 Model = new FlatBar2DModel(),
                 AnimationAutoStartMode = AnimationAutoStartMode.LoadingAnimation,
                 DisplayName = displayName
             };
-            return barSeries2D;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace GARVILIX.Infrastructure.Controls.Chart
         /// </summary>
         private void GSChart_MouseMove(object sender, MouseEventArgs e)
         {
-            if ((IsStockChart))
+            if (IsStockChart)
                 PopupShow(sender, e);
             else if (!IsAreaChart)
                 CalculateMouseMovementWithoutCrossHair(e);
@@ -136,9 +136,8 @@ namespace GARVILIX.Infrastructure.Controls.Chart
 
                 if (!diagramCoord.IsEmpty)
                 {
-                    foreach (var item in SeriesUICollection)
+                    foreach (var ui in SeriesUICollection)
                     {
-                        var ui = item;
                         var yAxisValue = ui.DayChart
                                         ? SRChartSeriesValue.GetDateTimeSeriesValue(ui.LineSeries, diagramCoord.DateTimeArgument)
                                         : SRChartSeriesValue.GetNumericalSeriesValue(ui.LineSeries, diagramCoord.NumericalArgument);
@@ -192,9 +191,8 @@ namespace GARVILIX.Infrastructure.Controls.Chart
                 else
                 {
                     // The cursor is outside the diagram, so every marker is hidden.
-                    foreach (var item in SeriesUICollection)
+                    foreach (var ui in SeriesUICollection)
                     {
-                        var ui = item;
                         ui.TxtPoint.Visibility = Visibility.Collapsed;
                     }
                 }
@@ -364,10 +362,10 @@ namespace GARVILIX.Infrastructure.Controls.Chart
                 string argument = hitInfo.SeriesPoint.Argument;
                 ttContent.Text = string.Format("Date = {0}\nLow = {1:.00}\nHigh = {2:.00}\nOpen = {3:.00}\nClose = {4:.00}",
                                               DateTime.TryParse(argument, out DateTime date) ? date.ToShortDateString() : argument,
-                                              Math.Round(DevExpress.Xpf.Charts.FinancialSeries2D.GetLowValue(hitInfo.SeriesPoint), 2),
-                                              Math.Round(DevExpress.Xpf.Charts.FinancialSeries2D.GetHighValue(hitInfo.SeriesPoint), 2),
-                                              Math.Round(DevExpress.Xpf.Charts.FinancialSeries2D.GetOpenValue(hitInfo.SeriesPoint), 2),
-                                              Math.Round(DevExpress.Xpf.Charts.FinancialSeries2D.GetCloseValue(hitInfo.SeriesPoint), 2));
+                                              Math.Round(FinancialSeries2D.GetLowValue(hitInfo.SeriesPoint), 2),
+                                              Math.Round(FinancialSeries2D.GetHighValue(hitInfo.SeriesPoint), 2),
+                                              Math.Round(FinancialSeries2D.GetOpenValue(hitInfo.SeriesPoint), 2),
+                                              Math.Round(FinancialSeries2D.GetCloseValue(hitInfo.SeriesPoint), 2));
 
 
                 // Places the popup 2 px right of and below the cursor, relative to the chart.
@@ -402,7 +400,7 @@ namespace GARVILIX.Infrastructure.Controls.Chart
             {
                 if (!object.Equals(_seriesUICollection, value))
                 {
-                    GARVILIX.Infrastructure.Helper.ObjectDispose.DisposeOldValues(ref _seriesUICollection);
+                    ObjectDispose.DisposeOldValues(ref _seriesUICollection);
                     _seriesUICollection = value;
                 }
             }
@@ -423,7 +421,7 @@ namespace GARVILIX.Infrastructure.Controls.Chart
             {
                 if (!object.Equals(_gsAreaChartSeries, value))
                 {
-                    GARVILIX.Infrastructure.Helper.ObjectDispose.DisposeOldValues(ref _gsAreaChartSeries);
+                    ObjectDispose.DisposeOldValues(ref _gsAreaChartSeries);
                     _gsAreaChartSeries = value;
                 }
             }

@@ -70,8 +70,7 @@ namespace GARVILIX.Infrastructure.Controls.Chart
             gsChart.GSChartXAxis.MinorCount = 30;
             gsChart.GSChartXAxis.GridLinesMinorVisible = false;
             gsChart.IsDateTimeChart = true;
-            var timeStampLabel = new DateTimeOptions { Format = DateTimeFormat.Custom, FormatString = dateFormat };
-            gsChart.GSChartXAxis.DateTimeOptions = timeStampLabel;   
+            gsChart.GSChartXAxis.DateTimeOptions = new DateTimeOptions { Format = DateTimeFormat.Custom, FormatString = dateFormat };
             gsChart.GSChartXAxis.ActualRange.MaxValueInternal = interval;
         }
 
@@ -84,8 +83,7 @@ namespace GARVILIX.Infrastructure.Controls.Chart
             gsChart.GSChartXAxis.MinorCount = 1;
             gsChart.GSChartXAxis.GridLinesMinorVisible = false;
             gsChart.IsDateTimeChart = true;
-            var timeStampLabel = new DateTimeOptions { Format = DateTimeFormat.Custom, FormatString = "dd" };
-            gsChart.GSChartXAxis.DateTimeOptions = timeStampLabel;
+            gsChart.GSChartXAxis.DateTimeOptions = new DateTimeOptions { Format = DateTimeFormat.Custom, FormatString = "dd" };
             gsChart.GSChartXAxis.ActualRange.MaxValueInternal = interval;
         }
 
