@@ -79,8 +79,7 @@ namespace GARVILIX.Infrastructure.Helper
         /// </summary>
         public T RunOnAParallelTask<T>(Func<T> callBack)
         {
-            Task<T> task = Task<T>.Factory.StartNew(callBack);
-            return task.Result;
+            return Task<T>.Factory.StartNew(callBack).Result;
         }
 
         public void RunOnAParallelTask(System.Action action)

@@ -37,7 +37,7 @@ namespace GARVILIX.Infrastructure.Helper
             ColorAnimationUsingKeyFrames animation = new ColorAnimationUsingKeyFrames();
             animation.KeyFrames.Add(new DiscreteColorKeyFrame(Colors.DarkRed, KeyTime.FromTimeSpan(TimeSpan.FromSeconds(0))));
             animation.KeyFrames.Add(new LinearColorKeyFrame(Colors.Red, KeyTime.FromTimeSpan(TimeSpan.FromSeconds(1))));
-            animation.KeyFrames.Add(new LinearColorKeyFrame(Color.FromArgb(255, 255, 255, 255), KeyTime.FromTimeSpan(TimeSpan.FromSeconds(1.5))));
+            animation.KeyFrames.Add(new LinearColorKeyFrame(Colors.White, KeyTime.FromTimeSpan(TimeSpan.FromSeconds(1.5))));
 
             // SnapshotAndReplace restarts from the current colour when a new change arrives during
             // a flash, so the flashes never stack.

@@ -19,7 +19,7 @@ namespace GARVILIX.Infrastructure.Helper
                 lock (Locker)
                 {
                     // Fetch the source type and properties.
-                    var sourceGetProperties = (source.GetType().GetProperties());
+                    var sourceGetProperties = source.GetType().GetProperties();
                     var destinationSetProperties = destination.GetType().GetProperties();
 
                     // Loop through the source properties.

@@ -68,8 +68,7 @@ namespace GARVILIX.Infrastructure.Helper
                 dataObject.SBUpBegins = false;
                 dataObject.FGColor = new SolidColorBrush(Colors.Red);
 
-                dataObject.Change = dataObject.Change.ToString(CultureInfo.InvariantCulture);
-                var strChange = dataObject.ChangePercent.ToString(CultureInfo.InvariantCulture);
+                var strChange = dataObject.ChangePercent;
                 // Change percent is cut to its first five characters. For example, "-1.2345%"
                 // becomes "-1.23".
                 if (strChange.Length > 5)
@@ -84,7 +83,7 @@ namespace GARVILIX.Infrastructure.Helper
                 dataObject.SBDownBegins = false;
                 dataObject.SBUpBegins = true;
 
-                var strChange = dataObject.ChangePercent.ToString(CultureInfo.InvariantCulture);
+                var strChange = dataObject.ChangePercent;
                 
 
                 if ( strChange.Length > 5)

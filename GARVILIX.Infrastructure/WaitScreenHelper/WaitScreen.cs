@@ -4,7 +4,7 @@ using System.Windows.Media.Animation;
 
 namespace GARVILIX.Infrastructure.WaitScreenHelper
 {
-  public partial class WaitScreen : System.Windows.Controls.UserControl
+  public partial class WaitScreen : UserControl
     {
         /// <summary>
         /// Code-behind for the ellipse waiting animation; it only loads the XAML.

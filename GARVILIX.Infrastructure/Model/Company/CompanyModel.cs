@@ -45,7 +45,7 @@ namespace GARVILIX.Infrastructure.Model.Company
         /// Raised only from the setters and only on a real change. An equal string, compared
         /// ordinally, raises nothing, so reapplying the same quote is silent.
         /// </summary>
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
         protected void Notify(string propertyName)
         {
             if (PropertyChanged != null)

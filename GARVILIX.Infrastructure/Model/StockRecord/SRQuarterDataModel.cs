@@ -191,7 +191,7 @@ namespace GARVILIX.Infrastructure.Model.StockRecord
         /// Setters raise this only when the value really changes. String comparison is ordinal and
         /// case-sensitive.
         /// </summary>
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
         protected void Notify(string propertyName)
         {
             if (PropertyChanged != null)

@@ -42,7 +42,7 @@ namespace GARVILIX.Infrastructure.Model.Summary
         /// <summary>
         /// Raised only from the setters, on a real change.
         /// </summary>
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
         protected void Notify(string propertyName)
         {
             if (PropertyChanged != null)
