@@ -21,7 +21,7 @@ namespace GARVILIX.Infrastructure.Helper
         {
             _uiSyncContext = uiSyncContext;
 
-            SubscriptionClient Client;
+            SubscriptionClient client;
             TokenProvider tp = TokenProvider.CreateSharedSecretTokenProvider(ConfigurationManager.AppSettings["busName"],
                                                                              ConfigurationManager.AppSettings["busKey"]);
 
@@ -45,8 +45,8 @@ namespace GARVILIX.Infrastructure.Helper
             // Retries every two seconds until a subscription client is returned.
             while (true)
             {
-                Client = factory.CreateSubscriptionClient("stockpricetopic", Environment.MachineName);
-                if (Client != null) break;
+                client = factory.CreateSubscriptionClient("stockpricetopic", Environment.MachineName);
+                if (client != null) break;
                 Thread.Sleep(2000);
             }
 
@@ -58,7 +58,7 @@ namespace GARVILIX.Infrastructure.Helper
                 {
                     // Receive waits for a message and returns null if none arrives, so the loop
                     // simply polls again.
-                    busMessage = Client.Receive();
+                    busMessage = client.Receive();
                     if (busMessage != null)
                     {
                         var data = busMessage.GetBody<Dictionary<string, string>>();
@@ -82,7 +82,7 @@ namespace GARVILIX.Infrastructure.Helper
                     }
                     finally
                     {
-                        Client.Close();
+                        client.Close();
                         factory.Close();
                     }
                     throw;

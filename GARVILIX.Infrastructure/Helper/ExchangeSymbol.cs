@@ -9,8 +9,8 @@ namespace GARVILIX.Infrastructure.Helper
     /// </summary>
     public class ExchangeSymbol
     {
-        private static List<string> nasdaqSm = new List<string>() { "AAPL", "MSFT", "INTC", "YHOO", "ORCL", "GOOG", "ADBE", "DELL" };
-        private static List<string> nyseSm = new List<string>() { "IBM", "HPQ", "SNE", "RHT", "SAP" };
+        private static List<string> nasdaqSymbols = new List<string>() { "AAPL", "MSFT", "INTC", "YHOO", "ORCL", "GOOG", "ADBE", "DELL" };
+        private static List<string> nyseSymbols = new List<string>() { "IBM", "HPQ", "SNE", "RHT", "SAP" };
 
         /// <summary>
         /// The lookup is case-sensitive. Anything not on the NASDAQ list, including null or unknown
@@ -18,7 +18,7 @@ namespace GARVILIX.Infrastructure.Helper
         /// </summary>
         public static string GetExchange(string symbol)
         {
-            if (nasdaqSm.Contains(symbol))
+            if (nasdaqSymbols.Contains(symbol))
                 return "NasdaqNM";
             else
                 return "NYSE";

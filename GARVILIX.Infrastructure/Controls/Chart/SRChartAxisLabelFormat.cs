@@ -48,17 +48,17 @@ namespace GARVILIX.Infrastructure.Controls.Chart
         {
             // The value is read as minutes after 08:30 today. For example, 90 gives 10:00. The
             // cast to ushort wraps values outside 0 to 65535.
-            var itimeSpan = (ushort)timeArg;
-            var strTimeVal = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 08, 30, 00);
-            if (itimeSpan == 0)
-                return strTimeVal.ToShortTimeString();
+            var minutes = (ushort)timeArg;
+            var time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 08, 30, 00);
+            if (minutes == 0)
+                return time.ToShortTimeString();
             ushort iLoop = 0;
-            while (iLoop < itimeSpan)
+            while (iLoop < minutes)
             {
-                strTimeVal = strTimeVal.AddMinutes(1);
+                time = time.AddMinutes(1);
                 iLoop++;
             }
-            return strTimeVal.ToShortTimeString();
+            return time.ToShortTimeString();
         }
 
         /// <summary>
@@ -70,17 +70,17 @@ namespace GARVILIX.Infrastructure.Controls.Chart
         {
             // Same as GetTimeLabel, but with seconds shown, and the count is an int, so it does not
             // wrap above 65535.
-            var itimeSpan = (int)timeArg;
-            var strTimeVal = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 08, 30, 00);
-            if (itimeSpan == 0)
-                return strTimeVal.ToLongTimeString();
+            var minutes = (int)timeArg;
+            var time = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 08, 30, 00);
+            if (minutes == 0)
+                return time.ToLongTimeString();
             int iLoop = 0;
-            while (iLoop < itimeSpan)
+            while (iLoop < minutes)
             {
-                strTimeVal = strTimeVal.AddMinutes(1);
+                time = time.AddMinutes(1);
                 iLoop++;
             }
-            return strTimeVal.ToLongTimeString();
+            return time.ToLongTimeString();
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace GARVILIX.Infrastructure.Model.Company
         private string _stockExchange;
         private string _lastUpdated;
         private string _lastTradedTime;
-        private string _priviousClose;
+        private string _previousClose;
         private string _lastTradePrice;
         private string _lastTradedDate;
         private string _averageDailyVolume;

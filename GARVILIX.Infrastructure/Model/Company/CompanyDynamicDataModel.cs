@@ -13,8 +13,8 @@ namespace GARVILIX.Infrastructure.Model.Company
     {
         #region Private Variables
         private SolidColorBrush _fgColor;
-        private Visibility _upPloyVisibility;
-        private Visibility _downPloyVisibility;
+        private Visibility _upPolyVisibility;
+        private Visibility _downPolyVisibility;
         //Animations
         private bool _downAnimBegin;
         private bool _upAnimBegin;
@@ -49,12 +49,12 @@ namespace GARVILIX.Infrastructure.Model.Company
 
         public Visibility UpPolyVisibility
         {
-            get { return _upPloyVisibility; }
+            get { return _upPolyVisibility; }
             set
             {
-                if (_upPloyVisibility != value)
+                if (_upPolyVisibility != value)
                 {
-                    _upPloyVisibility = value;
+                    _upPolyVisibility = value;
                     Notify("UpPolyVisibility");
                 }
             }
@@ -62,12 +62,12 @@ namespace GARVILIX.Infrastructure.Model.Company
 
         public Visibility DownPolyVisibility
         {
-            get { return _downPloyVisibility; }
+            get { return _downPolyVisibility; }
             set
             {
-                if (_downPloyVisibility != value)
+                if (_downPolyVisibility != value)
                 {
-                    _downPloyVisibility = value;
+                    _downPolyVisibility = value;
                     Notify("DownPolyVisibility");
                 }
             }
