@@ -12,7 +12,7 @@ namespace GARVILIX.Infrastructure.Helper
     /// </summary>
     public class GridRowValueChangedAnimation : FrameworkContentElement
     {
-        // Using a DependencyProperty as the backing store for Background.  This enables animation, styling, binding, etc...
+        // Using a DependencyProperty as the backing store for Color.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty ColorProperty =
             DependencyProperty.Register("Color", typeof(Color), typeof(GridRowValueChangedAnimation),
             new PropertyMetadata(Colors.White, OnChanged));
