@@ -30,20 +30,20 @@ namespace GARVILIX.Modules.Companies.Service
                                                                  // One details-table read is made per company to fill
                                                                  // price and change, so the load time grows with the
                                                                  // number of companies.
-                                                                 foreach (CompanyModel js in _readData.RetrieveCompanyTableRecords().ToList().OrderBy(c=>c.Symbol))
+                                                                 foreach (CompanyModel company in _readData.RetrieveCompanyTableRecords().ToList().OrderBy(c=>c.Symbol))
                                                                  {
-                                                                     var model=_readData.RetrieveCompanyDetailsTableRecords(js.Symbol);
+                                                                     var model=_readData.RetrieveCompanyDetailsTableRecords(company.Symbol);
                                                                      // A company without a details row keeps its zero
                                                                      // price and change.
                                                                      if (model != null)
                                                                      {
-                                                                         js.CurrentPrice = model.Price;
-                                                                         js.Change = model.Change;
-                                                                         js.ChangePercent = model.ChangePercent;
+                                                                         company.CurrentPrice = model.Price;
+                                                                         company.Change = model.Change;
+                                                                         company.ChangePercent = model.ChangePercent;
                                                                      }
                                                                      // Added on the UI thread, which reads the bound
                                                                      // collection.
-                                                                     _backgroundWorker.ContinueInMainThread(() => dataRecords.Add(js));
+                                                                     _backgroundWorker.ContinueInMainThread(() => dataRecords.Add(company));
                                                                  }
                                                              }, 0, System.Threading.ThreadPriority.Highest);
         }

@@ -63,18 +63,18 @@ namespace GARVILIX.Modules.Companies.ViewModels
 
         private void UpdateDataRecord(Dictionary<string, string> srUpdate)
         {
-            foreach (CompanyModel eq in CompanyModels)
+            foreach (CompanyModel company in CompanyModels)
             {
                 // Only the first row with a matching symbol is updated.
-                if (eq.Symbol.Equals(srUpdate["Symbol"]))
+                if (company.Symbol.Equals(srUpdate["Symbol"]))
                 {
-                    eq.Change = srUpdate["Change"];
-                    eq.ChangePercent = srUpdate["ChangePercent"];
-                    eq.CurrentPrice = srUpdate["CurrentValue"];
+                    company.Change = srUpdate["Change"];
+                    company.ChangePercent = srUpdate["ChangePercent"];
+                    company.CurrentPrice = srUpdate["CurrentValue"];
 
                     // UpdateGridRow must be set before feed messages arrive; CView sets it in its
                     // constructor.
-                    UpdateGridRow(CompanyModels.IndexOf(eq));
+                    UpdateGridRow(CompanyModels.IndexOf(company));
                     break;
                 }
             }
