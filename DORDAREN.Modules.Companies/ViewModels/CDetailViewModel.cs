@@ -179,7 +179,7 @@ namespace DORDAREN.Modules.Companies.ViewModels
 
         private void OnInitializeSpUpdateFeed(object objectState)
         {
-            var timerTimeout = 5000;
+            var retryWait = 5000;
             // The handler is attached once, before the first attempt, so it runs once per message.
             ConnectServiceBus.RcvMsgAction += this.ReceiveSRUpdate;
             while (true)
@@ -193,10 +193,10 @@ namespace DORDAREN.Modules.Companies.ViewModels
                 {
                     // Doubles the wait each failure: 10, 20, 40, 80, then 160 seconds, after which
                     // it stays at 160 seconds. The loop never gives up.
-                    timerTimeout = timerTimeout <= 80000 ? timerTimeout * 2 : timerTimeout;
+                    retryWait = retryWait <= 80000 ? retryWait * 2 : retryWait;
 
                     // Exponential back-off
-                    Thread.Sleep(timerTimeout);
+                    Thread.Sleep(retryWait);
                 }
             }
         }

@@ -144,7 +144,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
         /// </summary>
         private void OnInitializeSpUpdateFeed(object objectState)
         {
-            var trialPeriod = 5 * 1000; //5s
+            var retryWait = 5 * 1000; //5s
             ConnectServiceBus.RcvMsgAction += ReceiveSRUpdate;
             while (true)
             {
@@ -155,8 +155,8 @@ namespace GARVILIX.Modules.Companies.ViewModels
                 catch (Exception)
                 {
                     // Once the wait passes 80s it stops growing, so the longest wait is 160s.
-                    trialPeriod = trialPeriod <= 5 * 1000 * 16 ? trialPeriod *= 2 : trialPeriod;
-                    Thread.Sleep(trialPeriod);
+                    retryWait = retryWait <= 5 * 1000 * 16 ? retryWait * 2 : retryWait;
+                    Thread.Sleep(retryWait);
                     continue;
                 }
                 break;
