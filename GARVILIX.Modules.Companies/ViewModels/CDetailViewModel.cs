@@ -15,7 +15,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
         #region Fields
 
         private static string _symbol;
-        private readonly Service.CService _companyService;
+        private readonly CService _companyService;
         private CompanyDetailsModel _companyModel;
         private readonly Microsoft.Practices.Prism.Events.SubscriptionToken _selectionChangedToken;
         private readonly Microsoft.Practices.Prism.Events.SubscriptionToken _appCloseToken;
@@ -93,8 +93,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
                     // Static, so every instance of this view model shares the last selected symbol
                     // and filters feed updates by it.
                     _symbol = para.SelectedSymbol;
-                    CDAction =
-                        new Action<GARVILIX.Infrastructure.Model.Company.CompanyDynamicDataModel>(UpdateDynamicUIValues);
+                    CDAction = UpdateDynamicUIValues;
                     // Runs synchronously on the event's background thread, so the storage read
                     // blocks this handler until it returns.
                     _companyService.GetCompanyDetails(para.SelectedSymbol,CompanyModel);
