@@ -18,8 +18,7 @@ namespace DORDAREN.Modules.Companies.Views
             // The details view builds its own view model rather than taking one from the
             // container, so each resolved view gets a separate subscription to selection and bus
             // events.
-            var viewModel = new CDetailViewModel();
-            this.DataContext = viewModel;
+            this.DataContext = new CDetailViewModel();
         }
     }
 }

@@ -41,8 +41,7 @@ namespace GARVILIX.Modules.Companies.Util
             TableQuery<CompanyModel> query = new TableQuery<CompanyModel>();
 
             // The query is lazy; storage is read when the result is enumerated.
-            var js = table.ExecuteQuery(query);
-            return js;
+            return table.ExecuteQuery(query);
         }
         #endregion
     }

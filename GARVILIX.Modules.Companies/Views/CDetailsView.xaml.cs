@@ -12,8 +12,7 @@ namespace GARVILIX.Modules.Companies.Views
         {
             InitializeComponent();
             // Each view creates its own view model instead of resolving one from the container.
-            var ddViewModel = new CDetailViewModel();
-            DataContext = ddViewModel;
+            DataContext = new CDetailViewModel();
         }
     }
 }
