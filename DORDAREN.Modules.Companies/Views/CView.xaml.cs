@@ -65,14 +65,14 @@ namespace DORDAREN.Modules.Companies.Views
             }
 
             // Extract the row 
-            var companyViewModel = (CompanyModel)e.NewRow;
+            var company = (CompanyModel)e.NewRow;
 
             // Publish the symbol of the selected company to the eventaggregator.
             this.CViewModel.PassSelectedCompany(
-                companyViewModel.Symbol,
-                companyViewModel.CurrentPrice.ToString(),
-                companyViewModel.Change.ToString(),
-                companyViewModel.ChangePercent.ToString());
+                company.Symbol,
+                company.CurrentPrice.ToString(),
+                company.Change.ToString(),
+                company.ChangePercent.ToString());
         }
 
         /// <summary>
