@@ -15,7 +15,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
         #region Fields
 
         private static string _symbol;
-        private readonly Service.CService _companyService;
+        private readonly CService _companyService;
         private CompanyDetailsModel _companyModel;
         private readonly Microsoft.Practices.Prism.Events.SubscriptionToken _selectionChangedToken;
         private readonly Microsoft.Practices.Prism.Events.SubscriptionToken _appCloseToken;
@@ -93,8 +93,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
                     // Static, so every instance of this view model shares the last selected symbol
                     // and filters feed updates by it.
                     _symbol = para.SelectedSymbol;
-                    CDAction =
-                        new Action<GARVILIX.Infrastructure.Model.Company.CompanyDynamicDataModel>(UpdateDynamicUIValues);
+                    CDAction = UpdateDynamicUIValues;
                     // Runs synchronously on the event's background thread, so the storage read
                     // blocks this handler until it returns.
                     _companyService.GetCompanyDetails(para.SelectedSymbol,CompanyModel);
@@ -144,7 +143,7 @@ namespace GARVILIX.Modules.Companies.ViewModels
         /// </summary>
         private void OnInitializeSpUpdateFeed(object objectState)
         {
-            var trialPeriod = 5 * 1000; //5s
+            var retryWait = 5 * 1000; //5s
             ConnectServiceBus.RcvMsgAction += ReceiveSRUpdate;
             while (true)
             {
@@ -155,8 +154,8 @@ namespace GARVILIX.Modules.Companies.ViewModels
                 catch (Exception)
                 {
                     // Once the wait passes 80s it stops growing, so the longest wait is 160s.
-                    trialPeriod = trialPeriod <= 5 * 1000 * 16 ? trialPeriod *= 2 : trialPeriod;
-                    Thread.Sleep(trialPeriod);
+                    retryWait = retryWait <= 5 * 1000 * 16 ? retryWait * 2 : retryWait;
+                    Thread.Sleep(retryWait);
                     continue;
                 }
                 break;
