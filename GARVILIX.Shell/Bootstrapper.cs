@@ -22,8 +22,8 @@ namespace GARVILIX.Shell
                          .AddModule(typeof(GARVILIX.Modules.NewsFeed.ModuleDefinitions.NSFeedModule))
                          .AddModule(typeof(DORDAREN.Modules.QuarterPrice.ModuleDefinition.QPModule))
                          .AddModule(typeof(DORDAREN.Modules.StockChartView.ModuleDefinition.SCModule))
-                         .AddModule(typeof(DORDAREN.Modules.Summary.ModuleDenfitions.SMModule))
-                         .AddModule(typeof(GARVILIX.Modules.Summary.ModuleDenfitions.SummaryModule))
+                         .AddModule(typeof(DORDAREN.Modules.Summary.ModuleDefinitions.SMModule))
+                         .AddModule(typeof(GARVILIX.Modules.Summary.ModuleDefinitions.SummaryModule))
                          .AddModule(typeof(GARVILIX.Modules.Financial.ModuleDefinition.FinancialModule));
         }
 

@@ -1,4 +1,4 @@
-namespace DORDAREN.Modules.Summary.ModuleDenfitions
+namespace DORDAREN.Modules.Summary.ModuleDefinitions
 {
     using Microsoft.Practices.Prism.Modularity;
     using Unity;

@@ -3,7 +3,7 @@ using Unity;
 using GARVILIX.Infrastructure.Helper;
 using GARVILIX.Modules.Summary.Views;
 
-namespace GARVILIX.Modules.Summary.ModuleDenfitions
+namespace GARVILIX.Modules.Summary.ModuleDefinitions
 {
     /// <summary>
     /// This class is the prism module definition for the summary module
