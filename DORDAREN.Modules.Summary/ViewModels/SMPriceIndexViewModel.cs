@@ -107,7 +107,7 @@ namespace DORDAREN.Modules.Summary.ViewModels
                 eventPrams => !string.IsNullOrEmpty(eventPrams.SelectedSymbol));
 
             _removeSeriesToken = EventAggregator.GetEvent<RemoveItemSymbolEvent>().Subscribe(
-                OnRemveSeries,
+                OnRemoveSeries,
                 Microsoft.Practices.Prism.Events.ThreadOption.UIThread, true,
                 eventPrams => !string.IsNullOrEmpty(eventPrams.SelectedSymbol));
 
@@ -253,7 +253,7 @@ namespace DORDAREN.Modules.Summary.ViewModels
         /// trimmed before it is removed from the lists, but the untrimmed value goes to the
         /// handler.
         /// </summary>
-        public void OnRemveSeries(ItemAddRemoveEventParam para)
+        public void OnRemoveSeries(ItemAddRemoveEventParam para)
         {
             if (ChartSeriesDeleted != null)
             {

@@ -121,7 +121,7 @@ namespace DORDAREN.Modules.Summary.Views
             if (SymbolListCombo.SelectedItem == null) return;
             if (_viewModel.AllAddedSymbols.Exists(s=>s.Equals(SymbolListCombo.SelectedItem.ToString().Trim())) || _viewModel.MainSelectedSymbol.Equals(SymbolListCombo.SelectedItem.ToString().Trim()))
             {
-                _viewModel.OnRemveSeries(new ItemAddRemoveEventParam { SelectedSymbol = SymbolListCombo.SelectedItem.ToString().Trim() });
+                _viewModel.OnRemoveSeries(new ItemAddRemoveEventParam { SelectedSymbol = SymbolListCombo.SelectedItem.ToString().Trim() });
                 btnAddDel.Content = "Add";
             }
             else

@@ -342,7 +342,7 @@ namespace GARVILIX.Modules.Summary.ViewModels
         /// Event to handle symbol chart series remove event
         /// </summary>
         /// <param name="para"></param>
-        public void OnRemveSeries(ItemAddRemoveEventParam para)
+        public void OnRemoveSeries(ItemAddRemoveEventParam para)
         {
             // Without a ChartSeriesDeleted handler nothing is removed, and the symbol stays in
             // every list.

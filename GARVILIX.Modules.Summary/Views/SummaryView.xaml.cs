@@ -98,7 +98,7 @@ namespace GARVILIX.Modules.Summary.Views
       if (this.SymbolListCombo.SelectedItem == null) return;
       if (this._viewModel.AllAddedSymbols.Exists(s => s.Equals(this.SymbolListCombo.SelectedItem.ToString().Trim())) || this._viewModel.MainSelectedSymbol.Equals(this.SymbolListCombo.SelectedItem.ToString().Trim()))
       {
-        this._viewModel.OnRemveSeries(
+        this._viewModel.OnRemoveSeries(
           new GARVILIX.Infrastructure.CompositeEvents.EventParameters.ItemAddRemoveEventParam
             {
               SelectedSymbol = this.SymbolListCombo.SelectedItem.ToString().Trim()
