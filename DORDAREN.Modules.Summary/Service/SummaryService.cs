@@ -49,7 +49,7 @@ namespace DORDAREN.Modules.Summary.Service
             backgroundWorker.RunOnBackground(() =>
             {
                 // This retrieves data in cache
-                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSM(symbol, "-SM");
+                List<StockHistoryRecordModel> temp = _caching.GetCachedItemSM(symbol, "-SM");
                 // A null cache result falls back to the database for the last 30 days up to now;
                 // an empty cached list is used as is and loads nothing.
                 if (temp == null)
@@ -71,7 +71,7 @@ namespace DORDAREN.Modules.Summary.Service
             {
                 var rd = new ReadData();
                 // This retrieves data in cache
-                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSy(symbol, "-SY" + year);
+                List<StockHistoryRecordModel> temp = _caching.GetCachedItemSY(symbol, "-SY" + year);
                 // On a cache miss the whole requested year is read from the database. The cache
                 // lookup is by symbol and year, so a cached entry is returned only for its year.
                 if (temp == null)

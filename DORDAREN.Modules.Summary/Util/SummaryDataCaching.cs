@@ -112,7 +112,7 @@ namespace DORDAREN.Modules.Summary.Util
         /// The key is the symbol followed by the separator, which must be "-SY" and the year to match
         /// the stored keys. The result is null before the first refresh or for an unknown key.
         /// </summary>
-        public List<StockHistoryRecordModel> GetMyCachedItemSy(string cacheKeyName, string keySeparator)
+        public List<StockHistoryRecordModel> GetCachedItemSY(string cacheKeyName, string keySeparator)
         {
             var keyName = string.Format("{0}{1}", cacheKeyName, keySeparator);
             List<StockHistoryRecordModel> myCachedObject;
@@ -126,7 +126,7 @@ namespace DORDAREN.Modules.Summary.Util
         /// The separator must be "-SM" here. The returned list is the cached instance itself, not a
         /// copy.
         /// </summary>
-        public List<StockHistoryRecordModel> GetMyCachedItemSM(string cacheKeyName, string keySeparator)
+        public List<StockHistoryRecordModel> GetCachedItemSM(string cacheKeyName, string keySeparator)
         {
             var keyName = string.Format("{0}{1}", cacheKeyName, keySeparator);
             List<StockHistoryRecordModel> myCachedObject;
