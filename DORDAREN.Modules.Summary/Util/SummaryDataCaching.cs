@@ -15,10 +15,10 @@ namespace DORDAREN.Modules.Summary.Util
     /// </summary>
     public class SummaryDataCaching
     {
-        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssy = 
+        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItemsSY = 
             new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
-        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssm =
+        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItemsSM =
             new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
         private static Timer _stockPriceSyUpdateTimer;
@@ -76,7 +76,7 @@ namespace DORDAREN.Modules.Summary.Util
 
                     // An exception thrown by a fetch stops the rest of that pass, and the remaining
                     // symbols keep their earlier data until the next tick.
-                    CachedDssy.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    CachedItemsSY.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
                 }
             }
             catch (Exception ex)
@@ -99,7 +99,7 @@ namespace DORDAREN.Modules.Summary.Util
 
                     var keyName = string.Format("{0}{1}", symbol, "-SM");
 
-                    CachedDssm.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    CachedItemsSM.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
                 }
             }
             catch (Exception ex)
@@ -117,7 +117,7 @@ namespace DORDAREN.Modules.Summary.Util
             var keyName = string.Format("{0}{1}", cacheKeyName, keySeparator);
             List<StockHistoryRecordModel> myCachedObject;
 
-            CachedDssy.TryGetValue(keyName, out myCachedObject);
+            CachedItemsSY.TryGetValue(keyName, out myCachedObject);
 
             return myCachedObject;
         }
@@ -131,7 +131,7 @@ namespace DORDAREN.Modules.Summary.Util
             var keyName = string.Format("{0}{1}", cacheKeyName, keySeparator);
             List<StockHistoryRecordModel> myCachedObject;
 
-            CachedDssm.TryGetValue(keyName, out myCachedObject);
+            CachedItemsSM.TryGetValue(keyName, out myCachedObject);
 
             return myCachedObject;
         }

@@ -18,13 +18,13 @@ using GARVILIX.Infrastructure.Helper;
     /// <summary>
     ///   The cache of last year's stock history records.
     /// </summary>
-    private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssy =
+    private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItemsSY =
       new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
     /// <summary>
     ///   The cache of the last month's stock history records.
     /// </summary>
-    private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssm =
+    private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItemsSM =
       new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
     /// <summary>
@@ -79,7 +79,7 @@ using GARVILIX.Infrastructure.Helper;
           var cacheKeyName = string.Format("{0}{1}{2}", item, "-SY", year);
           // Replaces the whole list for the key, so readers see either the old list or the new one,
           // never a partly filled one.
-          CachedDssy.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+          CachedItemsSY.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
         }
       }
       catch (Exception ex)
@@ -106,7 +106,7 @@ using GARVILIX.Infrastructure.Helper;
           var stockHRecord = summaryRetriever.RetrieveStockHistoryRecordsOnDateRange(item, DateTime.Now.AddDays(-30), DateTime.Now).ToList();
 
           var cacheKeyName = string.Format("{0}{1}", item, "-SM");
-           CachedDssm.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
+           CachedItemsSM.AddOrUpdate(cacheKeyName, stockHRecord, (key, oldValue) => stockHRecord);
         }
       }
       catch (Exception ex)
@@ -133,7 +133,7 @@ using GARVILIX.Infrastructure.Helper;
       var mapKey = string.Format("{0}{1}", cacheKeyName, keySeparator);
 
       List<StockHistoryRecordModel> cacheValues;
-      CachedDssy.TryGetValue(mapKey, out cacheValues);
+      CachedItemsSY.TryGetValue(mapKey, out cacheValues);
 
       // Null until the first refresh has stored this symbol, or when the key is unknown.
       return cacheValues;
@@ -157,7 +157,7 @@ using GARVILIX.Infrastructure.Helper;
       var mapKey = string.Format("{0}{1}", cacheKeyName, keySeparator);
 
       List<StockHistoryRecordModel> cacheValues;
-      CachedDssm.TryGetValue(mapKey, out cacheValues);
+      CachedItemsSM.TryGetValue(mapKey, out cacheValues);
 
       // Null before the first monthly refresh finishes or for an unknown symbol.
       return cacheValues;
