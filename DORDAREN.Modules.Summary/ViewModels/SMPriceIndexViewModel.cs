@@ -104,12 +104,12 @@ namespace DORDAREN.Modules.Summary.ViewModels
             _addedItemSelectionChangedToken = EventAggregator.GetEvent<AddItemSymbolEvent>().Subscribe(
                 OnAddCompany,
                 Microsoft.Practices.Prism.Events.ThreadOption.UIThread, true,
-                eventPrams => !string.IsNullOrEmpty(eventPrams.SelectedSymbol));
+                eventParams => !string.IsNullOrEmpty(eventParams.SelectedSymbol));
 
             _removeSeriesToken = EventAggregator.GetEvent<RemoveItemSymbolEvent>().Subscribe(
                 OnRemoveSeries,
                 Microsoft.Practices.Prism.Events.ThreadOption.UIThread, true,
-                eventPrams => !string.IsNullOrEmpty(eventPrams.SelectedSymbol));
+                eventParams => !string.IsNullOrEmpty(eventParams.SelectedSymbol));
 
             _appCloseToken =
                 EventAggregator.GetEvent<ApplicationClosingEvent>()
