@@ -298,9 +298,6 @@ namespace DORDAREN.Modules.Summary.ViewModels
 
                 if (stype == SearchType.DateRange)
                 {
-                    var ld = LwDate;
-                    var ud = UpDate;
-
                     return true;
                 }
             }
@@ -370,17 +367,16 @@ namespace DORDAREN.Modules.Summary.ViewModels
             var primaryItem = false;
 
             // A copy is taken so items can be removed while iterating AllAddedSymbols.
-            var dy = AllAddedSymbols.ToList();
-            foreach (var s in symbolCollection)
+            var missingSymbols = AllAddedSymbols.ToList();
+            foreach (var symbol in symbolCollection)
             {
-                var symbol = s;
                 if (symbol.Equals(MainSelectedSymbol))
                     primaryItem = true;
 
                 foreach (var a in AllAddedSymbols)
                 {
                     if (symbol.Equals(a))
-                        dy.Remove(a);
+                        missingSymbols.Remove(a);
                 }
             }
 
@@ -389,9 +385,8 @@ namespace DORDAREN.Modules.Summary.ViewModels
                 InitializeGetData(MainSelectedSymbol);
             }
 
-            foreach (var s in dy)
+            foreach (var symbol in missingSymbols)
             {
-                var symbol = s;
                 InitializeGetData(symbol);
             }
         }
