@@ -49,14 +49,14 @@ namespace DORDAREN.Modules.Summary.Service
             backgroundWorker.RunOnBackground(() =>
             {
                 // This retrieves data in cache
-                List<StockHistoryRecordModel> temp = _caching.GetCachedItemSM(symbol, "-SM");
+                List<StockHistoryRecordModel> foundRecords = _caching.GetCachedItemSM(symbol, "-SM");
                 // A null cache result falls back to the database for the last 30 days up to now;
                 // an empty cached list is used as is and loads nothing.
-                if (temp == null)
+                if (foundRecords == null)
                     // This retrieves data in database
                     rd.RetrieveStockHistoryRecordsOnDateRange(symbol, DateTime.Now.AddDays(-30), DateTime.Now).ToList().ForEach(priceRecord.Add);
                 else
-                    temp.ForEach(priceRecord.Add);
+                    foundRecords.ForEach(priceRecord.Add);
             }, () =>
             {
                 Application.Current.Dispatcher.BeginInvoke(localAction);
@@ -71,14 +71,14 @@ namespace DORDAREN.Modules.Summary.Service
             {
                 var rd = new ReadData();
                 // This retrieves data in cache
-                List<StockHistoryRecordModel> temp = _caching.GetCachedItemSY(symbol, "-SY" + year);
+                List<StockHistoryRecordModel> foundRecords = _caching.GetCachedItemSY(symbol, "-SY" + year);
                 // On a cache miss the whole requested year is read from the database. The cache
                 // lookup is by symbol and year, so a cached entry is returned only for its year.
-                if (temp == null)
+                if (foundRecords == null)
                     // This retrieves data in database
                     rd.RetrieveStockHistoryRecords(symbol, year).ToList().ForEach(priceRecord.Add);
                 else
-                    temp.ForEach(priceRecord.Add);
+                    foundRecords.ForEach(priceRecord.Add);
             }, () =>
             {
                 Application.Current.Dispatcher.BeginInvoke(localAction);
