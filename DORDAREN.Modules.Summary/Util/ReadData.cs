@@ -34,12 +34,12 @@ namespace DORDAREN.Modules.Summary.Util
 
             //Following code is used to focus only on particular year stock history
             //-------------------------------
-            var filter2 = TableQuery.CombineFilters(TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
+            var filter = TableQuery.CombineFilters(TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
                 TableQuery.GenerateFilterCondition("Year", QueryComparisons.Equal, year.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             //-------------------------------
 
             //Creates the query
-            var query = new TableQuery<StockHistoryRecordModel>().Where(filter2);
+            var query = new TableQuery<StockHistoryRecordModel>().Where(filter);
 
             //Executes the query
             var result = cloudTable.ExecuteQuery(query);
@@ -61,14 +61,14 @@ namespace DORDAREN.Modules.Summary.Util
 
             //Following code is used to focus only on the stock history of the requested years
             //-------------------------------
-            var filter2 = TableQuery.CombineFilters(TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
+            var filter = TableQuery.CombineFilters(TableQuery.GenerateFilterCondition("PartitionKey", QueryComparisons.Equal, symbol), TableOperators.And,
                 TableQuery.CombineFilters(
                     TableQuery.GenerateFilterCondition("Year", QueryComparisons.GreaterThanOrEqual, lwDate.Year.ToString(CultureInfo.InvariantCulture)), TableOperators.And,
                     TableQuery.GenerateFilterCondition("Year", QueryComparisons.LessThanOrEqual, hgDate.Year.ToString(CultureInfo.InvariantCulture))));
 
 
             //Creates the query
-            var query = new TableQuery<StockHistoryRecordModel>().Where(filter2);
+            var query = new TableQuery<StockHistoryRecordModel>().Where(filter);
 
             //Executes the query
             var result = cloudTable.ExecuteQuery(query).Where(p => p.Date >= lwDate && p.Date <= hgDate);
