@@ -30,7 +30,6 @@ namespace DORDAREN.Modules.Summary.Util
     {
         private const string _chartTitle = "Price Index";
         private readonly SMPriceIndexViewModel _piViewModel;
-        private SMChartConfigure _piChartConfig;
 
         /// <summary>
         /// Keyed by SearchType; lookups with the current SType throw if the view did not supply an
@@ -45,12 +44,11 @@ namespace DORDAREN.Modules.Summary.Util
         /// <param name="viewModel">The Common ViewModel- SMPriceIndexViewModel.Cs</param>
         /// <param name="piUICollection"> Given the UI of this module (SMPriceIndexView), how have
         /// the UI elements been arranged for each search type. Each UI item type represent 
-        /// SearchTypeUICollection.</param> 
+        /// PriceIndexUICollection.</param> 
         public PriceIndexViewHelper(SMPriceIndexViewModel viewModel,
             Dictionary<SearchType, PriceIndexUICollection> piUICollection)
         {
             _piViewModel = viewModel;
-            _piChartConfig = new SMChartConfigure();
             _piViewUICollection = piUICollection;
             // Wires the view model's callbacks to this helper, so the view model drives all chart
             // redraws through these handlers.
