@@ -228,17 +228,17 @@ namespace GARVILIX.Modules.Summary.Util
             // to 200.
             if (_smViewModel.PICurrentDataRecords.Count <= 180)return;
 
-            ((AxisX2D)_smViewUICollection[SearchType.Current].LineChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+            _smViewUICollection[SearchType.Current].LineChart.GSChartXAxis.Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
             // The area chart holds only the main symbol, so it scrolls only for that symbol's
             // updates.
             if (_smViewModel.MainSelectedSymbol.Equals(symbol))
-                ((AxisX2D)_smViewUICollection[SearchType.Current].AreaChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+                _smViewUICollection[SearchType.Current].AreaChart.GSChartXAxis.Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
         }
         private void AdjustAxisRange(int count, SRChart gsChart)
         {
             // Same 180-point window as AddChartPoint, applied when a chart is first filled.
             if (count <= 180)return;
-            ((AxisX2D)gsChart.GSChartXAxis).Range.SetInternalMinMaxValues(count - 180, count);
+            gsChart.GSChartXAxis.Range.SetInternalMinMaxValues(count - 180, count);
         }
         public void DeletePriceIndexUIItems(SRChart smChart, StackPanel smStackPanel, string symbol)
         {
