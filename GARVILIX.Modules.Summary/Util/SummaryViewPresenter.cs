@@ -138,9 +138,8 @@ namespace GARVILIX.Modules.Summary.Util
                 // One-day points are numbered from 1 in Counter order, so the X value is a
                 // position rather than a time; Price is a string and double.Parse throws on text
                 // that is not a number.
-                foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
+                foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
                 {
-                    var rec = item;
                     _smViewModel.ASeries.Points.Add(new SeriesPoint(count, double.Parse(rec.Price)));
 
                     count++;
@@ -148,9 +147,8 @@ namespace GARVILIX.Modules.Summary.Util
             }
             else
             {
-                foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
+                foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
                 {
-                    var rec = item;
                     _smViewModel.ASeries.Points.Add(new SeriesPoint(rec.Date, rec.Close));
                 }
             }
@@ -191,9 +189,8 @@ namespace GARVILIX.Modules.Summary.Util
             {
                 case "One Day":
                             var count = 1;
-                            foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
+                            foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
                             {
-                                var rec = item;
                                 _smViewModel.LSeries.Points.Add(new SeriesPoint(count, double.Parse(rec.Price)));
 
                                 count++;
@@ -201,9 +198,8 @@ namespace GARVILIX.Modules.Summary.Util
 
                             break;
                        default:
-                            foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
+                            foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
                             {
-                                var rec = item;
                                 _smViewModel.LSeries.Points.Add(new SeriesPoint(rec.Date, rec.Close));
                             }
 
