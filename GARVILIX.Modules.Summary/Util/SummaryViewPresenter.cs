@@ -130,9 +130,9 @@ namespace GARVILIX.Modules.Summary.Util
         /// </summary>
         public AreaSeries2D FillAreaSeries(string symbol, bool? isDay)
         {
-        _smViewModel.ASeries = CreateChartSeries.GetAreaSeries(isDay == true && isDay != null, isDay == false && isDay != null, symbol);
+        _smViewModel.ASeries = CreateChartSeries.GetAreaSeries(isDay == true, isDay == false, symbol);
 
-            if (isDay == true && isDay != null)
+            if (isDay == true)
             {
                 var count = 1;
                 // One-day points are numbered from 1 in Counter order, so the X value is a
@@ -182,7 +182,7 @@ namespace GARVILIX.Modules.Summary.Util
             }
             else{
       
-            _smViewModel.LSeries = CreateChartSeries.GetLineSeries(dayChart == true && dayChart != null, dayChart == false && dayChart != null,1,  symbol);
+            _smViewModel.LSeries = CreateChartSeries.GetLineSeries(dayChart == true, dayChart == false,1,  symbol);
             // The nullable flag is turned into a label only to pick a branch; null takes the date
             // branch.
             switch (dayChart == true ? "One Day" : "Else")
