@@ -427,8 +427,8 @@ namespace GARVILIX.Modules.Summary.ViewModels
             // string, makes the cast throw InvalidCastException.
             if (parameter != null)
             {
-                var temp = (SearchType)parameter;
-                if (temp == SearchType.DateRange)
+                var stype = (SearchType)parameter;
+                if (stype == SearchType.DateRange)
                 {
                     return true;
                 }
@@ -521,13 +521,13 @@ namespace GARVILIX.Modules.Summary.ViewModels
             // A copy, because entries are removed from it while AllAddedSymbols is being
             // enumerated.
             var missingSymbols = AllAddedSymbols.ToList();
-            foreach (var temp in symbolCollection)
+            foreach (var symbol in symbolCollection)
             {
-                if (temp.Equals(MainSelectedSymbol)) isMainSymbolFound = true;
+                if (symbol.Equals(MainSelectedSymbol)) isMainSymbolFound = true;
 
                 foreach (var item in AllAddedSymbols)
                 {
-                    if (temp.Equals(item))
+                    if (symbol.Equals(item))
                         missingSymbols.Remove(item);
                 }
 
@@ -538,9 +538,9 @@ namespace GARVILIX.Modules.Summary.ViewModels
                 InitializeGetData(MainSelectedSymbol);
             }
 
-            foreach (var temp in missingSymbols)
+            foreach (var symbol in missingSymbols)
             {
-                InitializeGetData(temp);
+                InitializeGetData(symbol);
             }
         }
 
