@@ -77,7 +77,7 @@ namespace GARVILIX.Modules.Summary.Util
         {
             foreach (var kv in _smViewUICollection)
             {
-                ResetLineChartUICollection(kv.Value.CnvCrossHair, kv.Value.SCursorPointValue, kv.Value.LineChart);
+                ResetLineChartUICollection(kv.Value.CnvCrossHair, kv.Value.SPCursorPointValue, kv.Value.LineChart);
             }
         }
         private void SMOnSearchTypeChanged(string currentSymbol)
@@ -106,8 +106,8 @@ namespace GARVILIX.Modules.Summary.Util
                         kv.Value.LineChart.GSChartDiagram.Series.Clear();
                     if (kv.Value.CnvCrossHair != null && kv.Value.CnvCrossHair.Children.Count > 0)
                         kv.Value.CnvCrossHair.Children.Clear();
-                    if (kv.Value.SCursorPointValue != null && kv.Value.SCursorPointValue.Children.Count > 0)
-                        kv.Value.SCursorPointValue.Children.Clear();
+                    if (kv.Value.SPCursorPointValue != null && kv.Value.SPCursorPointValue.Children.Count > 0)
+                        kv.Value.SPCursorPointValue.Children.Clear();
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace GARVILIX.Modules.Summary.Util
             {
                 // The symbol is removed from every search type's chart, because a secondary symbol
                 // may have been drawn under several types.
-                DeletePriceIndexUIItems(kv.Value.LineChart, kv.Value.SCursorPointValue, symbol);
+                DeletePriceIndexUIItems(kv.Value.LineChart, kv.Value.SPCursorPointValue, symbol);
             }
         }
         #endregion
@@ -354,7 +354,7 @@ namespace GARVILIX.Modules.Summary.Util
         public void ConfigureLineChartUI(string symbol)
         {
             var cnv = _smViewUICollection[_smViewModel.SType].CnvCrossHair;
-            var sp = _smViewUICollection[_smViewModel.SType].SCursorPointValue;
+            var sp = _smViewUICollection[_smViewModel.SType].SPCursorPointValue;
             var lineChart = _smViewUICollection[_smViewModel.SType].LineChart;
             var dateText = _smViewUICollection[_smViewModel.SType].DtValue;
             var priceText = new TextBlock

@@ -16,9 +16,9 @@ namespace GARVILIX.Modules.Summary.Util
         public Canvas CnvCrossHair { get; set; }
 
         /// <summary>
-        /// Gets or sets the s cursor point value.
+        /// Gets or sets the sp cursor point value.
         /// </summary>
-        public StackPanel SCursorPointValue { get; set; }
+        public StackPanel SPCursorPointValue { get; set; }
 
         /// <summary>
         /// Gets or sets the line chart.

@@ -74,11 +74,11 @@ namespace GARVILIX.Modules.Summary.Views
       // all entries share one date text block.
       this._piViewUICollection = new Dictionary<SearchType, SummaryViewUICollection>
         {
-            { SearchType.OneDay, new SummaryViewUICollection { AreaChart = this.dayAreaChartPI, LineChart = this.dayChartPI, CnvCrossHair = this.dayCanvasCursorPI, SCursorPointValue = this.spDayShowDataPI, DtValue = this.DateValue } },
-            { SearchType.OneMonth, new SummaryViewUICollection { AreaChart = this.monthAreaChartPI, LineChart = this.monthChartPI, CnvCrossHair = this.monthCanvasCursorPI, SCursorPointValue = this.spMonthShowDataPI, DtValue = this.DateValue } },
-            { SearchType.OneYear, new SummaryViewUICollection { AreaChart = this.yearAreaChartPI, LineChart = this.yearChartPI, CnvCrossHair = this.yearCanvasCursorPI, SCursorPointValue = this.spYearShowDataPI, DtValue = this.DateValue } },
-            { SearchType.DateRange, new SummaryViewUICollection { AreaChart = this.dateRangeAreaChartPI, LineChart = this.dateRangeChartPI, CnvCrossHair = this.dateRangeCanvasCursorPI, SCursorPointValue = this.spDateRangeShowDataPI, DtValue = this.DateValue } },
-            { SearchType.Current, new SummaryViewUICollection { AreaChart = this.currentAreaChartPI, LineChart = this.currentChartPI, CnvCrossHair = this.currentCursorPI, SCursorPointValue = this.spCurrentPI, DtValue = this.DateValue } }
+            { SearchType.OneDay, new SummaryViewUICollection { AreaChart = this.dayAreaChartPI, LineChart = this.dayChartPI, CnvCrossHair = this.dayCanvasCursorPI, SPCursorPointValue = this.spDayShowDataPI, DtValue = this.DateValue } },
+            { SearchType.OneMonth, new SummaryViewUICollection { AreaChart = this.monthAreaChartPI, LineChart = this.monthChartPI, CnvCrossHair = this.monthCanvasCursorPI, SPCursorPointValue = this.spMonthShowDataPI, DtValue = this.DateValue } },
+            { SearchType.OneYear, new SummaryViewUICollection { AreaChart = this.yearAreaChartPI, LineChart = this.yearChartPI, CnvCrossHair = this.yearCanvasCursorPI, SPCursorPointValue = this.spYearShowDataPI, DtValue = this.DateValue } },
+            { SearchType.DateRange, new SummaryViewUICollection { AreaChart = this.dateRangeAreaChartPI, LineChart = this.dateRangeChartPI, CnvCrossHair = this.dateRangeCanvasCursorPI, SPCursorPointValue = this.spDateRangeShowDataPI, DtValue = this.DateValue } },
+            { SearchType.Current, new SummaryViewUICollection { AreaChart = this.currentAreaChartPI, LineChart = this.currentChartPI, CnvCrossHair = this.currentCursorPI, SPCursorPointValue = this.spCurrentPI, DtValue = this.DateValue } }
         };
     }
 
