@@ -23,9 +23,9 @@ namespace DORDAREN.Modules.Summary.Service
 
         public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
         {
-            // A value from 0 to 99 passed to the background worker with each job; two calls can
+            // A random wait of 0 to 99 ms before the background worker runs each job; two calls can
             // draw the same value.
-            int randomNumber = new Random().Next(100);
+            int randomDelay = new Random().Next(100);
             backgroundWorker.RunOnBackground(() =>
             {
                 var rd = new ReadData();
@@ -38,14 +38,14 @@ namespace DORDAREN.Modules.Summary.Service
                 // not be bound to the UI while loading.
                 Application.Current.Dispatcher.BeginInvoke(localAction);
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
-            }, randomNumber, ThreadPriority.Lowest);
+            }, randomDelay, ThreadPriority.Lowest);
         }
 
         // This method is for getting the search type m
         public void GetSummaryDataFromServiceM(string symbol, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
         {
             var rd = new ReadData();
-            int randomNumber = new Random().Next(100);
+            int randomDelay = new Random().Next(100);
             backgroundWorker.RunOnBackground(() =>
             {
                 // This retrieves data in cache
@@ -61,12 +61,12 @@ namespace DORDAREN.Modules.Summary.Service
             {
                 Application.Current.Dispatcher.BeginInvoke(localAction);
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
-            }, randomNumber, ThreadPriority.BelowNormal);
+            }, randomDelay, ThreadPriority.BelowNormal);
         }
         // This method is for getting the search type y
         public void GetSummaryDataFromService(string symbol, int year, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
         {
-            int randomNumber = new Random().Next(100);
+            int randomDelay = new Random().Next(100);
             backgroundWorker.RunOnBackground(() =>
             {
                 var rd = new ReadData();
@@ -83,7 +83,7 @@ namespace DORDAREN.Modules.Summary.Service
             {
                 Application.Current.Dispatcher.BeginInvoke(localAction);
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
-            }, randomNumber, ThreadPriority.Lowest);
+            }, randomDelay, ThreadPriority.Lowest);
         }
     }
 }
