@@ -21,7 +21,7 @@ namespace DORDAREN.Modules.Summary.Util
         private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItemsSM =
             new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
-        private static Timer _stockPriceSyUpdateTimer;
+        private static Timer _stockPriceSYUpdateTimer;
         private static Timer _stockPriceSMUpdateTimer;
 
         /// <summary>
@@ -51,8 +51,8 @@ namespace DORDAREN.Modules.Summary.Util
         /// </summary>
         public SummaryDataCaching()
         {
-            if (_stockPriceSyUpdateTimer == null)
-                _stockPriceSyUpdateTimer = new Timer(OnCacheSyUpdateCallback, null, 2000, 43200000);
+            if (_stockPriceSYUpdateTimer == null)
+                _stockPriceSYUpdateTimer = new Timer(OnCacheSyUpdateCallback, null, 2000, 43200000);
 
             if (_stockPriceSMUpdateTimer == null)
                 _stockPriceSMUpdateTimer = new Timer(OnCacheSMUpdateCallback, null, 3000, 43200000);
