@@ -23,9 +23,9 @@ namespace DORDAREN.Modules.Summary.Service
 
         public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
         {
-            // A value from 0 to 99 passed to the background worker with each job; two calls can
+            // A random wait of 0 to 99 ms before the background worker runs each job; two calls can
             // draw the same value.
-            int randomNumber = new Random().Next(100);
+            int randomDelay = new Random().Next(100);
             backgroundWorker.RunOnBackground(() =>
             {
                 var rd = new ReadData();
@@ -38,52 +38,52 @@ namespace DORDAREN.Modules.Summary.Service
                 // not be bound to the UI while loading.
                 Application.Current.Dispatcher.BeginInvoke(localAction);
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
-            }, randomNumber, ThreadPriority.Lowest);
+            }, randomDelay, ThreadPriority.Lowest);
         }
 
         // This method is for getting the search type m
         public void GetSummaryDataFromServiceM(string symbol, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
         {
             var rd = new ReadData();
-            int randomNumber = new Random().Next(100);
+            int randomDelay = new Random().Next(100);
             backgroundWorker.RunOnBackground(() =>
             {
                 // This retrieves data in cache
-                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSM(symbol, "-SM");
+                List<StockHistoryRecordModel> foundRecords = _caching.GetCachedItemSM(symbol, "-SM");
                 // A null cache result falls back to the database for the last 30 days up to now;
                 // an empty cached list is used as is and loads nothing.
-                if (temp == null)
+                if (foundRecords == null)
                     // This retrieves data in database
                     rd.RetrieveStockHistoryRecordsOnDateRange(symbol, DateTime.Now.AddDays(-30), DateTime.Now).ToList().ForEach(priceRecord.Add);
                 else
-                    temp.ForEach(priceRecord.Add);
+                    foundRecords.ForEach(priceRecord.Add);
             }, () =>
             {
                 Application.Current.Dispatcher.BeginInvoke(localAction);
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
-            }, randomNumber, ThreadPriority.BelowNormal);
+            }, randomDelay, ThreadPriority.BelowNormal);
         }
         // This method is for getting the search type y
         public void GetSummaryDataFromService(string symbol, int year, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
         {
-            int randomNumber = new Random().Next(100);
+            int randomDelay = new Random().Next(100);
             backgroundWorker.RunOnBackground(() =>
             {
                 var rd = new ReadData();
                 // This retrieves data in cache
-                List<StockHistoryRecordModel> temp = _caching.GetMyCachedItemSy(symbol, "-SY" + year);
+                List<StockHistoryRecordModel> foundRecords = _caching.GetCachedItemSY(symbol, "-SY" + year);
                 // On a cache miss the whole requested year is read from the database. The cache
                 // lookup is by symbol and year, so a cached entry is returned only for its year.
-                if (temp == null)
+                if (foundRecords == null)
                     // This retrieves data in database
                     rd.RetrieveStockHistoryRecords(symbol, year).ToList().ForEach(priceRecord.Add);
                 else
-                    temp.ForEach(priceRecord.Add);
+                    foundRecords.ForEach(priceRecord.Add);
             }, () =>
             {
                 Application.Current.Dispatcher.BeginInvoke(localAction);
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
-            }, randomNumber, ThreadPriority.Lowest);
+            }, randomDelay, ThreadPriority.Lowest);
         }
     }
 }

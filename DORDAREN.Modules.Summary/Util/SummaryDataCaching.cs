@@ -15,13 +15,13 @@ namespace DORDAREN.Modules.Summary.Util
     /// </summary>
     public class SummaryDataCaching
     {
-        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssy = 
+        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItemsSY = 
             new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
-        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDssm =
+        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItemsSM =
             new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
 
-        private static Timer _stockPriceSyUpdateTimer;
+        private static Timer _stockPriceSYUpdateTimer;
         private static Timer _stockPriceSMUpdateTimer;
 
         /// <summary>
@@ -51,8 +51,8 @@ namespace DORDAREN.Modules.Summary.Util
         /// </summary>
         public SummaryDataCaching()
         {
-            if (_stockPriceSyUpdateTimer == null)
-                _stockPriceSyUpdateTimer = new Timer(OnCacheSyUpdateCallback, null, 2000, 43200000);
+            if (_stockPriceSYUpdateTimer == null)
+                _stockPriceSYUpdateTimer = new Timer(OnCacheSyUpdateCallback, null, 2000, 43200000);
 
             if (_stockPriceSMUpdateTimer == null)
                 _stockPriceSMUpdateTimer = new Timer(OnCacheSMUpdateCallback, null, 3000, 43200000);
@@ -76,7 +76,7 @@ namespace DORDAREN.Modules.Summary.Util
 
                     // An exception thrown by a fetch stops the rest of that pass, and the remaining
                     // symbols keep their earlier data until the next tick.
-                    CachedDssy.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    CachedItemsSY.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
                 }
             }
             catch (Exception ex)
@@ -99,7 +99,7 @@ namespace DORDAREN.Modules.Summary.Util
 
                     var keyName = string.Format("{0}{1}", symbol, "-SM");
 
-                    CachedDssm.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
+                    CachedItemsSM.AddOrUpdate(keyName, stockHRecord, (key, oldValue) => stockHRecord);
                 }
             }
             catch (Exception ex)
@@ -112,12 +112,12 @@ namespace DORDAREN.Modules.Summary.Util
         /// The key is the symbol followed by the separator, which must be "-SY" and the year to match
         /// the stored keys. The result is null before the first refresh or for an unknown key.
         /// </summary>
-        public List<StockHistoryRecordModel> GetMyCachedItemSy(string cacheKeyName, string keySeparator)
+        public List<StockHistoryRecordModel> GetCachedItemSY(string cacheKeyName, string keySeparator)
         {
             var keyName = string.Format("{0}{1}", cacheKeyName, keySeparator);
             List<StockHistoryRecordModel> myCachedObject;
 
-            CachedDssy.TryGetValue(keyName, out myCachedObject);
+            CachedItemsSY.TryGetValue(keyName, out myCachedObject);
 
             return myCachedObject;
         }
@@ -126,12 +126,12 @@ namespace DORDAREN.Modules.Summary.Util
         /// The separator must be "-SM" here. The returned list is the cached instance itself, not a
         /// copy.
         /// </summary>
-        public List<StockHistoryRecordModel> GetMyCachedItemSM(string cacheKeyName, string keySeparator)
+        public List<StockHistoryRecordModel> GetCachedItemSM(string cacheKeyName, string keySeparator)
         {
             var keyName = string.Format("{0}{1}", cacheKeyName, keySeparator);
             List<StockHistoryRecordModel> myCachedObject;
 
-            CachedDssm.TryGetValue(keyName, out myCachedObject);
+            CachedItemsSM.TryGetValue(keyName, out myCachedObject);
 
             return myCachedObject;
         }

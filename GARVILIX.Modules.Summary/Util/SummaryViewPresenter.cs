@@ -77,7 +77,7 @@ namespace GARVILIX.Modules.Summary.Util
         {
             foreach (var kv in _smViewUICollection)
             {
-                ResetLineChartUICollection(kv.Value.CnvCrossHair, kv.Value.SCursorPointValue, kv.Value.LineChart);
+                ResetLineChartUICollection(kv.Value.CnvCrossHair, kv.Value.SPCursorPointValue, kv.Value.LineChart);
             }
         }
         private void SMOnSearchTypeChanged(string currentSymbol)
@@ -106,8 +106,8 @@ namespace GARVILIX.Modules.Summary.Util
                         kv.Value.LineChart.GSChartDiagram.Series.Clear();
                     if (kv.Value.CnvCrossHair != null && kv.Value.CnvCrossHair.Children.Count > 0)
                         kv.Value.CnvCrossHair.Children.Clear();
-                    if (kv.Value.SCursorPointValue != null && kv.Value.SCursorPointValue.Children.Count > 0)
-                        kv.Value.SCursorPointValue.Children.Clear();
+                    if (kv.Value.SPCursorPointValue != null && kv.Value.SPCursorPointValue.Children.Count > 0)
+                        kv.Value.SPCursorPointValue.Children.Clear();
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace GARVILIX.Modules.Summary.Util
             {
                 // The symbol is removed from every search type's chart, because a secondary symbol
                 // may have been drawn under several types.
-                DeletePriceIndexUIItems(kv.Value.LineChart, kv.Value.SCursorPointValue, symbol);
+                DeletePriceIndexUIItems(kv.Value.LineChart, kv.Value.SPCursorPointValue, symbol);
             }
         }
         #endregion
@@ -130,17 +130,16 @@ namespace GARVILIX.Modules.Summary.Util
         /// </summary>
         public AreaSeries2D FillAreaSeries(string symbol, bool? isDay)
         {
-        _smViewModel.ASeries = CreateChartSeries.GetAreaSeries(isDay == true && isDay != null, isDay == false && isDay != null, symbol);
+        _smViewModel.ASeries = CreateChartSeries.GetAreaSeries(isDay == true, isDay == false, symbol);
 
-            if (isDay == true && isDay != null)
+            if (isDay == true)
             {
                 var count = 1;
                 // One-day points are numbered from 1 in Counter order, so the X value is a
                 // position rather than a time; Price is a string and double.Parse throws on text
                 // that is not a number.
-                foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
+                foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
                 {
-                    var rec = item;
                     _smViewModel.ASeries.Points.Add(new SeriesPoint(count, double.Parse(rec.Price)));
 
                     count++;
@@ -148,9 +147,8 @@ namespace GARVILIX.Modules.Summary.Util
             }
             else
             {
-                foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
+                foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
                 {
-                    var rec = item;
                     _smViewModel.ASeries.Points.Add(new SeriesPoint(rec.Date, rec.Close));
                 }
             }
@@ -184,16 +182,15 @@ namespace GARVILIX.Modules.Summary.Util
             }
             else{
       
-            _smViewModel.LSeries = CreateChartSeries.GetLineSeries(dayChart == true && dayChart != null, dayChart == false && dayChart != null,1,  symbol);
+            _smViewModel.LSeries = CreateChartSeries.GetLineSeries(dayChart == true, dayChart == false,1,  symbol);
             // The nullable flag is turned into a label only to pick a branch; null takes the date
             // branch.
             switch (dayChart == true ? "One Day" : "Else")
             {
                 case "One Day":
                             var count = 1;
-                            foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
+                            foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Counter))
                             {
-                                var rec = item;
                                 _smViewModel.LSeries.Points.Add(new SeriesPoint(count, double.Parse(rec.Price)));
 
                                 count++;
@@ -201,9 +198,8 @@ namespace GARVILIX.Modules.Summary.Util
 
                             break;
                        default:
-                            foreach (var item in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
+                            foreach (var rec in _smViewModel.PIDataRecords.OrderBy(p => p.Date))
                             {
-                                var rec = item;
                                 _smViewModel.LSeries.Points.Add(new SeriesPoint(rec.Date, rec.Close));
                             }
 
@@ -228,17 +224,17 @@ namespace GARVILIX.Modules.Summary.Util
             // to 200.
             if (_smViewModel.PICurrentDataRecords.Count <= 180)return;
 
-            ((AxisX2D)_smViewUICollection[SearchType.Current].LineChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+            _smViewUICollection[SearchType.Current].LineChart.GSChartXAxis.Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
             // The area chart holds only the main symbol, so it scrolls only for that symbol's
             // updates.
             if (_smViewModel.MainSelectedSymbol.Equals(symbol))
-                ((AxisX2D)_smViewUICollection[SearchType.Current].AreaChart.GSChartXAxis).Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
+                _smViewUICollection[SearchType.Current].AreaChart.GSChartXAxis.Range.SetInternalMinMaxValues(_smViewModel.PICurrentDataRecords.Count - 180, _smViewModel.PICurrentDataRecords.Count);
         }
         private void AdjustAxisRange(int count, SRChart gsChart)
         {
             // Same 180-point window as AddChartPoint, applied when a chart is first filled.
             if (count <= 180)return;
-            ((AxisX2D)gsChart.GSChartXAxis).Range.SetInternalMinMaxValues(count - 180, count);
+            gsChart.GSChartXAxis.Range.SetInternalMinMaxValues(count - 180, count);
         }
         public void DeletePriceIndexUIItems(SRChart smChart, StackPanel smStackPanel, string symbol)
         {
@@ -358,7 +354,7 @@ namespace GARVILIX.Modules.Summary.Util
         public void ConfigureLineChartUI(string symbol)
         {
             var cnv = _smViewUICollection[_smViewModel.SType].CnvCrossHair;
-            var sp = _smViewUICollection[_smViewModel.SType].SCursorPointValue;
+            var sp = _smViewUICollection[_smViewModel.SType].SPCursorPointValue;
             var lineChart = _smViewUICollection[_smViewModel.SType].LineChart;
             var dateText = _smViewUICollection[_smViewModel.SType].DtValue;
             var priceText = new TextBlock
