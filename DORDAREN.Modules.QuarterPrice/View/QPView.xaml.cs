@@ -17,13 +17,13 @@ namespace DORDAREN.Modules.QuarterPrice.View
             InitializeComponent();
             // One view model per view; the chart binds straight to its record object, which the
             // service fills in place.
-            var qunarterPricePriceView = new QPViewModel();
-            pieChartControl.DataContext = qunarterPricePriceView.CompanyQuarterRecord;
+            var viewModel = new QPViewModel();
+            pieChartControl.DataContext = viewModel.CompanyQuarterRecord;
             // The service fills the record on a background thread; each filled quarter becomes a slice.
-            qunarterPricePriceView.CompanyQuarterRecord.PropertyChanged +=
-                (sender, e) => Dispatcher.BeginInvoke(new Action(() => ShowQuarters(qunarterPricePriceView.CompanyQuarterRecord)));
+            viewModel.CompanyQuarterRecord.PropertyChanged +=
+                (sender, e) => Dispatcher.BeginInvoke(new Action(() => ShowQuarters(viewModel.CompanyQuarterRecord)));
             // The Unloaded trigger runs this command, which unsubscribes the view model's events.
-            UnloadCommand.Command = qunarterPricePriceView.ViewUnloadCommand;
+            UnloadCommand.Command = viewModel.ViewUnloadCommand;
         }
 
         private void ShowQuarters(SRQuarterDataModel record)

@@ -17,7 +17,7 @@ namespace DORDAREN.Modules.QuarterPrice.ViewModel
     {
         #region private fields
 
-        private readonly QPService _persistantData;
+        private readonly QPService _qpService;
         private readonly SubscriptionToken _subsToken;
         private readonly SubscriptionToken _appCloseToken;
 
@@ -48,7 +48,7 @@ namespace DORDAREN.Modules.QuarterPrice.ViewModel
 
         public QPViewModel()
         {
-            _persistantData = new QPService();
+            _qpService = new QPService();
             CompanyQuarterRecord = new SRQuarterDataModel();
             _appCloseToken = EventAggregator.GetEvent<ApplicationClosingEvent>().Subscribe(OnAppClose, ThreadOption.UIThread);
             // The filter skips events with a null or empty symbol, so Trim in the handler never
@@ -67,7 +67,7 @@ namespace DORDAREN.Modules.QuarterPrice.ViewModel
         void OnCompanySelectionChanged(ItemAddRemoveEventParam para)
         {
             Symbol = para.SelectedSymbol.Trim();
-            _persistantData.GetQuarterData(Symbol, CompanyQuarterRecord);
+            _qpService.GetQuarterData(Symbol, CompanyQuarterRecord);
         }
 
         void OnAppClose(bool close)
