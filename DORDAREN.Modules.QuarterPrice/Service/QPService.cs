@@ -24,7 +24,7 @@ namespace DORDAREN.Modules.QuarterPrice.Service
             _backgroundWorker.RunOnBackground(() =>
                                                   {
                                                       var qPData = new ReadQPData();
-                                                      var retrievedData = _caching.GetMyCachedItem(symbol);
+                                                      var retrievedData = _caching.GetCachedItem(symbol);
                                                       // A cache miss falls through to a synchronous table
                                                       // read on the worker thread.
                                                       var cachedOrNew = retrievedData ?? qPData.RetrieveLastEightQuarterPrice(symbol);

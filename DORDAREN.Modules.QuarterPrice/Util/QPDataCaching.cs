@@ -14,13 +14,13 @@ namespace DORDAREN.Modules.QuarterPrice.Util
         /// the one timer that refreshes it.
         /// </summary>
         private static readonly ConcurrentDictionary<string, SRQuarterDataModel> CachedDs = new ConcurrentDictionary<string, SRQuarterDataModel>();
-        private static Timer _stockPricePrUpdateTimer;
+        private static Timer _cacheRefreshTimer;
        
         public QPDataCaching()
         {
             // First refresh after 20 seconds, then every 43,200,000 ms, which is 12 hours; until
             // the first refresh every lookup misses.
-            if (_stockPricePrUpdateTimer == null) _stockPricePrUpdateTimer = new Timer(OnCacheQPUpdate, null, 20000, 43200000);
+            if (_cacheRefreshTimer == null) _cacheRefreshTimer = new Timer(OnCacheQPUpdate, null, 20000, 43200000);
 
         }
         
@@ -45,7 +45,7 @@ namespace DORDAREN.Modules.QuarterPrice.Util
             }
         }
        
-        public SRQuarterDataModel GetMyCachedItem(string cacheKeyName)
+        public SRQuarterDataModel GetCachedItem(string cacheKeyName)
         {
             SRQuarterDataModel stockQuoteList;
             CachedDs.TryGetValue(cacheKeyName, out stockQuoteList);
