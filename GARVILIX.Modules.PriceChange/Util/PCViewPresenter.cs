@@ -6,7 +6,7 @@ namespace GARVILIX.Modules.PriceChange.Util
 {
     public class PCViewPresenter
     {
-        private readonly PCViewModel _yViewModel;
+        private readonly PCViewModel _pcViewModel;
 
         private readonly SRChart _pcChart;
 
@@ -16,53 +16,53 @@ namespace GARVILIX.Modules.PriceChange.Util
 
         private const string _thirdStack = "200Avg";
 
-        private const string _forthStack = "50Avg";
+        private const string _fourthStack = "50Avg";
 
-        public PCViewPresenter(PCViewModel yViewModel, SRChart yProductChart)
+        public PCViewPresenter(PCViewModel pcViewModel, SRChart pcChart)
         {
-            _yViewModel = yViewModel;
-            _pcChart = yProductChart;
-            _yViewModel.ItemSelectionChanged = OnYearlyProductItemSelectionChanged;
-            _yViewModel.RemoveSeriesAction = OnDeleteProductSeries;
+            _pcViewModel = pcViewModel;
+            _pcChart = pcChart;
+            _pcViewModel.ItemSelectionChanged = OnItemSelectionChanged;
+            _pcViewModel.RemoveSeriesAction = OnRemoveSeries;
         }
 
         #region methods
 
-        private void OnYearlyProductItemSelectionChanged(bool isPrimarySelectionChanged)
+        private void OnItemSelectionChanged(bool isPrimarySelectionChanged)
         {
             // DataObject is set in the constructor, so this only stops a callback after something
             // clears it.
-            if (_yViewModel.DataObject == null) return;
+            if (_pcViewModel.DataObject == null) return;
 
             if (isPrimarySelectionChanged)
             {
                 ResetChart.ResetSeriesAndUI(_pcChart);
             }
             
-            PopulateProductChart();
+            PopulateChart();
         }
 
-        public void PopulateProductChart()
+        public void PopulateChart()
         {
             // Each call builds a fresh series and replaces BSeries; without the reset in the
             // caller, old series stay on the diagram.
-            _yViewModel.BSeries = CreateChartSeries.GetBarStackedSeries(_yViewModel.SelectedCompanySymb);
+            _pcViewModel.BSeries = CreateChartSeries.GetBarStackedSeries(_pcViewModel.SelectedCompanySymb);
 
             //Hide Product Chart Title
             _pcChart.GSChartTitle.Visible = false;
             
             // double.Parse uses the current culture and throws on null or non-numeric strings, so
             // every one of the four fields must hold a number.
-            _yViewModel.BSeries.Points.Add(new SeriesPoint(_firstStack, double.Parse(_yViewModel.DataObject.YearlyHigh)));
-            _yViewModel.BSeries.Points.Add(new SeriesPoint(_secondStack, double.Parse(_yViewModel.DataObject.YearlyLow)));
-            _yViewModel.BSeries.Points.Add(new SeriesPoint(_thirdStack, double.Parse(_yViewModel.DataObject.TwoHunderedDayMovingAverage)));
-            _yViewModel.BSeries.Points.Add(new SeriesPoint(_forthStack, double.Parse(_yViewModel.DataObject.FiftydayMovingAverage)));
+            _pcViewModel.BSeries.Points.Add(new SeriesPoint(_firstStack, double.Parse(_pcViewModel.DataObject.YearlyHigh)));
+            _pcViewModel.BSeries.Points.Add(new SeriesPoint(_secondStack, double.Parse(_pcViewModel.DataObject.YearlyLow)));
+            _pcViewModel.BSeries.Points.Add(new SeriesPoint(_thirdStack, double.Parse(_pcViewModel.DataObject.TwoHunderedDayMovingAverage)));
+            _pcViewModel.BSeries.Points.Add(new SeriesPoint(_fourthStack, double.Parse(_pcViewModel.DataObject.FiftydayMovingAverage)));
 
 
-            _pcChart.GSChartDiagram.Series.Add(_yViewModel.BSeries);
+            _pcChart.GSChartDiagram.Series.Add(_pcViewModel.BSeries);
         }
 
-        public void OnDeleteProductSeries(string symbol)
+        public void OnRemoveSeries(string symbol)
         {
             // Removes only the first series whose DisplayName matches; a symbol with duplicate
             // series needs one call per series.

@@ -16,7 +16,7 @@ namespace GARVILIX.Modules.PriceChange.ViewModel
     {
         /// <summary>
         /// Symbol of the last selection; the presenter passes it to GetBarStackedSeries and
-        /// OnDeleteProductSeries matches series by their DisplayName.
+        /// OnRemoveSeries matches series by their DisplayName.
         /// </summary>
         private string _selectedCompanySymb;
 
