@@ -25,7 +25,7 @@ namespace GARVILIX.Modules.PriceChange.Service
                 var readPCData = new ReadPCData();
                 // Before the first timer pass, or for symbols not cached, this falls back to a
                 // direct table read.
-                var cachedModel = _caching.GetMyCachedItem(symbol);
+                var cachedModel = _caching.GetCachedItem(symbol);
                 var stockPRDataModel = cachedModel ?? readPCData.RetrieveCompanyDetailsTableRecords(symbol);
                 // A symbol without a details row leaves the model and the chart as they were.
                 if (stockPRDataModel == null) return;

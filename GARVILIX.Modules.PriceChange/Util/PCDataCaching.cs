@@ -47,7 +47,7 @@ namespace GARVILIX.Modules.PriceChange.Util
             }
         }
 
-        public CompanyDetailsModel GetMyCachedItem(string cacheKeyName)
+        public CompanyDetailsModel GetCachedItem(string cacheKeyName)
         {
             CompanyDetailsModel cacheItem;
             CachedDs.TryGetValue(cacheKeyName, out cacheItem);
