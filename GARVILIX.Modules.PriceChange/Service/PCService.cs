@@ -26,14 +26,14 @@ namespace GARVILIX.Modules.PriceChange.Service
                 // Before the first timer pass, or for symbols not cached, this falls back to a
                 // direct table read.
                 var cachedModel = _caching.GetCachedItem(symbol);
-                var stockPRDataModel = cachedModel ?? readPCData.RetrieveCompanyDetailsTableRecords(symbol);
+                var detailsModel = cachedModel ?? readPCData.RetrieveCompanyDetailsTableRecords(symbol);
                 // A symbol without a details row leaves the model and the chart as they were.
-                if (stockPRDataModel == null) return;
+                if (detailsModel == null) return;
 
                 // Copies into the caller's model instead of replacing it, so DataObject keeps the
                 // same reference the view binds to.
                 ObjectToObjectConverter
-                       .ConvertToBusinessObject(stockPRDataModel, cDetailsModel);
+                       .ConvertToBusinessObject(detailsModel, cDetailsModel);
 
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
             }, null, new Random().Next(100), ThreadPriority.BelowNormal);
