@@ -96,7 +96,7 @@ namespace GARVILIX.Modules.NewsFeed.ViewModels
             // The first timer refresh comes 100 seconds after construction, then one every hour
             // (3,600,000 ms). The callback runs on a thread-pool thread.
             if (this._nsUpdateStartTimer == null)
-                this._nsUpdateStartTimer = new Timer(this.MessageReceived, null, 100000, 3600000);
+                this._nsUpdateStartTimer = new Timer(this.OnNewsUpdateTimer, null, 100000, 3600000);
         }
 
         #endregion
@@ -122,12 +122,12 @@ namespace GARVILIX.Modules.NewsFeed.ViewModels
         #region Methods
 
         /// <summary>
-        /// Messages the received.
+        /// Refetches the news for the selected symbol on each timer tick.
         /// </summary>
         /// <param name="state">
         /// The state.
         /// </param>
-        private void MessageReceived(object state)
+        private void OnNewsUpdateTimer(object state)
         {
             // Before any symbol has been selected this fetches with an empty symbol.
             this._nsService.GetNews(this.DataRecords, this._selectedSymbol);
