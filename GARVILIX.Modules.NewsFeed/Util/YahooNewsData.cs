@@ -58,10 +58,10 @@ namespace GARVILIX.Modules.NewsFeed.Util
                 // Every item must contain title, description, link, pubDate and guid. A missing
                 // element, or a missing "results" element, throws a NullReferenceException.
                 XElement results = doc.Root.Element("results");
-                List<NewsFeedModel> flows = new List<NewsFeedModel>();
+                List<NewsFeedModel> news = new List<NewsFeedModel>();
                 foreach (var item in results.Elements("item"))
                 {
-                    flows.Add(new NewsFeedModel
+                    news.Add(new NewsFeedModel
                     {
                         Title = item.Element("title").Value, 
                         Message = GetDescription(item.Element("description").Value), 
@@ -74,7 +74,7 @@ namespace GARVILIX.Modules.NewsFeed.Util
                     });
                 }
 
-                return flows;
+                return news;
             }
 
             return null;
