@@ -25,15 +25,15 @@ namespace GARVILIX.Modules.PriceChange.Service
                 var readPCData = new ReadPCData();
                 // Before the first timer pass, or for symbols not cached, this falls back to a
                 // direct table read.
-                var cachedModel = _caching.GetMyCachedItem(symbol);
-                var stockPRDataModel = cachedModel ?? readPCData.RetrieveCompanyDetailsTableRecords(symbol);
+                var cachedModel = _caching.GetCachedItem(symbol);
+                var detailsModel = cachedModel ?? readPCData.RetrieveCompanyDetailsTableRecords(symbol);
                 // A symbol without a details row leaves the model and the chart as they were.
-                if (stockPRDataModel == null) return;
+                if (detailsModel == null) return;
 
                 // Copies into the caller's model instead of replacing it, so DataObject keeps the
                 // same reference the view binds to.
                 ObjectToObjectConverter
-                       .ConvertToBusinessObject(stockPRDataModel, cDetailsModel);
+                       .ConvertToBusinessObject(detailsModel, cDetailsModel);
 
                 Application.Current.Dispatcher.BeginInvoke(updateUI);
             }, null, new Random().Next(100), ThreadPriority.BelowNormal);
