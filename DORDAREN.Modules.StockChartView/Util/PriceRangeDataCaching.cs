@@ -34,10 +34,10 @@ namespace DORDAREN.Modules.StockChartView.Util
             try
             {
                 ReadData rd = new ReadData();
-                foreach (var symbal in _symbols)
+                foreach (var symbol in _symbols)
                 {
-                    var stockHRecord = rd.RetrieveStockHistoryRecordsOnDateRange(symbal, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
-                    var key = string.Format("{0}{1}", symbal, "-PR");
+                    var stockHRecord = rd.RetrieveStockHistoryRecordsOnDateRange(symbol, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
+                    var key = string.Format("{0}{1}", symbol, "-PR");
                     // Swaps in a new list instead of changing the old one, so a reader holding the old
                     // list never sees it change.
                     cachedDS.AddOrUpdate(key, stockHRecord, (k, oldValue) => stockHRecord); 
