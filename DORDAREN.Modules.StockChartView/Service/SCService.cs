@@ -30,7 +30,7 @@ namespace DORDAREN.Modules.StockChartView.Service
             {
                 // The key is the symbol plus "-PR", the same key the cache timer writes. Null
                 // means the symbol is not cached yet, so the table is queried directly.
-                List<StockHistoryRecordModel> stockData = _caching.GetMyCachedItem(symbol, "-PR");
+                List<StockHistoryRecordModel> stockData = _caching.GetCachedItem(symbol, "-PR");
                 if (stockData == null)
                     rd.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate.ToShortDateString(), upDate.ToShortDateString()).ToList().ForEach(priceRecord.Add);
                 else

@@ -17,7 +17,7 @@ namespace DORDAREN.Modules.StockChartView.Util
         /// Static, so every instance shares it. Concurrent, because the timer thread writes while
         /// background loads read.
         /// </summary>
-        private static ConcurrentDictionary<string, List<StockHistoryRecordModel>> cachedDS = new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
+        private static ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItems = new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
         private static Timer _stockPricePrUpdateTimer;
         private readonly List<string> _symbols = new List<string> { "HPQ", "IBM", "RHT", "SAP", "SNE", "AAPL", "ADBE", "DELL", "GOOG", "INTC", "MSFT", "ORCL", "YHOO" };
 
@@ -40,7 +40,7 @@ namespace DORDAREN.Modules.StockChartView.Util
                     var key = string.Format("{0}{1}", symbol, "-PR");
                     // Swaps in a new list instead of changing the old one, so a reader holding the old
                     // list never sees it change.
-                    cachedDS.AddOrUpdate(key, stockHRecord, (k, oldValue) => stockHRecord); 
+                    CachedItems.AddOrUpdate(key, stockHRecord, (k, oldValue) => stockHRecord); 
                 }
             }
             catch (Exception ex)
@@ -49,12 +49,12 @@ namespace DORDAREN.Modules.StockChartView.Util
             }
         }
 
-        public List<StockHistoryRecordModel> GetMyCachedItem(string cacheKeyName, string keySeparator)
+        public List<StockHistoryRecordModel> GetCachedItem(string cacheKeyName, string keySuffix)
         {
-            var key = string.Format("{0}{1}", cacheKeyName, keySeparator);
+            var key = string.Format("{0}{1}", cacheKeyName, keySuffix);
             List<StockHistoryRecordModel> lsResult;
             // Returns null if the key is absent.
-            cachedDS.TryGetValue(key, out lsResult);
+            CachedItems.TryGetValue(key, out lsResult);
             return lsResult;
         }
     }
