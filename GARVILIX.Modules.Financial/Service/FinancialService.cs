@@ -24,7 +24,7 @@ namespace GARVILIX.Modules.Financial.Service
             // collection, so the caller must not touch it until the completion delegate runs.
             _backgroundWorker.RunOnBackground(delegate
             {
-                var fileStr = _caching.GetMyCachedItem(symbol);
+                var fileStr = _caching.GetCachedItem(symbol);
                 // Null means the symbol is not cached yet, so the table is queried directly for
                 // the requested range.
                 if (fileStr == null)

@@ -15,7 +15,7 @@ namespace GARVILIX.Modules.Financial.Util
         /// Static, so every instance shares one symbol-to-records map; the timer callback writes it
         /// from a thread-pool thread while readers look it up.
         /// </summary>
-        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedDs = new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
+        private static readonly ConcurrentDictionary<string, List<StockHistoryRecordModel>> CachedItems = new ConcurrentDictionary<string, List<StockHistoryRecordModel>>();
         private static System.Threading.Timer _stockPricePrUpdateTimer;
 
         public FinancialDataCaching()
@@ -38,7 +38,7 @@ namespace GARVILIX.Modules.Financial.Util
 
                    // Each refresh replaces the whole list for a symbol, so readers always see one
                    // complete snapshot.
-                   CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);    
+                   CachedItems.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);    
                 }
 
            
@@ -50,11 +50,11 @@ namespace GARVILIX.Modules.Financial.Util
         }
 
 
-        public List<StockHistoryRecordModel> GetMyCachedItem(string cacheKeyName)
+        public List<StockHistoryRecordModel> GetCachedItem(string cacheKeyName)
         {
             List<StockHistoryRecordModel> shRecord;
             // Gives null for a symbol not cached yet, which callers treat as a cache miss.
-            CachedDs.TryGetValue(cacheKeyName, out shRecord);
+            CachedItems.TryGetValue(cacheKeyName, out shRecord);
             return shRecord;
         }
     }
