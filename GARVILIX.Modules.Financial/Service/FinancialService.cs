@@ -24,10 +24,10 @@ namespace GARVILIX.Modules.Financial.Service
             // collection, so the caller must not touch it until the completion delegate runs.
             _backgroundWorker.RunOnBackground(delegate
             {
-                var fileStr = _caching.GetCachedItem(symbol);
+                var stockData = _caching.GetCachedItem(symbol);
                 // Null means the symbol is not cached yet, so the table is queried directly for
                 // the requested range.
-                if (fileStr == null)
+                if (stockData == null)
                 {
                    
                     {
@@ -36,7 +36,7 @@ namespace GARVILIX.Modules.Financial.Service
                     }
                 }
                 else
-                    fileStr.ForEach(priceRecord.Add);
+                    stockData.ForEach(priceRecord.Add);
             },
                 delegate
                 {
