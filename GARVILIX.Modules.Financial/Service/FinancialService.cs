@@ -29,11 +29,8 @@ namespace GARVILIX.Modules.Financial.Service
                 // the requested range.
                 if (stockData == null)
                 {
-                   
-                    {
-                        var readData = new ReadFinancialData();
-                        readData.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate.ToShortDateString(), upDate.ToShortDateString()).ToList().ForEach(priceRecord.Add);
-                    }
+                    var readData = new ReadFinancialData();
+                    readData.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate.ToShortDateString(), upDate.ToShortDateString()).ToList().ForEach(priceRecord.Add);
                 }
                 else
                     stockData.ForEach(priceRecord.Add);
