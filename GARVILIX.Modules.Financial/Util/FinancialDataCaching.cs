@@ -30,9 +30,8 @@ namespace GARVILIX.Modules.Financial.Util
             try
             {
                 var readData = new ReadFinancialData();
-                var allSymbol = ExchangeSymbol.Symbols;
 
-                foreach (var symbol in allSymbol)
+                foreach (var symbol in ExchangeSymbol.Symbols)
                 {
                    var stockHRecord =  readData.RetrieveStockHistoryRecordsOnDateRange(symbol, DateTime.Now.AddDays(-30).ToShortDateString(), DateTime.Now.ToShortDateString()).ToList();
 

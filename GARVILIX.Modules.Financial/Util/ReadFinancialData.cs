@@ -29,10 +29,9 @@ namespace GARVILIX.Modules.Financial.Util
 
             // The date range is applied in memory after the partition query, so every row for the
             // symbol in the years of the two dates is downloaded before filtering.
-            var sRecord = table.ExecuteQuery(rangeQuery)
+            return table.ExecuteQuery(rangeQuery)
                 .Where(p => p.Date >= DateTime.Parse(lwDate) &&
                             p.Date <= DateTime.Parse(hgDate)).OrderBy(e => e.Date);
-            return sRecord;
         }
     }
 }
