@@ -23,7 +23,7 @@ namespace DORDAREN.Modules.StockChartView.View
 
             // Must run after InitializeComponent so SC_Chart exists. The helper is kept alive by
             // the delegate the view model holds.
-            SCViewHelper scViewHelper = new SCViewHelper(scViewModel, SC_Chart);
+            new SCViewHelper(scViewModel, SC_Chart);
             
         }
 
