@@ -63,7 +63,7 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
         /// </summary>
         public Action CompanySelectionChanged;
 
-        private SubscriptionToken _subslToken;
+        private SubscriptionToken _selectionChangedToken;
         private readonly SubscriptionToken _appCloseToken;
         private SCService _scService;
         public SCViewModel()
@@ -74,7 +74,7 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
             // The filter drops events whose symbol is null or empty, so Trim in the handler never
             // gets null. Passing true keeps a strong reference, so the subscription lasts until
             // disposal, which the view's unload does; its next load subscribes again.
-            _subslToken = this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, symb => !string.IsNullOrEmpty( symb.SelectedSymbol));
+            _selectionChangedToken = this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, symb => !string.IsNullOrEmpty( symb.SelectedSymbol));
             _appCloseToken = this.EventAggregator.GetEvent<ApplicationClosingEvent>().Subscribe(OnAppClose, ThreadOption.UIThread);
         }
 
@@ -84,7 +84,7 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
             if (_isDisposed)
             {
                 _isDisposed = false;
-                _subslToken = this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, symb => !string.IsNullOrEmpty( symb.SelectedSymbol));
+                _selectionChangedToken = this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, symb => !string.IsNullOrEmpty( symb.SelectedSymbol));
             }
             // Shows the company that is already selected when the view loads, without waiting for
             // the next selection event.
@@ -126,7 +126,7 @@ namespace DORDAREN.Modules.StockChartView.ViewModel
             if (!_isDisposed)
             {
                 _isDisposed = true;
-                this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Unsubscribe(_subslToken);
+                this.EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Unsubscribe(_selectionChangedToken);
                 Dispose();
             }
         }
