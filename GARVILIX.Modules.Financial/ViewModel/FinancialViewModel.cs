@@ -19,7 +19,7 @@ namespace GARVILIX.Modules.Financial.ViewModel
         private ObservableCollection<StockHistoryRecordModel> _dataObject;
         private String _symbol;
 
-        private readonly SubscriptionToken _subslToken;
+        private readonly SubscriptionToken _selectionChangedToken;
         private readonly SubscriptionToken _appCloseToken;
 
         private readonly FinancialService _scService;
@@ -65,7 +65,7 @@ namespace GARVILIX.Modules.Financial.ViewModel
 
             // Delivered on the UI thread with a strong reference; the filter drops events whose
             // symbol is null or empty, so Trim below never sees null.
-            _subslToken = EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, (symb) =>
+            _selectionChangedToken = EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Subscribe(OnMainCompanySelectionChanged, ThreadOption.UIThread, true, (symb) =>
                 !string.IsNullOrEmpty(symb.SelectedSymbol));
            
             _appCloseToken = EventAggregator.GetEvent<ApplicationClosingEvent>().Subscribe(OnAppClose, ThreadOption.UIThread);
@@ -100,7 +100,7 @@ namespace GARVILIX.Modules.Financial.ViewModel
         {
             // Both subscriptions were strong references, so they are removed explicitly at
             // application close.
-            EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Unsubscribe(_subslToken);
+            EventAggregator.GetEvent<SymbolSelectionChangedEvent>().Unsubscribe(_selectionChangedToken);
             EventAggregator.GetEvent<ApplicationClosingEvent>().Unsubscribe(_appCloseToken);
             DisposeLocal();
         }
