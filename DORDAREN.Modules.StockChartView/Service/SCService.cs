@@ -23,7 +23,7 @@ namespace DORDAREN.Modules.StockChartView.Service
         }
 
         BackgroundWorkerBase backgroundWorker = new BackgroundWorkerBase(); 
-        public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action CompanySelectionChanged)
+        public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action companySelectionChanged)
         {
             ReadData rd = new ReadData();
             backgroundWorker.RunOnBackground(() =>
@@ -40,9 +40,9 @@ namespace DORDAREN.Modules.StockChartView.Service
             , () =>
             {
                 // Null when the caller passes no completion action.
-                if (CompanySelectionChanged != null)
+                if (companySelectionChanged != null)
                 {
-                    CompanySelectionChanged();
+                    companySelectionChanged();
                 }
             }
             , new Random().Next(100), ThreadPriority.BelowNormal);
