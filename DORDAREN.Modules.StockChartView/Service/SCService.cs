@@ -22,11 +22,11 @@ namespace DORDAREN.Modules.StockChartView.Service
             _caching = new PriceRangeDataCaching();
         }
 
-        BackgroundWorkerBase backgroundWorker = new BackgroundWorkerBase(); 
+        BackgroundWorkerBase _backgroundWorker = new BackgroundWorkerBase(); 
         public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action companySelectionChanged)
         {
             ReadData rd = new ReadData();
-            backgroundWorker.RunOnBackground(() =>
+            _backgroundWorker.RunOnBackground(() =>
             {
                 // The key is the symbol plus "-PR", the same key the cache timer writes. Null
                 // means the symbol is not cached yet, so the table is queried directly.
