@@ -22,15 +22,15 @@ namespace DORDAREN.Modules.StockChartView.Service
             _caching = new PriceRangeDataCaching();
         }
 
-        BackgroundWorkerBase backgroundWorker = new BackgroundWorkerBase(); 
-        public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action CompanySelectionChanged)
+        BackgroundWorkerBase _backgroundWorker = new BackgroundWorkerBase(); 
+        public void GetSummaryDataFromService(string symbol, DateTime lwDate, DateTime upDate, ObservableCollection<StockHistoryRecordModel> priceRecord, Action companySelectionChanged)
         {
             ReadData rd = new ReadData();
-            backgroundWorker.RunOnBackground(() =>
+            _backgroundWorker.RunOnBackground(() =>
             {
                 // The key is the symbol plus "-PR", the same key the cache timer writes. Null
                 // means the symbol is not cached yet, so the table is queried directly.
-                List<StockHistoryRecordModel> stockData = _caching.GetMyCachedItem(symbol, "-PR");
+                List<StockHistoryRecordModel> stockData = _caching.GetCachedItem(symbol, "-PR");
                 if (stockData == null)
                     rd.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate.ToShortDateString(), upDate.ToShortDateString()).ToList().ForEach(priceRecord.Add);
                 else
@@ -40,9 +40,9 @@ namespace DORDAREN.Modules.StockChartView.Service
             , () =>
             {
                 // Null when the caller passes no completion action.
-                if (CompanySelectionChanged != null)
+                if (companySelectionChanged != null)
                 {
-                    CompanySelectionChanged();
+                    companySelectionChanged();
                 }
             }
             , new Random().Next(100), ThreadPriority.BelowNormal);

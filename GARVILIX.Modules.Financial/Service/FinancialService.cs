@@ -24,19 +24,16 @@ namespace GARVILIX.Modules.Financial.Service
             // collection, so the caller must not touch it until the completion delegate runs.
             _backgroundWorker.RunOnBackground(delegate
             {
-                var fileStr = _caching.GetMyCachedItem(symbol);
+                var stockData = _caching.GetCachedItem(symbol);
                 // Null means the symbol is not cached yet, so the table is queried directly for
                 // the requested range.
-                if (fileStr == null)
+                if (stockData == null)
                 {
-                   
-                    {
-                        var readData = new ReadFinancialData();
-                        readData.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate.ToShortDateString(), upDate.ToShortDateString()).ToList().ForEach(priceRecord.Add);
-                    }
+                    var readData = new ReadFinancialData();
+                    readData.RetrieveStockHistoryRecordsOnDateRange(symbol, lwDate.ToShortDateString(), upDate.ToShortDateString()).ToList().ForEach(priceRecord.Add);
                 }
                 else
-                    fileStr.ForEach(priceRecord.Add);
+                    stockData.ForEach(priceRecord.Add);
             },
                 delegate
                 {
