@@ -40,7 +40,7 @@ namespace ProcessSBMessageWR
                         Thread.Sleep(5000);
                         _srDaily = new Dictionary<string, string>();
                         _srDaily = YahooCurrentStockData.Fetch(stock);
-                        qc.EnqueuTask(_srDaily);
+                        qc.EnqueueTask(_srDaily);
                     }
                 }
                 _qAction = null;

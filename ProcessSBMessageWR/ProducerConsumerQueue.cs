@@ -30,7 +30,7 @@ namespace ProcessSBMessageWR
             _worker.Start();
         }
 
-        public void EnqueuTask(Dictionary<string, string> task)
+        public void EnqueueTask(Dictionary<string, string> task)
         {
             _tasks.Enqueue(task);
             _wh.Set();
@@ -40,7 +40,7 @@ namespace ProcessSBMessageWR
         {
             // Null sentinel lets the worker drain earlier items before exiting; Join waits for
             // that.
-            EnqueuTask(null);
+            EnqueueTask(null);
             _worker.Join();
             _wh.Close();
         }

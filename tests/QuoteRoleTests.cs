@@ -49,8 +49,8 @@ namespace StockRight.Tests
             var sent = new List<string>();
             using (var queue = new ProducerConsumerQueue((quote, error) => sent.Add(quote["Symbol"]), 1))
             {
-                queue.EnqueuTask(new Dictionary<string, string> { ["Symbol"] = "HPQ" }); // no Time, so no row key
-                queue.EnqueuTask(new Dictionary<string, string> { ["Symbol"] = "IBM", ["Time"] = "9:07am", ["CurrentValue"] = "184.10", ["Change"] = "-0.61", ["Date"] = "1/6/2014", ["PrevValue"] = "184.71", ["Volumn"] = "3100" });
+                queue.EnqueueTask(new Dictionary<string, string> { ["Symbol"] = "HPQ" }); // no Time, so no row key
+                queue.EnqueueTask(new Dictionary<string, string> { ["Symbol"] = "IBM", ["Time"] = "9:07am", ["CurrentValue"] = "184.10", ["Change"] = "-0.61", ["Date"] = "1/6/2014", ["PrevValue"] = "184.71", ["Volumn"] = "3100" });
             }
             Assert.Equal(new[] { "IBM" }, sent);
         }
