@@ -24,7 +24,7 @@ namespace ProcessSBMessageWR
             }
         }
  
-        public void OnNewMessageCallback(int counter)
+        public void FetchAndSendQuotes(int counter)
         {
            try
             {

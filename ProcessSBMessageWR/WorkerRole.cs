@@ -24,7 +24,7 @@ namespace ProcessSBMessageWR
                 {
                     var dataConsumer = DataConsumer.GetInstance();
                     // Independently we want to retrieve our stock data
-                    dataConsumer.OnNewMessageCallback(counter);
+                    dataConsumer.FetchAndSendQuotes(counter);
                     counter++;
                 }
 

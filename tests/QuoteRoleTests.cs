@@ -33,7 +33,7 @@ namespace StockRight.Tests
             for (BrokeredMessage old; (old = subscription.Receive()) != null;) old.Complete();
             int counter = new Random().Next(1000, 1000000);
 
-            DataConsumer.GetInstance().OnNewMessageCallback(counter);
+            DataConsumer.GetInstance().FetchAndSendQuotes(counter);
 
             foreach (string symbol in RoleTables.Symbols)
                 Assert.Contains(_tables.Rows("PriceChangeRecord", symbol), e => e["Counter"].Int32Value == counter && e.Properties.ContainsKey("Volumn"));
