@@ -11,7 +11,7 @@ namespace ProcessSBMessageWR
     public class DataConsumer
     {
         private static readonly object SingleLock = new object();
-        private static DataConsumer _singleComm;
+        private static DataConsumer _instance;
         protected List<string> CurrentCompanyList = new List<string>() { "AAPL", "ADBE", "DELL", "GOOG", "HPQ", "IBM", "INTC", "MSFT", "ORCL", "RHT", "SAP", "SNE", "YHOO" };
         private Dictionary<string, string> _srDaily;
         private Action<Dictionary<string, string>, Exception> _qAction;
@@ -20,7 +20,7 @@ namespace ProcessSBMessageWR
             lock (SingleLock)
             {
                 // Lock makes creation happen once even if several threads ask at the same time.
-                return _singleComm ?? (_singleComm = new DataConsumer());
+                return _instance ?? (_instance = new DataConsumer());
             }
         }
  
@@ -31,7 +31,7 @@ namespace ProcessSBMessageWR
                 _qAction = SendMessage;
                 // Disposing at the end of the using block waits until every queued quote is stored
                 // and sent.
-                using (var qc = new ProducerConsumerQueue(_qAction, counter))
+                using (var queue = new ProducerConsumerQueue(_qAction, counter))
                 {
                     foreach(string stock in CurrentCompanyList)
                     {
@@ -40,7 +40,7 @@ namespace ProcessSBMessageWR
                         Thread.Sleep(5000);
                         _srDaily = new Dictionary<string, string>();
                         _srDaily = YahooCurrentStockData.Fetch(stock);
-                        qc.EnqueueTask(_srDaily);
+                        queue.EnqueueTask(_srDaily);
                     }
                 }
                 _qAction = null;
