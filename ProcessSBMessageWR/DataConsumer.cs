@@ -38,7 +38,6 @@ namespace ProcessSBMessageWR
                         // Five-second spacing between symbols; with thirteen symbols a pass takes
                         // at least a minute before the minute sleep.
                         Thread.Sleep(5000);
-                        _srDaily = new Dictionary<string, string>();
                         _srDaily = YahooCurrentStockData.Fetch(stock);
                         queue.EnqueueTask(_srDaily);
                     }

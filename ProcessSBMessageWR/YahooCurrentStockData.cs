@@ -63,8 +63,6 @@ namespace ProcessSBMessageWR
             var results = doc.Root.Element("results");
             var row = results.Elements("row").First();
             Dictionary<string, string> quoteData = new Dictionary<string, string>();
-            // This Random is never used.
-            var rnd = new Random();
             quoteData.Add("Symbol", symbol);
             quoteData.Add("CurrentValue", row.Element("price").Value == string.Empty ? "0.0" : row.Element("price").Value);
             quoteData.Add("Date", row.Element("date").Value);
