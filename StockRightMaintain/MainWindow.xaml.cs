@@ -29,12 +29,8 @@ namespace StockRightMaintain
 
         private void BtnRead_Click(object sender, RoutedEventArgs e)
         {
-            int dim;
-
-            dim=MaintainStorage.RetrieveCompanyDetailsTableRecords(txtRead.Text.TrimEnd());
-
             // Invariant culture keeps the count free of locale-specific digit formatting.
-            tbRead.Text = "Number of rows: " + dim.ToString(CultureInfo.InvariantCulture);
+            tbRead.Text = "Number of rows: " + MaintainStorage.RetrieveCompanyDetailsTableRecords(txtRead.Text.TrimEnd()).ToString(CultureInfo.InvariantCulture);
         }
         
         private void BtnDelete_Click(object sender, RoutedEventArgs e)
