@@ -45,14 +45,14 @@ namespace DataWorkerRole.ExternalData
         {
             var results = doc.Root.Element("results");
 
-            var temp = new List<StockHistoryRecordEntity>();
+            var records = new List<StockHistoryRecordEntity>();
 
 
             foreach (var elem in results.Elements("row"))
             {
                 if(!string.IsNullOrEmpty(elem.Element("Date").Value))
                 {
-                    temp.Add(new StockHistoryRecordEntity(symbol, startKeyCount.ToString(), year)
+                    records.Add(new StockHistoryRecordEntity(symbol, startKeyCount.ToString(), year)
                     {
                         Open = GetDouble(elem.Element("Open").Value),
                         High = GetDouble(elem.Element("High").Value),
@@ -68,8 +68,7 @@ namespace DataWorkerRole.ExternalData
                     startKeyCount++;
                 }
             }
-            var data = temp.OrderBy(e => e.Date).ToList();
-            return data;
+            return records.OrderBy(e => e.Date).ToList();
         }
         private static DateTime GetDateTime(string input)
         {
