@@ -32,10 +32,10 @@ namespace DataWorkerRole.ExternalData
             string url = String.Format(_cdUrl, "%22" + cde.Symbol + "%22");
             // The symbol is put into the URL unquoted, because the CSV source takes it as a bare
             // query parameter.
-            string url1 = String.Format(_priceUrl, cde.Symbol);
+            string priceUrl = String.Format(_priceUrl, cde.Symbol);
 
             XDocument doc;
-            XDocument doc1;
+            XDocument priceDoc;
 
             // Trying because we do not know at what point company details are available
             while (true)
@@ -61,10 +61,10 @@ namespace DataWorkerRole.ExternalData
                 Thread.Sleep(1000);
                 try
                 {
-                    doc1 = LoadDocument(url1);
+                    priceDoc = LoadDocument(priceUrl);
                     // An answer can arrive with an empty results element, which counts as not
                     // ready yet and is requested again.
-                    if (doc1.Root.Element("results").Nodes().Count() > 0)
+                    if (priceDoc.Root.Element("results").Nodes().Count() > 0)
                         break;
                 }
                 catch (HttpRequestException e) when (e.StatusCode == null)
@@ -79,7 +79,7 @@ namespace DataWorkerRole.ExternalData
 
             // Obtain the last value as it is not available in previous time of search. update it 
 
-            cde.Price = doc1.Root.Element("results").Elements("row").First().Element("price").Value;
+            cde.Price = priceDoc.Root.Element("results").Elements("row").First().Element("price").Value;
 
             // Return new values
             return cde;
