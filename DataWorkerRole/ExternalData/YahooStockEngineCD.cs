@@ -186,27 +186,27 @@ namespace DataWorkerRole.ExternalData
             {
                 // A requested symbol missing from the answer is left unfilled (Name stays null),
                 // and the next companies are still filled.
-                XElement quote1 = results.Elements("quote").FirstOrDefault(w => w.Attribute("symbol").Value == quote.Symbol); // pick up objects only for matching symbol which specially
+                XElement quoteElement = results.Elements("quote").FirstOrDefault(w => w.Attribute("symbol").Value == quote.Symbol); // pick up objects only for matching symbol which specially
                                                                                                                     // should be 1
-                if (quote1 == null) continue;
+                if (quoteElement == null) continue;
                 
                 // collect information from xml file and populate the  entities -> quote
-                quote.Name = quote1.Element("Name").Value;
-                quote.MarketCap = quote1.Element("MarketCapitalization").Value;
-                quote.PERatio = quote1.Element("PERatio").Value;
+                quote.Name = quoteElement.Element("Name").Value;
+                quote.MarketCap = quoteElement.Element("MarketCapitalization").Value;
+                quote.PERatio = quoteElement.Element("PERatio").Value;
 
-                quote.DivYieldPercent = quote1.Element("DividendYield").Value;
+                quote.DivYieldPercent = quoteElement.Element("DividendYield").Value;
                 // The 52-week change field is taken from the same element as
                 // PercentChangeFromYearLow.
-                quote.FiftyTwowPriceChangePercent = quote1.Element("PercentChangeFromYearLow").Value;
+                quote.FiftyTwowPriceChangePercent = quoteElement.Element("PercentChangeFromYearLow").Value;
                 // The element name here must match the answer exactly, or Element returns null and
                 // reading Value throws.
-                quote.PercentChangeFromYearHigh = quote1.Element("PercebtChangeFromYearHigh").Value;
-                quote.PercentChangeFromYearLow = quote1.Element("PercentChangeFromYearLow").Value;
-                quote.PercentChangeFromFiftyDayMovingAverage = quote1.Element("PercentChangeFromFiftydayMovingAverage").Value;
-                quote.StockExchange = quote1.Element("StockExchange").Value;
-                quote.PercentChangeFromTwoHundredDayMovingAverage = quote1.Element("PercentChangeFromTwoHundreddayMovingAverage").Value;
-                quote.PegRatio = quote1.Element("PEGRatio").Value;
+                quote.PercentChangeFromYearHigh = quoteElement.Element("PercebtChangeFromYearHigh").Value;
+                quote.PercentChangeFromYearLow = quoteElement.Element("PercentChangeFromYearLow").Value;
+                quote.PercentChangeFromFiftyDayMovingAverage = quoteElement.Element("PercentChangeFromFiftydayMovingAverage").Value;
+                quote.StockExchange = quoteElement.Element("StockExchange").Value;
+                quote.PercentChangeFromTwoHundredDayMovingAverage = quoteElement.Element("PercentChangeFromTwoHundreddayMovingAverage").Value;
+                quote.PegRatio = quoteElement.Element("PEGRatio").Value;
             }
         }
 
