@@ -80,9 +80,7 @@ namespace DataWorkerRole
                     batchOperation.InsertOrReplace(_yahooCompanyData.FetchCompanyDetails(
                         new CompanyDetailsEntity(key, sym)));
                 }
-                {
-                    companyDetailsStockRecord.ExecuteBatch(batchOperation);                 // Write all entities under single stock exchange
-                }
+                companyDetailsStockRecord.ExecuteBatch(batchOperation);                 // Write all entities under single stock exchange
             }
         }
 
