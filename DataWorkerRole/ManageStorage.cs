@@ -135,7 +135,7 @@ namespace DataWorkerRole
                     // every FetchYear call, so each year starts where the previous one ended. It
                     // resets only when the next symbol begins.
                     int count = 0;                                  // to count the total no of days fetched for a company over all years
-                    foreach (string years in _years)
+                    foreach (string year in _years)
                     {
                         TableBatchOperation batchOperation = new TableBatchOperation();
 
@@ -145,7 +145,7 @@ namespace DataWorkerRole
                         // remainder of 54.
                         int countFactorforTable = 0;                // to count no of records inserted in a table at any particular instance. Required because we can do
                                                                     // any action on only 100 rows in a table
-                        foreach (StockHistoryRecordEntity entity in _yahooStockRecord.FetchYear(sym, years, count))
+                        foreach (StockHistoryRecordEntity entity in _yahooStockRecord.FetchYear(sym, year, count))
                         {
                             batchOperation.InsertOrReplace(entity);
                             if (countFactorforTable != 98)          // not equal to 98 because countFactorforTable starts at zero
@@ -291,17 +291,17 @@ namespace DataWorkerRole
                     // Rows come back ordered by partition and row key, not by Counter, so they are
                     // sorted here and the day records are written in counter order.
                     foreach ( // using a for each loop as lopping with unsorted records, gives problem. So explicitly loop by sorted values
-                        CurrentPriceEntity test in currentHistoryRecord.ExecuteQuery(query).OrderBy(p => p.Counter))
+                        CurrentPriceEntity currentPrice in currentHistoryRecord.ExecuteQuery(query).OrderBy(p => p.Counter))
                     {
                         // Each row is written on its own rather than in a batch. The day record is
                         // keyed by symbol and time, so the same time on a later run replaces the
                         // earlier row.
                         TableOperation replace = TableOperation.InsertOrReplace(
-                            new DayPriceEntity(test.Symbol, test.Time)
+                            new DayPriceEntity(currentPrice.Symbol, currentPrice.Time)
                             {
-                                Price = test.CurrentValue,
-                                Counter = test.Counter,
-                                Date = test.Date
+                                Price = currentPrice.CurrentValue,
+                                Counter = currentPrice.Counter,
+                                Date = currentPrice.Date
                             }
                             );
                         dayHistoryRecord.Execute(replace);
