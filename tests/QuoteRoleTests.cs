@@ -33,7 +33,7 @@ namespace StockRight.Tests
             for (BrokeredMessage old; (old = subscription.Receive()) != null;) old.Complete();
             int counter = new Random().Next(1000, 1000000);
 
-            DataConsumer.GetInstance().OnNewMessageCallback(counter);
+            DataConsumer.GetInstance().FetchAndSendQuotes(counter);
 
             foreach (string symbol in RoleTables.Symbols)
                 Assert.Contains(_tables.Rows("PriceChangeRecord", symbol), e => e["Counter"].Int32Value == counter && e.Properties.ContainsKey("Volumn"));
@@ -49,8 +49,8 @@ namespace StockRight.Tests
             var sent = new List<string>();
             using (var queue = new ProducerConsumerQueue((quote, error) => sent.Add(quote["Symbol"]), 1))
             {
-                queue.EnqueuTask(new Dictionary<string, string> { ["Symbol"] = "HPQ" }); // no Time, so no row key
-                queue.EnqueuTask(new Dictionary<string, string> { ["Symbol"] = "IBM", ["Time"] = "9:07am", ["CurrentValue"] = "184.10", ["Change"] = "-0.61", ["Date"] = "1/6/2014", ["PrevValue"] = "184.71", ["Volumn"] = "3100" });
+                queue.EnqueueTask(new Dictionary<string, string> { ["Symbol"] = "HPQ" }); // no Time, so no row key
+                queue.EnqueueTask(new Dictionary<string, string> { ["Symbol"] = "IBM", ["Time"] = "9:07am", ["CurrentValue"] = "184.10", ["Change"] = "-0.61", ["Date"] = "1/6/2014", ["PrevValue"] = "184.71", ["Volumn"] = "3100" });
             }
             Assert.Equal(new[] { "IBM" }, sent);
         }
