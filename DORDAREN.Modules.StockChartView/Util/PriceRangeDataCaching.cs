@@ -49,9 +49,9 @@ namespace DORDAREN.Modules.StockChartView.Util
             }
         }
 
-        public List<StockHistoryRecordModel> GetCachedItem(string cacheKeyName, string keySuffix)
+        public List<StockHistoryRecordModel> GetCachedItem(string cacheKeyName, string keySeparator)
         {
-            var key = string.Format("{0}{1}", cacheKeyName, keySuffix);
+            var key = string.Format("{0}{1}", cacheKeyName, keySeparator);
             List<StockHistoryRecordModel> lsResult;
             // Returns null if the key is absent.
             CachedItems.TryGetValue(key, out lsResult);
