@@ -13,14 +13,14 @@ namespace DORDAREN.Modules.QuarterPrice.Util
         /// Static, so every QPDataCaching instance shares one cache, and the first instance starts
         /// the one timer that refreshes it.
         /// </summary>
-        private static readonly ConcurrentDictionary<string, SRQuarterDataModel> CachedDs = new ConcurrentDictionary<string, SRQuarterDataModel>();
-        private static Timer _cacheRefreshTimer;
+        private static readonly ConcurrentDictionary<string, SRQuarterDataModel> CachedItems = new ConcurrentDictionary<string, SRQuarterDataModel>();
+        private static Timer _stockPricePrUpdateTimer;
        
         public QPDataCaching()
         {
             // First refresh after 20 seconds, then every 43,200,000 ms, which is 12 hours; until
             // the first refresh every lookup misses.
-            if (_cacheRefreshTimer == null) _cacheRefreshTimer = new Timer(OnCacheQPUpdate, null, 20000, 43200000);
+            if (_stockPricePrUpdateTimer == null) _stockPricePrUpdateTimer = new Timer(OnCacheQPUpdate, null, 20000, 43200000);
 
         }
         
@@ -35,8 +35,8 @@ namespace DORDAREN.Modules.QuarterPrice.Util
 
                 foreach (string symbol in ExchangeSymbol.Symbols)
                 {
-                    var stockHRecord = qpData.RetrieveLastEightQuarterPrice(symbol);
-                    CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);
+                    var quarterRecord = qpData.RetrieveLastEightQuarterPrice(symbol);
+                    CachedItems.AddOrUpdate(symbol, quarterRecord, (key, oldValue) => quarterRecord);
                 }
             }
             catch (Exception ex)
@@ -47,9 +47,9 @@ namespace DORDAREN.Modules.QuarterPrice.Util
        
         public SRQuarterDataModel GetCachedItem(string cacheKeyName)
         {
-            SRQuarterDataModel stockQuoteList;
-            CachedDs.TryGetValue(cacheKeyName, out stockQuoteList);
-            return stockQuoteList;
+            SRQuarterDataModel cacheItem;
+            CachedItems.TryGetValue(cacheKeyName, out cacheItem);
+            return cacheItem;
         }
     }
 }

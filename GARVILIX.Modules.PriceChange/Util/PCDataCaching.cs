@@ -14,7 +14,7 @@ namespace GARVILIX.Modules.PriceChange.Util
         /// <summary>
         /// Static, so every PCDataCaching instance, and so every view's service, shares one cache.
         /// </summary>
-        private static readonly ConcurrentDictionary<string, CompanyDetailsModel> CachedDs =
+        private static readonly ConcurrentDictionary<string, CompanyDetailsModel> CachedItems =
                                                      new ConcurrentDictionary<string, CompanyDetailsModel>();
 
         private static Timer _stockPricePrUpdateTimer;
@@ -35,10 +35,10 @@ namespace GARVILIX.Modules.PriceChange.Util
                 //loop thru symbols and make call to data table and update all the data objects
                 foreach(var symbol in ExchangeSymbol.Symbols)
                 {
-                  var stockHRecord = readPCData.RetrieveCompanyDetailsTableRecords(symbol);
+                  var detailsRecord = readPCData.RetrieveCompanyDetailsTableRecords(symbol);
                   // Every symbol is fetched one by one on the timer thread; an exception from one
                   // fetch ends that pass for the remaining symbols, and the next pass reads again.
-                  CachedDs.AddOrUpdate(symbol, stockHRecord, (key, oldValue) => stockHRecord);   
+                  CachedItems.AddOrUpdate(symbol, detailsRecord, (key, oldValue) => detailsRecord);   
                 }
             }
             catch (Exception ex)
@@ -50,7 +50,7 @@ namespace GARVILIX.Modules.PriceChange.Util
         public CompanyDetailsModel GetCachedItem(string cacheKeyName)
         {
             CompanyDetailsModel cacheItem;
-            CachedDs.TryGetValue(cacheKeyName, out cacheItem);
+            CachedItems.TryGetValue(cacheKeyName, out cacheItem);
             return cacheItem;
         }
     }
