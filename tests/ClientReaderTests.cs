@@ -14,9 +14,9 @@ using SummaryReadData = DORDAREN.Modules.Summary.Util.ReadData;
 
 namespace StockRight.Tests
 {
-    // Client jobs 2-10: the client's table readers (and GARVILIX.Infrastructure's models) on what the roles wrote.
-    // Not here: job 4 (NewsFeed's YahooNewsData builds NewsFeedModel, a BindableObject holding a WPF Dispatcher)
-    // and job 5 (PriceChange's ReadPCData imports System.Windows and System.Windows.Threading).
+    // The client's table readers (and GARVILIX.Infrastructure's models) on what the roles wrote.
+    // Not here: the news feed (NewsFeed's YahooNewsData builds NewsFeedModel, a BindableObject holding a WPF Dispatcher)
+    // and the price-change chart (PriceChange's ReadPCData imports System.Windows and System.Windows.Threading).
     [Collection("Data role")]
     public class ClientReaderTests
     {

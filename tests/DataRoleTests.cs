@@ -73,7 +73,7 @@ namespace StockRight.Tests
     [CollectionDefinition("Data role")]
     public class DataRoleCollection : ICollectionFixture<RoleTables> { }
 
-    // Job 12: one cycle of the data role (DataWorkerRole) fills its tables from the quote service (stubs/yql).
+    // One cycle of the data role (DataWorkerRole) fills its tables from the quote service (stubs/yql).
     [Collection("Data role")]
     public class DataRoleTests
     {

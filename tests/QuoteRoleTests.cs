@@ -14,7 +14,7 @@ namespace StockRight.Tests
     [CollectionDefinition("Quote role")]
     public class QuoteRoleCollection : ICollectionFixture<RoleTables> { }
 
-    // Job 13: one pass of the live-quote role (ProcessSBMessageWR) over the quote service (stubs/yql).
+    // One pass of the live-quote role (ProcessSBMessageWR) over the quote service (stubs/yql).
     [Collection("Quote role")]
     public class QuoteRoleTests
     {
