@@ -14,7 +14,7 @@ namespace DORDAREN.Modules.Summary.Service
     public class SummaryService
     {
         private readonly SummaryDataCaching _caching;
-        BackgroundWorkerBase backgroundWorker = new BackgroundWorkerBase();
+        BackgroundWorkerBase _backgroundWorker = new BackgroundWorkerBase();
 
         public SummaryService()
         {
@@ -26,7 +26,7 @@ namespace DORDAREN.Modules.Summary.Service
             // A random wait of 0 to 99 ms before the background worker runs each job; two calls can
             // draw the same value.
             int randomDelay = new Random().Next(100);
-            backgroundWorker.RunOnBackground(() =>
+            _backgroundWorker.RunOnBackground(() =>
             {
                 var rd = new ReadData();
                 // This retrieves data in database
@@ -46,7 +46,7 @@ namespace DORDAREN.Modules.Summary.Service
         {
             var rd = new ReadData();
             int randomDelay = new Random().Next(100);
-            backgroundWorker.RunOnBackground(() =>
+            _backgroundWorker.RunOnBackground(() =>
             {
                 // This retrieves data in cache
                 List<StockHistoryRecordModel> foundRecords = _caching.GetCachedItemSM(symbol, "-SM");
@@ -67,7 +67,7 @@ namespace DORDAREN.Modules.Summary.Service
         public void GetSummaryDataFromService(string symbol, int year, ObservableCollection<StockHistoryRecordModel> priceRecord, Action updateUI, Action localAction)
         {
             int randomDelay = new Random().Next(100);
-            backgroundWorker.RunOnBackground(() =>
+            _backgroundWorker.RunOnBackground(() =>
             {
                 var rd = new ReadData();
                 // This retrieves data in cache
